@@ -4,8 +4,8 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 
 using System.Drawing;
-using SliQDatabaseUtilities;
-using SliQUtilities;
+using PelviMexDatabaseUtilities;
+using PelviMexUtilities;
 
 namespace TelraDor
 {

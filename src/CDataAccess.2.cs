@@ -23,7 +23,7 @@ namespace TelraDor
 		/// </summary>
 		public void SaveItemAsFirstEntry ( CPelviMexInvoicingOptions Data )
 		{
-			TableData <CPelviMexInvoicingOptions > TD = new TableData <CPelviMexInvoicingOptions >( sv , "a" , "" ) ;  
+			TableData <CPelviMexInvoicingOptions > TD = new TableData <CPelviMexInvoicingOptions >( m_Connection , "a" , "" ) ;  
 			//For some reason the rows do not have unique keys
 			bool SaveOK = TD.SaveItemAsFirstEntry ( Data ) ;
 		}
@@ -34,7 +34,7 @@ namespace TelraDor
 		/// <returns>Image as defined earlier in SaveLogo</returns>
 		public Image Logo ( )
 		{
-			TableData <LogosData >	TD = new TableData <LogosData >( sv , "d" , "" ) ;
+			TableData <LogosData >	TD = new TableData <LogosData >( m_Connection , "d" , "" ) ;
 			List <LogosData > TheLogos = TD.GetItems ( ) ;
 			// GetItems may return null as well as an empty list. Both mean there is no logo, so
 			// callers must handle a null Image.
@@ -72,7 +72,7 @@ namespace TelraDor
 		{
 			try
 			{
-				TableData <LogosData >	TD = new TableData <LogosData >( sv , "d" , "" ) ;
+				TableData <LogosData >	TD = new TableData <LogosData >( m_Connection , "d" , "" ) ;
 				TD.DeleteAllItems ( ) ;
 			}
 			catch ( Exception )
@@ -88,13 +88,13 @@ namespace TelraDor
 		/// <param name="Data"></param>
 		public void Save ( ProductData Data )
 		{
-			TableData <ProductData > TD = new TableData <ProductData >( sv , "z" , "" ) ;
+			TableData <ProductData > TD = new TableData <ProductData >( m_Connection , "z" , "" ) ;
 			bool SaveOK = TD.SaveItem ( Data ) ;
 		}
 
 		public void AddProducts ( List <ProductData > Data )
 		{
-			TableData <ProductData > TD = new TableData <ProductData >( sv , "z" , "" ) ;
+			TableData <ProductData > TD = new TableData <ProductData >( m_Connection , "z" , "" ) ;
 			TD.AddItems ( Data ) ;
 		}
 
@@ -104,7 +104,7 @@ namespace TelraDor
 		/// </summary>
 		public void Delete ( AddressData Data )
 		{
-			TableData <AddressData > TD = new TableData <AddressData > ( sv , "d" , "" ) ;
+			TableData <AddressData > TD = new TableData <AddressData > ( m_Connection , PelviMexDatabaseUtilities.TableName.tn_ADDRESSDATA , "" ) ;
 			TD.DeleteItem ( Data ) ;
 		}
 
@@ -113,7 +113,7 @@ namespace TelraDor
 		/// </summary>
 		public void Delete ( ProductData Data )
 		{
-			TableData <ProductData > TD = new TableData <ProductData > ( sv , "z" , "" ) ;
+			TableData <ProductData > TD = new TableData <ProductData > ( m_Connection , "z" , "" ) ;
 			bool DeleteOK = TD.DeleteItem ( Data ) ;
 		}
 		/// <summary>
@@ -121,7 +121,7 @@ namespace TelraDor
 		/// </summary>
 		public void Delete ( List <ProductData > Data )
 		{
-			TableData <ProductData > TD = new TableData <ProductData > ( sv , "z" , "" ) ;
+			TableData <ProductData > TD = new TableData <ProductData > ( m_Connection , "z" , "" ) ;
 			// Products are deleted one at a time through one TableData. A false result for one
 			// entry does not stop the loop.
 			foreach ( ProductData P in Data )
@@ -135,7 +135,7 @@ namespace TelraDor
 		/// </summary>
 		public void Reload ( CPayment Data )
 		{
-			TableData <CPayment > TD = new TableData <CPayment > ( sv , "o" , "" ) ;
+			TableData <CPayment > TD = new TableData <CPayment > ( m_Connection , "o" , "" ) ;
 			bool ReloadOK = TD.GetItem ( Data ) ;
 		}
 
@@ -144,7 +144,7 @@ namespace TelraDor
 		/// </summary>
 		public void Delete ( CPayment Data )
 		{
-			TableData <CPayment > TD = new TableData <CPayment > ( sv , "o" , "" ) ;
+			TableData <CPayment > TD = new TableData <CPayment > ( m_Connection , "o" , "" ) ;
 			bool DeleteOK = TD.DeleteItem ( Data ) ;
 		}
 
@@ -154,7 +154,7 @@ namespace TelraDor
 		/// <param name="Data"></param>
 		public void Save ( CInvoiceItem Data )
 		{
-			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			bool SaveOK = TD.SaveItem ( Data ) ;
 		}
 
@@ -164,7 +164,7 @@ namespace TelraDor
 		/// <param name="Data"></param>
 		public void AddData ( List <CInvoiceItem > Data )
 		{
-			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			TD.AddItems ( Data ) ;
 		}
 
@@ -174,7 +174,7 @@ namespace TelraDor
 		/// <param name="ParentID">The parent's unique ID</param>
 		public void DeleteItemsForParentID ( string ParentID )
 		{
-			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			bool DeleteOK = TD.DeleteItems ( " WHERE UniqueParentID = " + ParentID + " ;" ) ;
 		}
 
@@ -185,7 +185,7 @@ namespace TelraDor
 		/// <param name="NewItems">The new invoice items</param>
 		public void ReplaceItemsForParentID ( string ParentID , List <CInvoiceItem > NewItems )
 		{
-			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			// The same UniqueParentID clause as DeleteItemsForParentID, so the new list replaces
 			// the rows that would be deleted there.
 			TD.Replace ( NewItems , " WHERE UniqueParentID = " + ParentID + " ;" ) ;
@@ -201,25 +201,25 @@ namespace TelraDor
 			// else branch of Delete(CCustomerData) and SupplierDataList use that same table.
 			if ( Data.DataType == CCustomerData.T_TYPE.Customers )
 			{
-				TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "Customers" , "" ) ;
+				TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "Customers" , "" ) ;
 				bool SaveOK = TD.SaveItem ( Data ) ;
 			}
 			else
 			{
-				TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "s" , "" ) ;
+				TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "s" , "" ) ;
 				bool SaveOK = TD.SaveItem ( Data ) ;
 			}
 		}
 
 		public void DeleteAllCustomers ( )
 		{
-			TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "Customers" , "" ) ;
+			TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "Customers" , "" ) ;
 			TD.DeleteAllItems ( ) ;
 		}
 
 		public void DeleteAllSuppliers ( )
 		{
-			TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "s" , "" ) ;
+			TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "s" , "" ) ;
 			TD.DeleteAllItems ( ) ;
 		}
 
@@ -231,12 +231,12 @@ namespace TelraDor
 			{
 				if ( Data [ 0 ].DataType == CCustomerData.T_TYPE.Customers )
 				{
-					TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "Customers" , "" ) ;
+					TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "Customers" , "" ) ;
 					bool AddedOK = TD.AddItems ( Data ) ;
 				}
 				else
 				{
-					TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "s" , "" ) ;
+					TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "s" , "" ) ;
 					bool AddedOK = TD.AddItems ( Data ) ;
 				}
 			}
@@ -248,13 +248,13 @@ namespace TelraDor
 		/// <param name="Data"></param>
 		public void SaveCustomerMessage ( CCustomerMessage Data )
 		{
-			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "e" , "" ) ;
+			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "e" , "" ) ;
 			bool SaveOK = TD.SaveItem ( Data ) ;
 		}
 
 		public void AddCustomerMessages ( List <CCustomerMessage > Data )
 		{
-			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "e" , "" ) ;
+			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "e" , "" ) ;
 			bool AddedOK = TD.AddItems ( Data ) ;
 		}
 
@@ -264,13 +264,13 @@ namespace TelraDor
 		/// <param name="Data"></param>
 		public void SaveSupplierMessage( CCustomerMessage Data )
 		{
-			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "f" , "" ) ;
+			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "f" , "" ) ;
 			bool SaveOK = TD.SaveItem ( Data ) ;
 		}
 
 		public void AddSupplierMessages ( List <CCustomerMessage > Data )
 		{
-			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "f" , "" ) ;
+			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "f" , "" ) ;
 			TD.AddItems ( Data ) ;
 		}
 
@@ -278,19 +278,19 @@ namespace TelraDor
 		{
 			// The price band methods all build the same UserName clause, so reading, saving and
 			// deleting work on one consistent set of rows.
-			TableData<PriceBand> TD = new TableData<PriceBand>(sv, "g", " WHERE UserName = '" + SqlText(PelviMexInvoicingOptions.UserName) + "' ;");
+			TableData<PriceBand> TD = new TableData<PriceBand>(m_Connection, "g", " WHERE UserName = '" + SqlText(PelviMexInvoicingOptions.UserName) + "' ;");
 			return TD.GetItems();
 		}
 
 		public void DeletePriceBand(PriceBand PB)
 		{
-			TableData<PriceBand> TD = new TableData<PriceBand>(sv, "g", " WHERE UserName = '" + SqlText(PelviMexInvoicingOptions.UserName) + "' ;");
+			TableData<PriceBand> TD = new TableData<PriceBand>(m_Connection, "g", " WHERE UserName = '" + SqlText(PelviMexInvoicingOptions.UserName) + "' ;");
 			bool DeleteOK = TD.DeleteItem(PB);
 		}
 
 		public void SavePriceBand(PriceBand PB)
 		{
-			TableData <PriceBand> TD = new TableData <PriceBand> ( sv , "g" , " WHERE UserName = '" + SqlText ( PelviMexInvoicingOptions.UserName ) + "' ;"  ) ;
+			TableData <PriceBand> TD = new TableData <PriceBand> ( m_Connection , "g" , " WHERE UserName = '" + SqlText ( PelviMexInvoicingOptions.UserName ) + "' ;"  ) ;
 			TD.SaveItem ( PB ) ;
 		}
 
@@ -307,7 +307,7 @@ namespace TelraDor
 		/// <param name="Data"></param>
 		public void SaveRecurringTransaction ( CInvoiceData Data )
 		{
-			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "r" , "" ) ;
+			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "r" , "" ) ;
 			TD.SaveItem ( Data ) ;
 		}
 
@@ -316,7 +316,7 @@ namespace TelraDor
 		/// </summary>
 		public void DeleteRecurringTransaction ( CInvoiceData Data )
 		{
-			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "r" , "" ) ;
+			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "r" , "" ) ;
 			bool DeleteOK = TD.DeleteItem ( Data ) ;
 		}
 
@@ -326,7 +326,7 @@ namespace TelraDor
 		/// <param name="Data"></param>
 		public void AddRecurringTransactions ( List <CInvoiceData > Data )
 		{
-			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "r" , "" ) ;
+			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "r" , "" ) ;
 			bool AddOK = TD.AddItems ( Data ) ;
 		}
 
@@ -367,7 +367,7 @@ namespace TelraDor
 		/// <returns>the recurring transactions</returns>
 		public List<CInvoiceData> GetRecurringTransactions()
 		{
-			TableData<CInvoiceData> TD = new TableData<CInvoiceData>(sv, "r", "");
+			TableData<CInvoiceData> TD = new TableData<CInvoiceData>(m_Connection, "r", "");
 			List <CInvoiceData > RecurringTransactions = TD.GetItems ( ) ;
 			//Items may be null
 			if ( RecurringTransactions != null )
@@ -394,13 +394,13 @@ namespace TelraDor
 			// save and delete to be found in the same table.
 			if ( Data.IsQuote )
 			{
-				TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "l" , "" ) ;
+				TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "l" , "" ) ;
 				bool SaveOK = TD.SaveItem ( Data ) ;
 			}
 			else
 			{ if ( Data.IsOrder)
 				{
-					TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "i" , "" ) ;
+					TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "i" , "" ) ;
 					bool SaveOK = TD.SaveItem ( Data ) ;
 				}
 				else
@@ -411,7 +411,7 @@ namespace TelraDor
 					}
 					else
 					{
-						TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "b" , "" ) ;
+						TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "b" , "" ) ;
 						bool SaveOK = TD.SaveItem ( Data ) ;
 					}
 				}
@@ -425,7 +425,7 @@ namespace TelraDor
 		{
 			// Every entry goes to table "b" whatever its flags, so only plain invoices belong in
 			// this list.
-			TableData <CInvoiceData > TD = new TableData <CInvoiceData > (sv , "b" , "" ) ;
+			TableData <CInvoiceData > TD = new TableData <CInvoiceData > (m_Connection , "b" , "" ) ;
 			bool AddOK = TD.AddItems ( Data ) ;
 		}
 
@@ -434,7 +434,7 @@ namespace TelraDor
 		/// </summary>
 		public void AddQuotes ( List <CInvoiceData > Data )
 		{
-			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "l" , "" ) ;
+			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "l" , "" ) ;
 			bool AddOK = TD.AddItems ( Data ) ;
 		}
 
@@ -447,13 +447,13 @@ namespace TelraDor
 			// checked only when Kind is neither QUOTE nor PURCHASE_ORDER.
 			if ( Data.Kind == CInvoiceData.T_KIND.QUOTE )
 			{
-				TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "l" , "" ) ;
+				TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "l" , "" ) ;
 				bool SaveOK = TD.SaveItem ( Data ) ;
 			}
 			else
 			{ if ( Data.Kind == CInvoiceData.T_KIND.PURCHASE_ORDER )
 				{
-					TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "i" , "" ) ;
+					TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "i" , "" ) ;
 					bool SaveOK = TD.SaveItem ( Data ) ;
 				}
 				else
@@ -464,7 +464,7 @@ namespace TelraDor
 					}
 					else
 					{
-						TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "b" , "" ) ;
+						TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "b" , "" ) ;
 						bool SaveOK = TD.SaveItem ( Data ) ;
 					}
 				}
@@ -476,7 +476,7 @@ namespace TelraDor
 		/// </summary>
 		public void Reload ( CInvoiceItem Data )
 		{
-			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			bool ReloadOK = TD.GetItem ( Data ) ;
 		}
 
@@ -486,7 +486,7 @@ namespace TelraDor
 		public void ReloadInvoice ( CInvoiceData Data )
 		{
 			// Reads only from table "b", whatever the invoice's kind.
-			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "b" , "" ) ;
+			TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "b" , "" ) ;
 			bool ReloadOK = TD.GetItem ( Data ) ;
 		}
 
@@ -495,7 +495,7 @@ namespace TelraDor
 		/// </summary>
 		public void Delete ( CInvoiceItem Data )
 		{
-			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			bool DeleteOK = TD.DeleteItem ( Data ) ;
 		}
 
@@ -504,7 +504,7 @@ namespace TelraDor
 		/// </summary>
 		public void DeleteCustomerMessage ( CCustomerMessage Data )
 		{
-			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "e" , "" ) ;
+			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "e" , "" ) ;
 			bool DeleteOK = TD.DeleteItem ( Data ) ;
 		}
 
@@ -513,7 +513,7 @@ namespace TelraDor
 		/// </summary>
 		public void DeleteSupplierMessage ( CCustomerMessage Data )
 		{
-			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "f" , "" ) ;
+			TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "f" , "" ) ;
 			bool DeleteOK = TD.DeleteItem ( Data ) ;
 		}
 
@@ -524,13 +524,13 @@ namespace TelraDor
 		{
 			if ( Data.IsQuote )
 			{
-				TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "l" , "" ) ;
+				TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "l" , "" ) ;
 				bool DeleteOK = TD.DeleteItem ( Data ) ;
 			}
 			else
 			{ if ( Data.IsOrder)
 				{
-					TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "i" , "" ) ;
+					TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "i" , "" ) ;
 					bool DeleteOK = TD.DeleteItem ( Data ) ;
 				}
 				else
@@ -541,7 +541,7 @@ namespace TelraDor
 					}
 					else
 					{
-						TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( sv , "b" , "" ) ;
+						TableData <CInvoiceData > TD = new TableData <CInvoiceData > ( m_Connection , "b" , "" ) ;
 						bool DeleteOK = TD.DeleteItem ( Data ) ;
 					}
 				}
@@ -555,12 +555,12 @@ namespace TelraDor
 		{
 			if ( Data.DataType == CCustomerData.T_TYPE.Customers )
 			{
-				TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "Customers" , "" ) ;
+				TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "Customers" , "" ) ;
 				TD.DeleteItem ( Data ) ;
 			}
 			else
 			{
-				TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "s" , "" ) ;
+				TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "s" , "" ) ;
 				bool DeleteOK = TD.DeleteItem ( Data ) ;
 			}
 		}
@@ -571,7 +571,7 @@ namespace TelraDor
 		/// <param name="Data">Business.Data in a convenient form</param>
 		public void Save ( CCompanyData Data )
 		{
-			TableData <CCompanyData > TD = new TableData <CCompanyData > ( sv , "CompanyData" , "" ) ;
+			TableData <CCompanyData > TD = new TableData <CCompanyData > ( m_Connection , "CompanyData" , "" ) ;
 			bool SaveOK = TD.SaveItem ( Data ) ;
 		}
 
@@ -581,13 +581,13 @@ namespace TelraDor
 		/// </summary>
 		public void SaveItemAsFirstEntry ( CCompanyData Data )
 		{
-			TableData <CCompanyData > TD = new TableData <CCompanyData > ( sv , "CompanyData" , "" ) ;
+			TableData <CCompanyData > TD = new TableData <CCompanyData > ( m_Connection , "CompanyData" , "" ) ;
       TD.SaveItemAsFirstEntry(Data);
 		}
 
 		public void SaveItemAsFirstEntry ( CControlData Data )
 		{
-			TableData <CControlData > TD = new TableData <CControlData > ( sv , "p" , "" ) ;  
+			TableData <CControlData > TD = new TableData <CControlData > ( m_Connection , "p" , "" ) ;  
 			//For some reason the rows do not have unique keys
 			bool SaveOK = TD.SaveItemAsFirstEntry ( Data ) ;
 		}
@@ -599,19 +599,19 @@ namespace TelraDor
 		/// </summary>
 		public void SaveItemAsFirstEntry ( CPelviMexEmailTemplate Data , string TableName )
 		{
-			TableData <CPelviMexEmailTemplate > TD = new TableData <CPelviMexEmailTemplate >( sv , TableName , "" ) ;
+			TableData <CPelviMexEmailTemplate > TD = new TableData <CPelviMexEmailTemplate >( m_Connection , TableName , "" ) ;
 			TD . SaveItemAsFirstEntry ( Data ) ;
 		}
 
 		public void GetFirstEntry ( CPelviMexEmailTemplate Data , string TableName )
 		{
-			TableData <CPelviMexEmailTemplate > TD = new TableData <CPelviMexEmailTemplate >( sv , TableName , "" ) ;
+			TableData <CPelviMexEmailTemplate > TD = new TableData <CPelviMexEmailTemplate >( m_Connection , TableName , "" ) ;
 			TD . GetFirstItem ( Data ) ;
 		}
 
 		public void Save ( CControlData Data )
 		{
-			TableData <CControlData > TD = new TableData <CControlData > ( sv , "p" , "" ) ;  
+			TableData <CControlData > TD = new TableData <CControlData > ( m_Connection , "p" , "" ) ;  
 			bool SaveOK = TD.SaveItem ( Data ) ;
 		}
 
@@ -624,21 +624,21 @@ namespace TelraDor
 			{
 				// Built once. When UsingADO is false, or the table has no rows, the
 				// default-constructed options are kept and nothing is saved.
-				if ( sk == null )
+				if ( m_Options == null )
 				{
-					sk = new CPelviMexInvoicingOptions ( ) ; 
+					m_Options = new CPelviMexInvoicingOptions ( ) ; 
           if(UsingADO)
           {
-						TableData <CPelviMexInvoicingOptions > TD = new TableData <CPelviMexInvoicingOptions >( sv , "a" , "" ) ;
+						TableData <CPelviMexInvoicingOptions > TD = new TableData <CPelviMexInvoicingOptions >( m_Connection , "a" , "" ) ;
 						List <CPelviMexInvoicingOptions > InvoicingOptions = TD.GetItems ( ) ;
 						//We are going to have only one of these, so we take the first one as what we need
 						if (InvoicingOptions.Count >= 1)
 						{
-							sk  = InvoicingOptions[0];
+							m_Options  = InvoicingOptions[0];
 						}
           }
 				}
-				return  sk;
+				return  m_Options;
       }
 		}
 
@@ -646,14 +646,14 @@ namespace TelraDor
 		{
 			get
 			{
-        TableData <DatabaseReportDefinition > TD = new TableData <DatabaseReportDefinition >( sv , "u" , "" ) ;
+        TableData <DatabaseReportDefinition > TD = new TableData <DatabaseReportDefinition >( m_Connection , "u" , "" ) ;
 				return TD . GetItems ( ) ;
 			}
 		}
 
 		public void SaveReport ( DatabaseReportDefinition Report )
 		{
-			TableData <DatabaseReportDefinition > TD = new TableData <DatabaseReportDefinition >( sv , "u" , "" ) ;
+			TableData <DatabaseReportDefinition > TD = new TableData <DatabaseReportDefinition >( m_Connection , "u" , "" ) ;
 			TD . SaveItem ( Report ) ;
 		}
 
@@ -661,14 +661,14 @@ namespace TelraDor
 		{
 			get
 			{
-        TableData <DatabaseListDefinition > TD = new TableData <DatabaseListDefinition >( sv , "v" , "" ) ;
+        TableData <DatabaseListDefinition > TD = new TableData <DatabaseListDefinition >( m_Connection , "v" , "" ) ;
 				return TD . GetItems ( ) ;
 			}
 		}
 
 		public void SaveList ( DatabaseListDefinition TheList )
 		{
-			TableData <DatabaseListDefinition > TD = new TableData <DatabaseListDefinition >( sv , "v" , "" ) ;
+			TableData <DatabaseListDefinition > TD = new TableData <DatabaseListDefinition >( m_Connection , "v" , "" ) ;
 			bool SaveOk = TD.SaveItem ( TheList ) ;
 		}
 
@@ -678,7 +678,7 @@ namespace TelraDor
 		/// <param name="Report">The report to delete</param>
 		public void DeleteReport(DatabaseReportDefinition Report)
 		{
-			TableData <DatabaseReportDefinition > TD = new TableData <DatabaseReportDefinition >( sv , "u" , "" ) ;
+			TableData <DatabaseReportDefinition > TD = new TableData <DatabaseReportDefinition >( m_Connection , "u" , "" ) ;
 			bool DeleteOk = TD.DeleteItem ( Report ) ;
 		}
 
@@ -691,21 +691,21 @@ namespace TelraDor
 			{
 				// Built once on first read and kept afterwards. The ShowTaxRateColumn default is
 				// lost when a database row replaces the object.
-				if ( sj == null )
+				if ( m_CompanyData == null )
 				{
-					sj = new CCompanyData ( ) ;
-					sj . Default ( ) ;
-					sj.ShowTaxRateColumn = true;
+					m_CompanyData = new CCompanyData ( ) ;
+					m_CompanyData . Default ( ) ;
+					m_CompanyData.ShowTaxRateColumn = true;
 					if (UsingADO)
 					{
 						// In the database path the NumericConversions rounding mode is not
 						// touched. Only the XML path below sets it.
-						TableData<CCompanyData > TD = new TableData<CCompanyData >( sv , "CompanyData" , "" );
+						TableData<CCompanyData > TD = new TableData<CCompanyData >( m_Connection , "CompanyData" , "" );
 						List <CCompanyData > CompanyData = TD.GetItems ( ) ;
 						if ( CompanyData.Count >= 1 )
 						{
 							//Just take the first one
-							sj = CompanyData [ 0 ] ;
+							m_CompanyData = CompanyData [ 0 ] ;
 						}
 					}
 					else
@@ -713,8 +713,8 @@ namespace TelraDor
 						CSimpleXmlElement Element = RootElement . GetSimpleXmlElement ( "CompanyData" ) ;
 						if ( Element != null )
 						{
-							bool WasOK = sj . LoadFromData ( Element ) ;
-							if ( sj.RoundUp )
+							bool WasOK = m_CompanyData . LoadFromData ( Element ) ;
+							if ( m_CompanyData.RoundUp )
 							{
 								NumericConversions.SetRoundUp();
 							}
@@ -725,16 +725,16 @@ namespace TelraDor
 						}
 						else
 						{
-							sj.ShowTaxRateColumn = true;
-							sj . RoundUp = true ;
+							m_CompanyData.ShowTaxRateColumn = true;
+							m_CompanyData . RoundUp = true ;
 							NumericConversions.SetRoundUp ( ) ;
 						}
 					}
 				}
-				return  sj ;
+				return  m_CompanyData ;
 			}
 			// Assigning a new object leaves the NumericConversions rounding mode as it was.
-			set { sj  =  value ; }
+			set { m_CompanyData  =  value ; }
 		}
 
 		/// <summary>
@@ -744,28 +744,28 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( sh == null )
+				if ( m_VATRates == null )
 				{
-					sh = new CVATRates ( ) ;
+					m_VATRates = new CVATRates ( ) ;
 					if (UsingADO)
 					{
 						// ControlData is read first because its DefaultRateIndex is passed to
 						// LoadFromData, and reading it may load it from table "p".
 						CControlData ControlData = this.ControlData ;
 
-						TableData <CVATRate > TD = new TableData <CVATRate>( sv , "m" , "" ) ;
-						sh  . LoadFromData ( TD . GetItems ( ) , ControlData.DefaultRateIndex ) ;
+						TableData <CVATRate > TD = new TableData <CVATRate>( m_Connection , "m" , "" ) ;
+						m_VATRates  . LoadFromData ( TD . GetItems ( ) , ControlData.DefaultRateIndex ) ;
 					}
 					else
 					{
 						CSimpleXmlElement Element = RootElement . GetSimpleXmlElement ( "VATRates" ) ;
 						if ( Element != null )
 						{
-							sh  . LoadFromData ( Element ) ;
+							m_VATRates  . LoadFromData ( Element ) ;
 						}
 					}
 				}
-				return  sh ;
+				return  m_VATRates ;
 			}
 		}
 
@@ -776,17 +776,17 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( sl == null )
+				if ( m_AppConfiguration == null )
 				{
-					sl = new CAppConfiguration ( ) ;
+					m_AppConfiguration = new CAppConfiguration ( ) ;
 					// Always read from RootElement, even when UsingADO is true.
 					CSimpleXmlElement ThisElement = RootElement . GetSimpleXmlElement ( "AppConfiguration" ) ;
 					if ( ThisElement != null )
 					{
-						sl . LoadFromData ( ThisElement ) ;
+						m_AppConfiguration . LoadFromData ( ThisElement ) ;
 					}
 				}
-				return  sl ;
+				return  m_AppConfiguration ;
 			}
 		}
 
@@ -797,22 +797,22 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( rw == null )
+				if ( m_Management == null )
 				{
-					TableData <CManagement> TD = new TableData <CManagement>( sv, "x", "");
+					TableData <CManagement> TD = new TableData <CManagement>( m_Connection, "x", "");
 					List <CManagement > Mgt = TD . GetItems ( ) ;
 					// A null or empty result gives a new CManagement that is kept in memory only,
 					// not written back.
 					if ( Mgt != null && Mgt . Count > 0 )
 					{
-						rw  =  Mgt [ 0 ] ;
+						m_Management  =  Mgt [ 0 ] ;
 					}
 					else
 					{
-						rw  = new CManagement ( ) ;
+						m_Management  = new CManagement ( ) ;
 					}
 				}
-				return  rw ;
+				return  m_Management ;
 			}
 		}
 
@@ -823,19 +823,19 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( sg == null )
+				if ( m_ControlData == null )
 				{
-					sg = new CControlData ( ) ;
-					TableData <CControlData > TD = new TableData <CControlData > ( sv , "p" , "" ) ;
+					m_ControlData = new CControlData ( ) ;
+					TableData <CControlData > TD = new TableData <CControlData > ( m_Connection , "p" , "" ) ;
 					List <CControlData > ControlData = TD . GetItems ( ) ;
 
 					//Items may well be null
 					if ( ControlData != null && ControlData . Count > 0 )
 					{
-						sg = ControlData [ 0 ] ;
+						m_ControlData = ControlData [ 0 ] ;
 					}
 				}
-				return  sg ;
+				return  m_ControlData ;
 			}
 		}
 
@@ -879,25 +879,25 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( si == null )
+				if ( m_PaymentTerms == null )
 				{
-					si = new CPaymentTerms ( ) ;
+					m_PaymentTerms = new CPaymentTerms ( ) ;
 					if (UsingADO)
 					{
-						TableData <CPaymentTerm > TD = new TableData <CPaymentTerm > ( sv , "n" , "" ) ;
-						si  . LoadFromData ( TD . GetItems ( ) ) ;
+						TableData <CPaymentTerm > TD = new TableData <CPaymentTerm > ( m_Connection , "n" , "" ) ;
+						m_PaymentTerms  . LoadFromData ( TD . GetItems ( ) ) ;
 					}
 					else
 					{
 						CSimpleXmlElement Element = RootElement . GetSimpleXmlElement ( "PaymentTerms" ) ;
 						if ( Element != null )
 						{
-							si  . LoadFromData ( Element ) ;
+							m_PaymentTerms  . LoadFromData ( Element ) ;
 						}
 					}
 				}
                 //Payment terms can be empty
-				return  si ;
+				return  m_PaymentTerms ;
 			}
 		}
 
@@ -926,24 +926,24 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( rx == null )
+				if ( m_CustomerDataList == null )
 				{
-					rx = new CCustomerDataList ( CCustomerData.T_TYPE.Customers ) ;
+					m_CustomerDataList = new CCustomerDataList ( CCustomerData.T_TYPE.Customers ) ;
 					if(UsingADO)
 					{
-						TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "Customers" , "" ) ;
-						rx . LoadFromData ( TD . GetItems ( ) ) ;
+						TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "Customers" , "" ) ;
+						m_CustomerDataList . LoadFromData ( TD . GetItems ( ) ) ;
 					}
 					else
 					{
 						CSimpleXmlElement Element = RootElement . GetSimpleXmlElement ( "Customers" ) ;
 						if ( Element != null )
 						{
-							rx  . LoadFromData ( Element , false ) ;
+							m_CustomerDataList  . LoadFromData ( Element , false ) ;
 						}
 					}
 				}
-				return  rx ;
+				return  m_CustomerDataList ;
 			}
 		}
 
@@ -954,15 +954,15 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( ry == null )
+				if ( m_SecondCustomerDataList == null )
 				{
-					ry = new CCustomerDataList ( CCustomerData.T_TYPE.Suppliers ) ;
+					m_SecondCustomerDataList = new CCustomerDataList ( CCustomerData.T_TYPE.Suppliers ) ;
 					// Read through TableData in both modes, unlike CustomerDataList, which uses
 					// RootElement when UsingADO is false.
-					TableData <CCustomerData > TD = new TableData <CCustomerData > ( sv , "s" , "" ) ;
-					ry . LoadFromData ( TD . GetItems ( ) ) ;
+					TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "s" , "" ) ;
+					m_SecondCustomerDataList . LoadFromData ( TD . GetItems ( ) ) ;
 				}
-				return  ry ;
+				return  m_SecondCustomerDataList ;
 			}
 		}
 
@@ -973,26 +973,26 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( rz == null )
+				if ( m_CustomerMessageList == null )
 				{
-					rz = new CCustomerMessageList ( ) ;
+					m_CustomerMessageList = new CCustomerMessageList ( ) ;
           if(UsingADO)
           {
-						TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "e" , "" ) ;
-						bool LoadOK = rz . LoadFromData ( TD . GetItems ( ) ) ;
+						TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "e" , "" ) ;
+						bool LoadOK = m_CustomerMessageList . LoadFromData ( TD . GetItems ( ) ) ;
           }
           else
           {
 						CSimpleXmlElement Element = RootElement . GetSimpleXmlElement ( "CustomerMessages" ) ;
             if(Element != null)
             {
-              bool LoadOK = rz . LoadFromData ( Element ) ;
+              bool LoadOK = m_CustomerMessageList . LoadFromData ( Element ) ;
             }
           }
 					// An empty list always gets one default message. Under ADO it is also saved,
 					// so later loads find it. Without ADO it lives only in memory and is rebuilt
 					// each time this list is first built.
-					if ( rz . NumberOfMessages == 0 )
+					if ( m_CustomerMessageList . NumberOfMessages == 0 )
 					{
 						CCustomerMessage M = new CCustomerMessage ( ) ;
 						M . Message = Strings.BASIC_CUSTOMER_MESSAGE ;
@@ -1000,10 +1000,10 @@ namespace TelraDor
 						{
 							SaveCustomerMessage ( M ) ;
 						}
-						rz . Add( M ) ;
+						m_CustomerMessageList . Add( M ) ;
 					}
 				}
-				return  rz ;
+				return  m_CustomerMessageList ;
 			}
 		}
 
@@ -1014,18 +1014,18 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( sa == null )
+				if ( m_SecondCustomerMessageList == null )
 				{
-					sa = new CCustomerMessageList ( ) ;
+					m_SecondCustomerMessageList = new CCustomerMessageList ( ) ;
 					// Without ADO the supplier message list stays empty, and unlike
 					// CustomerMessageList it gets no default entry.
 					if (UsingADO)
 					{
-						TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( sv , "f" , "" ) ;
-						sa . LoadFromData ( TD . GetItems ( ) ) ;
+						TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "f" , "" ) ;
+						m_SecondCustomerMessageList . LoadFromData ( TD . GetItems ( ) ) ;
 					}
 				}
-				return  sa ;
+				return  m_SecondCustomerMessageList ;
 			}
 		}
 
@@ -1039,7 +1039,7 @@ namespace TelraDor
 			// An empty UniqueID returns an empty list without querying.
 			if ( Data . UniqueID != "" )
 			{
-				TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+				TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 				List <CInvoiceItem > Items = TD.GetItems ( "UniqueParentID" , Data.UniqueID ) ;
 				//The Items will be null if there were no entries
 				if ( Items != null )
@@ -1071,7 +1071,7 @@ namespace TelraDor
 		{
 			if ( Data . UniqueID != "" )
 			{
-				TableData <CPayment > TD = new TableData <CPayment > ( sv , "o" , "" ) ;
+				TableData <CPayment > TD = new TableData <CPayment > ( m_Connection , "o" , "" ) ;
 				List <CPayment > Payments = TD.GetItems ( "UniqueParentID" , Data.UniqueID ) ;
 				ArrayList PaymentsList = new ArrayList ( ) ;
 				PaymentsList . AddRange ( Payments ) ;
@@ -1091,14 +1091,14 @@ namespace TelraDor
 		/// </summary>
 		private void AttachPaymentsAndItemsToInvoices ( )
 		{
-			TableData <CPayment > TD = new TableData <CPayment > ( sv , "o" , "" ) ;
+			TableData <CPayment > TD = new TableData <CPayment > ( m_Connection , "o" , "" ) ;
 			List <CPayment > Payments = TD.GetItems ( ) ;
 			if ( Payments != null )
 			{
 				foreach ( CPayment Payment in Payments )
 				{
 					string UniqueInvoiceID = Payment . UniqueParentID ;
-					CInvoiceData  Invoice = sb.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+					CInvoiceData  Invoice = m_InvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 					if ( Invoice != null )
 					{
 						Invoice . Payments . Add ( Payment ) ;
@@ -1106,7 +1106,7 @@ namespace TelraDor
 				}
 			}
 
-			TableData <CInvoiceItem > TD1 = new TableData <CInvoiceItem > ( sv , "k" , "" ) ;
+			TableData <CInvoiceItem > TD1 = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			List <CInvoiceItem > Items = TD1.GetItems ( ) ;
 			foreach ( CInvoiceItem Item in Items )
 			{
@@ -1115,7 +1115,7 @@ namespace TelraDor
 				// DataAccess is set on every item, even one that ends up matching no parent.
 				I.DataAccess = this ;
 
-				CInvoiceData Invoice = sb.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+				CInvoiceData Invoice = m_InvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 				if ( Invoice != null )
 				{
 					Invoice . Items . Add ( I ) ;
@@ -1123,7 +1123,7 @@ namespace TelraDor
 				}
 
 				//Maybe this is an item for a given quote
-				CInvoiceData Quote = sd.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+				CInvoiceData Quote = m_SecondInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 				if ( Quote != null )
 				{
 					Quote . Items . Add ( I ) ;
@@ -1131,7 +1131,7 @@ namespace TelraDor
 				}
 				else
 				{
-					CInvoiceData Order = se.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+					CInvoiceData Order = m_ThirdInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 					if ( Order != null )
 					{
 						Order . Items . Add ( I ) ;
@@ -1148,7 +1148,7 @@ namespace TelraDor
 		{
 			get
 			{
-				return sw ;
+				return m_LoadedFlag3 ;
 			}
 		}
 	}

@@ -18,32 +18,32 @@ namespace TelraDor
         /// </summary>
         public void EnsureAllInvoiceDataLoaded()
         {
-            if (sb == null)
+            if (m_InvoiceDataList == null)
             {
-                TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(sv, CGenericTableNames.INVOICES_TABLE_NAME, "");
-                sb = new CInvoiceDataList();
-                bool bOlt = sb.LoadInvoicesFromData(InvoiceData.GetItems(), this);
+                TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.INVOICES_TABLE_NAME, "");
+                m_InvoiceDataList = new CInvoiceDataList();
+                bool bOlt = m_InvoiceDataList.LoadInvoicesFromData(InvoiceData.GetItems(), this);
             }
-            if (sd == null)
+            if (m_SecondInvoiceDataList == null)
             {
-                TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(sv, CGenericTableNames.QUOTES_TABLE_NAME, "");
-                sd = new CInvoiceDataList();
-                bool bOlt = sd.LoadQuotesFromData(InvoiceData.GetItems(), this);
+                TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.QUOTES_TABLE_NAME, "");
+                m_SecondInvoiceDataList = new CInvoiceDataList();
+                bool bOlt = m_SecondInvoiceDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
             }
-            if (se == null)
+            if (m_ThirdInvoiceDataList == null)
             {
-                TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(sv, CGenericTableNames.PORDERS_TABLE_NAME, "");
-                se = new CInvoiceDataList();
-                bool bOlt = se.LoadOrdersFromData(InvoiceData.GetItems(), this);
+                TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.PORDERS_TABLE_NAME, "");
+                m_ThirdInvoiceDataList = new CInvoiceDataList();
+                bool bOlt = m_ThirdInvoiceDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
             }
 
-            if (!sw)
+            if (!m_LoadedFlag3)
             {
                 // The payments are attached to their invoices here.
-                sw = true;
+                m_LoadedFlag3 = true;
                 // The flag is set before this work starts, so the block runs at most once per
                 // object, even if a load below throws.
-                TableData<CPayment> PaymentData = new TableData<CPayment>(sv, CGenericTableNames.PAYMENTS_TABLE_NAME, "");
+                TableData<CPayment> PaymentData = new TableData<CPayment>(m_Connection, CGenericTableNames.PAYMENTS_TABLE_NAME, "");
                 List<CPayment> Payments = PaymentData.GetItems();
                 if (Payments != null)
                 {
@@ -52,7 +52,7 @@ namespace TelraDor
                         string strParentID = Pay.UniqueParentID;
                         // Payments are matched against invoices only. A payment whose parent is
                         // not in the invoice list is dropped.
-                        CInvoiceData inInvoice = sb.InvoiceWithUniqueID(strParentID);
+                        CInvoiceData inInvoice = m_InvoiceDataList.InvoiceWithUniqueID(strParentID);
                         if (inInvoice != null)
                         {
                             inInvoice.AddPaymentFromDB(Pay);
@@ -62,14 +62,14 @@ namespace TelraDor
                 // And we need to set the payments lists for all these invoices even when they have no payments.
                 int n;
                 // Only invoices get a non-null payments list here.
-                for (n = 0; n < sb.NumberOfInvoices; n++)
+                for (n = 0; n < m_InvoiceDataList.NumberOfInvoices; n++)
                 {
-                    CInvoiceData inInvoice = sb.InvoiceAtIndex(n);
+                    CInvoiceData inInvoice = m_InvoiceDataList.InvoiceAtIndex(n);
                     inInvoice.EnsurePaymentsNonNull();
                 }
 
                 // Now the items. *************************************************
-                TableData<CInvoiceItem> ItemData = new TableData<CInvoiceItem>(sv, CGenericTableNames.INVOICE_ITEMS_TABLE_NAME, "");
+                TableData<CInvoiceItem> ItemData = new TableData<CInvoiceItem>(m_Connection, CGenericTableNames.INVOICE_ITEMS_TABLE_NAME, "");
                 List<CInvoiceItem> Items = ItemData.GetItems();
                 // Each item looks in invoices, then quotes, then purchase orders, and goes to the
                 // first list holding its parent ID. An item whose parent is in no list is dropped.
@@ -79,21 +79,21 @@ namespace TelraDor
                     // This is set on every item, including ones that end up attached to no
                     // document.
                     Item.DataAccess = this;
-                    CInvoiceData inInvoice = sb.InvoiceWithUniqueID(strParentID);
+                    CInvoiceData inInvoice = m_InvoiceDataList.InvoiceWithUniqueID(strParentID);
                     if (inInvoice != null)
                     {
                         inInvoice.AddItemFromDB(Item);
                     }
                     else // Possibly it is in the quotes list;
                     {
-                        inInvoice = sd.InvoiceWithUniqueID(strParentID);
+                        inInvoice = m_SecondInvoiceDataList.InvoiceWithUniqueID(strParentID);
                         if (inInvoice != null)
                         {
                             inInvoice.AddItemFromDB(Item);
                         }
                         else // Possibly it is in the Purchase Orders list;
                         {
-                            inInvoice = se.InvoiceWithUniqueID(strParentID);
+                            inInvoice = m_ThirdInvoiceDataList.InvoiceWithUniqueID(strParentID);
                             if (inInvoice != null)
                             {
                                 inInvoice.AddItemFromDB(Item);
@@ -102,19 +102,19 @@ namespace TelraDor
                     }
                 }
                 // Unlike payments, every document kind gets a non-null items list.
-                for (n = 0; n < sb.NumberOfInvoices; n++)
+                for (n = 0; n < m_InvoiceDataList.NumberOfInvoices; n++)
                 {
-                    CInvoiceData inInvoice = sb.InvoiceAtIndex(n);
+                    CInvoiceData inInvoice = m_InvoiceDataList.InvoiceAtIndex(n);
                     inInvoice.EnsureItemsNonNull();
                 }
-                for (n = 0; n < sd.NumberOfInvoices; n++)
+                for (n = 0; n < m_SecondInvoiceDataList.NumberOfInvoices; n++)
                 {
-                    CInvoiceData inInvoice = sd.InvoiceAtIndex(n);
+                    CInvoiceData inInvoice = m_SecondInvoiceDataList.InvoiceAtIndex(n);
                     inInvoice.EnsureItemsNonNull();
                 }
-                for (n = 0; n < se.NumberOfInvoices; n++)
+                for (n = 0; n < m_ThirdInvoiceDataList.NumberOfInvoices; n++)
                 {
-                    CInvoiceData inInvoice = se.InvoiceAtIndex(n);
+                    CInvoiceData inInvoice = m_ThirdInvoiceDataList.InvoiceAtIndex(n);
                     inInvoice.EnsureItemsNonNull();
                 }
 
@@ -141,24 +141,24 @@ namespace TelraDor
         {
             get
             {
-                if (sc == null)
+                if (m_PriceBands == null)
                 {
-                    sc = new PriceBands(this);
+                    m_PriceBands = new PriceBands(this);
                 }
-                return sc;
+                return m_PriceBands;
             }
         }
         public CInvoiceDataList InvoiceDataList
         {
             get
             {
-                if (sb == null)
+                if (m_InvoiceDataList == null)
                 {
-                    sb = new CInvoiceDataList();
+                    m_InvoiceDataList = new CInvoiceDataList();
                     if (UsingADO)
                     {
-                        TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(sv, CGenericTableNames.INVOICES_TABLE_NAME, "");
-                        bool bOlt = sb.LoadInvoicesFromData(InvoiceData.GetItems(), this);
+                        TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.INVOICES_TABLE_NAME, "");
+                        bool bOlt = m_InvoiceDataList.LoadInvoicesFromData(InvoiceData.GetItems(), this);
                     }
                     else
                     {
@@ -166,11 +166,11 @@ namespace TelraDor
                         // A missing element leaves an empty list.
                         if (ThisListElement != null)
                         {
-                            bool bOlt = sb.LoadFromData(ThisListElement, this, CInvoiceData.T_KIND.INVOICE);
+                            bool bOlt = m_InvoiceDataList.LoadFromData(ThisListElement, this, CInvoiceData.T_KIND.INVOICE);
                         }
                     }
                 }
-                return sb;
+                return m_InvoiceDataList;
             }
         }
 
@@ -178,24 +178,24 @@ namespace TelraDor
         {
             get
             {
-                if (sd == null)
+                if (m_SecondInvoiceDataList == null)
                 {
-                    sd = new CInvoiceDataList();
+                    m_SecondInvoiceDataList = new CInvoiceDataList();
                     if (UsingADO)
                     {
-                        TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(sv, CGenericTableNames.QUOTES_TABLE_NAME, "");
-                        bool bOlt = sd.LoadQuotesFromData(InvoiceData.GetItems(), this);
+                        TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.QUOTES_TABLE_NAME, "");
+                        bool bOlt = m_SecondInvoiceDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
                     }
                     else
                     {
                         CSimpleXmlElement ThisListELement = RootElement.GetSimpleXmlElement(CGenericTableNames.QUOTES_TABLE_NAME);
                         if (ThisListELement != null)
                         {
-                            bool bOlt = sd.LoadFromData(ThisListELement, this, CInvoiceData.T_KIND.QUOTE);
+                            bool bOlt = m_SecondInvoiceDataList.LoadFromData(ThisListELement, this, CInvoiceData.T_KIND.QUOTE);
                         }
                     }
                 }
-                return sd;
+                return m_SecondInvoiceDataList;
             }
         }
 
@@ -203,18 +203,18 @@ namespace TelraDor
         {
             get
             {
-                if (se == null)
+                if (m_ThirdInvoiceDataList == null)
                 {
-                    se = new CInvoiceDataList();
+                    m_ThirdInvoiceDataList = new CInvoiceDataList();
                     // For a dataset not using ADO the orders list stays empty.
                     if (UsingADO)
                     {
-                        TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(sv, CGenericTableNames.PORDERS_TABLE_NAME, "");
-                        se = new CInvoiceDataList();
-                        se.LoadOrdersFromData(InvoiceData.GetItems(), this);
+                        TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.PORDERS_TABLE_NAME, "");
+                        m_ThirdInvoiceDataList = new CInvoiceDataList();
+                        m_ThirdInvoiceDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
                     }
                 }
-                return se;
+                return m_ThirdInvoiceDataList;
             }
         }
 
@@ -222,32 +222,32 @@ namespace TelraDor
         {
             get
             {
-                if (sq)
+                if (m_LoadedFlag2)
                 {
-                    return sn;
+                    return m_DefaultText;
                 }
                 // Cached after the first read. The stored symbol is trimmed and cut to three
                 // characters, so " EURO" becomes "EUR".
-                sn = RootElement.GetElement(CGenericTableNames.CONTROL_TABLE_NAME, CI18nNumeric.DEFAULT_SYMBOL).Trim();
-                if (sn.Length > 3)
+                m_DefaultText = RootElement.GetElement(CGenericTableNames.CONTROL_TABLE_NAME, CI18nNumeric.DEFAULT_SYMBOL).Trim();
+                if (m_DefaultText.Length > 3)
                 {
-                    sn = sn.Substring(0, 3);
+                    m_DefaultText = m_DefaultText.Substring(0, 3);
                 }
 
-                sq = true;
-                return sn;
+                m_LoadedFlag2 = true;
+                return m_DefaultText;
             }
             set
             {
                 // This won't be saved immediately. Do so only when you call the save against the control table
-                sq = true;
-                sn = value.Trim();
+                m_LoadedFlag2 = true;
+                m_DefaultText = value.Trim();
                 // The setter does not cut: an empty or over-long value is replaced by the default,
                 // so "EURO" gives the default, not "EUR". The value must not be null, because Trim
                 // would throw.
-                if ((sn.Length == 0) || (sn.Length > 3))
+                if ((m_DefaultText.Length == 0) || (m_DefaultText.Length > 3))
                 {
-                    sn = CI18nNumeric.DEFAULT_SYMBOL;
+                    m_DefaultText = CI18nNumeric.DEFAULT_SYMBOL;
                 }
             }
         }
@@ -256,49 +256,49 @@ namespace TelraDor
         {
             get
             {
-                if (sf == null)
+                if (m_ProductList == null)
                 {
-                    sf = new ProductDataList();
+                    m_ProductList = new ProductDataList();
                     if (UsingADO)
                     {
-                        TableData<ProductData> ProductData = new TableData<ProductData>(sv, CGenericTableNames.PRODUCTS_TABLE_NAME, "");
-                        bool bOlt = sf.LoadFromData(ProductData.GetItems());
+                        TableData<ProductData> ProductData = new TableData<ProductData>(m_Connection, CGenericTableNames.PRODUCTS_TABLE_NAME, "");
+                        bool bOlt = m_ProductList.LoadFromData(ProductData.GetItems());
                     }
                     else
                     {
                         CSimpleXmlElement ThisProdElement = RootElement.GetSimpleXmlElement(CGenericTableNames.PRODUCT_TABLE_NAME);
                         if (ThisProdElement != null)
                         {
-                            sf.LoadFromData(ThisProdElement, false);
+                            m_ProductList.LoadFromData(ThisProdElement, false);
                         }
                     }
                 }
-                return sf;
+                return m_ProductList;
             }
         }
         public string TaxName
         {
             get
             {
-                if (sp)
+                if (m_LoadedFlag1)
                 {
-                    return so;
+                    return m_ExtraText;
                 }
-                so = RootElement.GetElement(CGenericTableNames.CONTROL_TABLE_NAME, CUikAccessor.TAX).Trim();
-                sp = true;
+                m_ExtraText = RootElement.GetElement(Resource.TAX_TOPLEVEL, CUikAccessor.TAX).Trim();
+                m_LoadedFlag1 = true;
                 // Empty falls back to the TAX string only on the first load. An empty value set
                 // through the setter stays empty.
-                if (so == "")
+                if (m_ExtraText == "")
                 {
-                    so = CUikAccessor.TAX;
+                    m_ExtraText = CUikAccessor.TAX;
                 }
-                return so;
+                return m_ExtraText;
             }
             set
             {
                 // This won't be saved immediately. Do so only when you call the save against the control table
-                sp = true;
-                so = value.Trim();
+                m_LoadedFlag1 = true;
+                m_ExtraText = value.Trim();
             }
         }
         public CCustomerData ContactRecord(String CompanyName, CCustomerData.T_TYPE DataType)
@@ -594,7 +594,7 @@ namespace TelraDor
                 CDataAccess DataAccess = CreateDBAccessObject(ThePath, FileName, false);
 
                 bool bDefault = false;
-                bool bSucceeded = BringCustomerDataUpToDate(DataAccess, ref bDefault);
+                bool bSucceeded = UpdateDatabase(DataAccess, ref bDefault);
                 // Null is returned when the copy or the upgrade fails.
                 if (bSucceeded)
                 {
@@ -865,7 +865,7 @@ namespace TelraDor
             CopyCustomer.Clear();
         }
 
-        static bool MyColumn(IVistaDBTableSchema Schema, String ColumnName)
+        static bool DoesFieldExist(IVistaDBTableSchema Schema, String ColumnName)
         {
             try
             {
@@ -883,7 +883,7 @@ namespace TelraDor
 
         // This routine checks to see what the last used number for a Primary Key identity has been. It is only used on tables where the primary key is an int, and where there
         // is only one such column otherwise it will fail.
-        static private void MyResetPrimaryKeys(IVistaDBDatabase DB, IVistaDBTableSchema Schema)
+        static private void PrepareTableSchema(IVistaDBDatabase DB, IVistaDBTableSchema Schema)
         {
             bool bHasIntID = false;
             int IntID = 0;

@@ -88,7 +88,7 @@ namespace TelraDor
             bool NeedsPacking = false;
 
             //create/upgrade database objects
-            bool ok = UpdateDBStructure(Access, ref NeedsPacking);
+            bool ok = UpdateDatabase(Access, ref NeedsPacking);
 
             if (!ok)
             {
@@ -488,7 +488,7 @@ namespace TelraDor
         #region properties
         public bool ReadOnly
         {
-            get => rv;
+            get => m_ReadOnlyData;
         }
         #endregion
         public void Dispose()

@@ -5,8 +5,8 @@ using System.Collections;
 using System.Data;
 using System.Data.OleDb;
 using System.Drawing;
-using SliQUtilities;
-using SliQDatabaseUtilities;
+using PelviMexUtilities;
+using PelviMexDatabaseUtilities;
 using DataUtilities;
 using System.ComponentModel;      
 
@@ -36,7 +36,7 @@ namespace TelraDor
         private CVATRates m_VATRates;
         private CPaymentTerms m_PaymentTerms;
         private CCompanyData m_CompanyData;
-        private CSliQInvoicingOptions m_Options;
+        private CPelviMexInvoicingOptions m_Options;
         private CAppConfiguration m_AppConfiguration;
         private bool m_LoadedFlag1;
         private bool m_LoadedFlag2;
@@ -105,7 +105,7 @@ namespace TelraDor
         {
 
             TableData<StringData> Table = new TableData<StringData>(m_Connection,
-                SliQDatabaseUtilities.TableName.tn_PRODUCTSUPPLIERS, "");
+                PelviMexDatabaseUtilities.TableName.tn_PRODUCTSUPPLIERS, "");
 
             List<StringData> Result = Table.GetItems("  WHERE ProductUniqueID = '" + QuoteSqlText(ProductID) + "'" );
 
@@ -118,7 +118,7 @@ namespace TelraDor
         {
 
             TableData<DecimalData> Table = new TableData<DecimalData>(m_Connection,
-                SliQDatabaseUtilities.TableName.tn_PURCHASESDATA, "");
+                PelviMexDatabaseUtilities.TableName.tn_PURCHASESDATA, "");
 
             // Only rows with OrderComplete=0 count. Their DecimalData values are summed, so rows
             // of 3 and 2.5 give 5.5. A null result gives 0.
@@ -153,7 +153,7 @@ namespace TelraDor
 
         public List<Password> GetPasswords()
         {
-            TableData<Password> Table = new TableData<Password>(m_Connection, SliQDatabaseUtilities.TableName.tn_PASSWORDS, "");
+            TableData<Password> Table = new TableData<Password>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_PASSWORDS, "");
 
             List<Password> Result = Table.GetItems();
 
@@ -161,14 +161,14 @@ namespace TelraDor
         }
         public void Save(Password Pwd)
         {
-            TableData<Password> Table = new TableData<Password>(m_Connection, SliQDatabaseUtilities.TableName.tn_PASSWORDS, "");
+            TableData<Password> Table = new TableData<Password>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_PASSWORDS, "");
 
             Table.SaveItem(Pwd);
 
         }
         public void Delete(Password Pwd)
         {
-            TableData<Password> Table = new TableData<Password>(m_Connection, SliQDatabaseUtilities.TableName.tn_PASSWORDS, "");
+            TableData<Password> Table = new TableData<Password>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_PASSWORDS, "");
 
             bool Result = Table.DeleteItem(Pwd);
 
@@ -177,7 +177,7 @@ namespace TelraDor
         {
             List<ContactDetail> L = new List<ContactDetail>();
 
-            TableData<ContactDetail> Table = new TableData<ContactDetail>(m_Connection, SliQDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
+            TableData<ContactDetail> Table = new TableData<ContactDetail>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
             string ForCustomerStr = "true";
             if (!ForCustomer)
                 ForCustomerStr = "false";
@@ -192,7 +192,7 @@ namespace TelraDor
         {
             List<AddressData> L = new List<AddressData>();
 
-            TableData<AddressData> Table = new TableData<AddressData>(m_Connection, SliQDatabaseUtilities.TableName.tn_ADDRESSDATA, "");
+            TableData<AddressData> Table = new TableData<AddressData>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_ADDRESSDATA, "");
 
             string MainStr = "true";
             if (!Main)
@@ -221,7 +221,7 @@ namespace TelraDor
         {
             List<FileAttachment> TheAttachments = new List<FileAttachment>();
             TheAttachments = Attachments.GetAttachments(m_Connection,
-                SliQDatabaseUtilities.TableName.tn_ATTACHMENTS);
+                PelviMexDatabaseUtilities.TableName.tn_ATTACHMENTS);
             return TheAttachments;
         }
 
@@ -298,7 +298,7 @@ namespace TelraDor
             if (m_FileNamePrefixes == null)
             {
                 TableData<FileNamePrefixData> Table = new TableData<FileNamePrefixData>(m_Connection,
-               SliQDatabaseUtilities.TableName.tn_FILENAMEPREFIXES, "");
+               PelviMexDatabaseUtilities.TableName.tn_FILENAMEPREFIXES, "");
 
                 List<FileNamePrefixData> lx = Table.GetItems();
 
@@ -320,7 +320,7 @@ namespace TelraDor
             if (m_StandardPrefixes == null)
             {
                 TableData<PrefixData> Table = new TableData<PrefixData>(m_Connection,
-                    SliQDatabaseUtilities.TableName.tn_PREFIXES, "");
+                    PelviMexDatabaseUtilities.TableName.tn_PREFIXES, "");
 
 
                 int  Count = 0;
@@ -807,7 +807,7 @@ namespace TelraDor
         }
 
 
-        public SliQDatabaseUtilities.CSliQConnection Connection
+        public PelviMexDatabaseUtilities.CSliQConnection Connection
         {
             get
             {
@@ -1223,7 +1223,7 @@ namespace TelraDor
                     TestConnection.Open();
 
                     // Now test a read of the VAT rates table.
-                    TableData<CVATRate> VATTable = new TableData<CVATRate>(TestConnection, SliQDatabaseUtilities.TableName.tn_CVATRATE, "");
+                    TableData<CVATRate> VATTable = new TableData<CVATRate>(TestConnection, PelviMexDatabaseUtilities.TableName.tn_CVATRATE, "");
 
                     if (CheckForExistingData)
                     {
@@ -1373,7 +1373,7 @@ namespace TelraDor
 
         public void Save(CPayment Data)
         {
-            TableData<CPayment> Table = new TableData<CPayment>(m_Connection, SliQDatabaseUtilities.TableName.tn_PAYMENTDATA, "");
+            TableData<CPayment> Table = new TableData<CPayment>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_PAYMENTDATA, "");
 
             bool Result = Table.SaveItem(Data);
 
@@ -1382,7 +1382,7 @@ namespace TelraDor
 
         public void Save(AddressData Data)
         {
-            TableData<AddressData> Table = new TableData<AddressData>(m_Connection, SliQDatabaseUtilities.TableName.tn_ADDRESSDATA, "");
+            TableData<AddressData> Table = new TableData<AddressData>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_ADDRESSDATA, "");
 
             Table.SaveItem(Data);
 
@@ -1390,7 +1390,7 @@ namespace TelraDor
 
         public void Save(ContactDetail Data)
         {
-            TableData<ContactDetail> Table = new TableData<ContactDetail>(m_Connection, SliQDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
+            TableData<ContactDetail> Table = new TableData<ContactDetail>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
 
             bool Result = Table.SaveItem(Data);
 
@@ -1398,7 +1398,7 @@ namespace TelraDor
 
         public void Delete(ContactDetail Data)
         {
-            TableData<ContactDetail> Table = new TableData<ContactDetail>(m_Connection, SliQDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
+            TableData<ContactDetail> Table = new TableData<ContactDetail>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
 
             bool Result = Table.DeleteItem(Data);
 
@@ -1425,7 +1425,7 @@ namespace TelraDor
         public void AddData(List<AddressData> Data)
         {
             TableData<AddressData> Table = new TableData<AddressData>(m_Connection, 
-                        SliQDatabaseUtilities.TableName.tn_ADDRESSDATA, "");
+                        PelviMexDatabaseUtilities.TableName.tn_ADDRESSDATA, "");
 
             Table.AddItems(Data);
         }
@@ -1433,14 +1433,14 @@ namespace TelraDor
         public void AddData(List<ContactDetail> Data)
         {
             TableData<ContactDetail> Table = new TableData<ContactDetail>(m_Connection, 
-                                    SliQDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
+                                    PelviMexDatabaseUtilities.TableName.tn_CONTACTDETAILS, "");
 
             bool Result = Table.AddItems(Data);
         }
 
         public void AddData(List<CPayment> Data)
         {
-            TableData<CPayment> Table = new TableData<CPayment>(m_Connection, SliQDatabaseUtilities.TableName.tn_PAYMENTDATA, "");
+            TableData<CPayment> Table = new TableData<CPayment>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_PAYMENTDATA, "");
 
 
             bool Result = Table.AddItems(Data);
@@ -1449,7 +1449,7 @@ namespace TelraDor
 
         public void Save(CVATRate Data)
         {
-            TableData<CVATRate> Table = new TableData<CVATRate>(m_Connection, SliQDatabaseUtilities.TableName.tn_CVATRATE, "");
+            TableData<CVATRate> Table = new TableData<CVATRate>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_CVATRATE, "");
 
 
             bool Result = Table.SaveItem(Data);
@@ -1459,7 +1459,7 @@ namespace TelraDor
 
         public void AddVATRates(List<CVATRate> Data)
         {
-            TableData<CVATRate> Table = new TableData<CVATRate>(m_Connection, SliQDatabaseUtilities.TableName.tn_CVATRATE, "");
+            TableData<CVATRate> Table = new TableData<CVATRate>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_CVATRATE, "");
 
             bool Result = Table.AddItems(Data);
 
@@ -1468,7 +1468,7 @@ namespace TelraDor
 
         public void DeleteAllVATRates()
         {
-            TableData<CVATRate> Table = new TableData<CVATRate>(m_Connection, SliQDatabaseUtilities.TableName.tn_CVATRATE, "");
+            TableData<CVATRate> Table = new TableData<CVATRate>(m_Connection, PelviMexDatabaseUtilities.TableName.tn_CVATRATE, "");
 
             // Every VAT rate row is removed. AddVATRates is the usual follow-up to refill the
             // table.
@@ -1498,7 +1498,7 @@ namespace TelraDor
         public void AddStandardPrefixes(List<PrefixData> Data)
         {
             TableData<PrefixData> Table = new TableData<PrefixData>(m_Connection,
-                            SliQDatabaseUtilities.TableName.tn_PREFIXES, "");
+                            PelviMexDatabaseUtilities.TableName.tn_PREFIXES, "");
 
             Table.AddItems(Data);
         }
@@ -1507,7 +1507,7 @@ namespace TelraDor
         public void DeleteAllFileNamePrefixes()
         {
             TableData<FileNamePrefixData> Table = new TableData<FileNamePrefixData>(m_Connection,
-                    SliQDatabaseUtilities.TableName.tn_FILENAMEPREFIXES, "");
+                    PelviMexDatabaseUtilities.TableName.tn_FILENAMEPREFIXES, "");
 
             Table.DeleteAllItems();
         }
@@ -1515,7 +1515,7 @@ namespace TelraDor
         public void AddFileNamePrefixes(List<FileNamePrefixData> Data)
         {
             TableData<FileNamePrefixData> Table = new TableData<FileNamePrefixData>(m_Connection,
-                            SliQDatabaseUtilities.TableName.tn_FILENAMEPREFIXES, "");
+                            PelviMexDatabaseUtilities.TableName.tn_FILENAMEPREFIXES, "");
 
             Table.AddItems(Data);
         }
@@ -1524,7 +1524,7 @@ namespace TelraDor
         public void DeleteAllStandardPrefixes()
         {
             TableData<PrefixData> Table = new TableData<PrefixData>(m_Connection,
-                    SliQDatabaseUtilities.TableName.tn_PREFIXES, "");
+                    PelviMexDatabaseUtilities.TableName.tn_PREFIXES, "");
 
             Table.DeleteAllItems();
         }
@@ -1532,7 +1532,7 @@ namespace TelraDor
         public void Save(LogosData Data)
         {
             TableData<LogosData> Table = new TableData<LogosData>(m_Connection,
-                        SliQDatabaseUtilities.TableName.tn_LOGODATA, "");
+                        PelviMexDatabaseUtilities.TableName.tn_LOGODATA, "");
 
             // This does the same as SaveItemAsFirstEntry(LogosData) below.
             bool Result = Table.SaveItemAsFirstEntry(Data);
@@ -1542,7 +1542,7 @@ namespace TelraDor
         public void DeleteLogos()
         {
             TableData<LogosData> Table = new TableData<LogosData>(m_Connection, 
-                        SliQDatabaseUtilities.TableName.tn_LOGODATA, "");
+                        PelviMexDatabaseUtilities.TableName.tn_LOGODATA, "");
 
             // Every logo row is removed, not just the first entry.
             Table.DeleteAllItems();
@@ -1551,7 +1551,7 @@ namespace TelraDor
         public void DeleteAllPaymentTerms()
         {
             TableData<CPaymentTerm> Table = new TableData<CPaymentTerm>(m_Connection,
-                        SliQDatabaseUtilities.TableName.tn_TERMSDATA, "");
+                        PelviMexDatabaseUtilities.TableName.tn_TERMSDATA, "");
 
             Table.DeleteAllItems();
         }
@@ -1559,7 +1559,7 @@ namespace TelraDor
         public void Save(CPaymentTerm Term)
         {
             TableData<CPaymentTerm> Table = new TableData<CPaymentTerm>(m_Connection,
-                SliQDatabaseUtilities.TableName.tn_TERMSDATA, "");
+                PelviMexDatabaseUtilities.TableName.tn_TERMSDATA, "");
 
             Table.SaveItem(Term);
 
@@ -1568,7 +1568,7 @@ namespace TelraDor
         public void AddPaymentTerms(List<CPaymentTerm> Data)
         {
             TableData<CPaymentTerm> Table = new TableData<CPaymentTerm>(m_Connection,
-                    SliQDatabaseUtilities.TableName.tn_TERMSDATA, "");
+                    PelviMexDatabaseUtilities.TableName.tn_TERMSDATA, "");
 
             bool Result = Table.AddItems(Data);
 
@@ -1580,7 +1580,7 @@ namespace TelraDor
         public void SaveItemAsFirstEntry(LogosData Data)
         {
             TableData<LogosData> Table = new TableData<LogosData>(m_Connection, 
-                SliQDatabaseUtilities.TableName.tn_LOGODATA, "");
+                PelviMexDatabaseUtilities.TableName.tn_LOGODATA, "");
 
             Table.SaveItemAsFirstEntry(Data);
 
@@ -1589,7 +1589,7 @@ namespace TelraDor
         public void SaveItemAsFirstEntry(CManagement Data)
         {
             TableData<CManagement> Table = new TableData<CManagement>(m_Connection,
-                                    SliQDatabaseUtilities.TableName.tn_MANAGEMENT, "");
+                                    PelviMexDatabaseUtilities.TableName.tn_MANAGEMENT, "");
 
             bool Result = Table.SaveItemAsFirstEntry(Data);
 

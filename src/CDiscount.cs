@@ -1,5 +1,5 @@
 using System;
-using SliQUtilities;
+using PelviMexUtilities;
 using System.Collections.Generic;
 
 namespace TelraDor

@@ -3,8 +3,8 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
 
-using SliQDatabaseUtilities;
-using SliQUtilities;
+using PelviMexDatabaseUtilities;
+using PelviMexUtilities;
 
 namespace TelraDor
 {

@@ -3,8 +3,8 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using SliQDatabaseUtilities;
-using SliQUtilities;
+using PelviMexDatabaseUtilities;
+using PelviMexUtilities;
 
 namespace TelraDor
 {

@@ -2,8 +2,8 @@ using System.Data.SqlClient;
 using System.Windows.Forms;
 using System.Collections.Generic;
 
-using SliQDatabaseUtilities;
-using SliQUtilities;
+using PelviMexDatabaseUtilities;
+using PelviMexUtilities;
 
 namespace TelraDor
 {

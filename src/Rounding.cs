@@ -1,6 +1,7 @@
 namespace TelraDor
 {
     using PelviMexDatabaseUtilities;
+    using PelviMexUtilities;
     using System;
     using System.Data;
 
