@@ -413,3 +413,167 @@ namespace TelraDor
    //---------------------
    }
    }
+
+
+//------------------------------------------------------------------------------
+namespace TelraDor
+   {
+   /// <summary>
+   /// The invoices (and credit notes) of a data file in their default order: by date, earliest
+   /// first, and for one date in the order of the invoice list (table row order). With a filter,
+   /// only the invoices that meet all its conditions are kept; without one (null), all of them.
+   /// A database file has all its documents loaded first, with their lines and payments, so that
+   /// the paid and overdue tests see complete invoices.
+   /// </summary>
+   public sealed class
+   CInvoiceReportData
+   :
+   System.Collections.Generic.IEnumerable<CInvoiceData>
+   {
+   private
+   System.Collections.Generic.List<CInvoiceData>
+   listInvoices = new System.Collections.Generic.List<CInvoiceData>();
+
+
+   //--------------------
+   public
+   CInvoiceReportData( CDataAccess DataAccess,
+                       CInvoiceReportFilter Filter )
+      {
+      if( DataAccess.UsingADO )
+         {
+         DataAccess.EnsureAllInvoiceDataLoaded();
+         }
+
+      CInvoiceDataList
+      TheInvoices = DataAccess.InvoiceDataList;
+
+      for( int I = 0; I < TheInvoices.NumberOfInvoices; I++ )
+         {
+         CInvoiceData
+         TheInvoice = TheInvoices.InvoiceAtIndex( I );
+
+         if( Filter == null || Passes( TheInvoice, Filter ) )
+            {
+            listInvoices.Add( TheInvoice );
+            }
+         }
+
+      CInvoiceDataList.SortIntoDateOrder( listInvoices );
+      }
+
+
+   //-----------------------------------------
+   // The customer test compares the customer's company name with SpecificCustomer, ignoring
+   // case. The dates are compared without the time of day: SpecifiedDates keeps FromDate to
+   // ToDate inclusive, ThisMonth and LastMonth the calendar month of today and the one before.
+   // The search string (held lower case) must occur in the lower-cased invoice number, customer
+   // name or notes. The purchase order and supplier settings do not apply to invoices.
+   private
+   static
+   bool
+   Passes( CInvoiceData TheInvoice,
+           CInvoiceReportFilter Filter )
+      {
+      CCustomerData
+      Customer = TheInvoice.CustomerData;
+
+      if( !Filter.AnyCustomer )
+         {
+         if( Customer == null
+             ||
+             !string.Equals( Customer.CompanyName.Trim(), Filter.SpecificCustomer, StringComparison.CurrentCultureIgnoreCase ) )
+            {
+            return( false );
+            }
+         }
+
+      DateTime
+      TheDate = TheInvoice.Date.Date;
+
+      switch( Filter.DateCriterion )
+         {
+         case CInvoiceReportFilter.T_DATE_SPECIFIER.SpecifiedDates:
+            if( TheDate < Filter.FromDate.Date || TheDate > Filter.ToDate.Date )
+               {
+               return( false );
+               }
+            break;
+
+         case CInvoiceReportFilter.T_DATE_SPECIFIER.ThisMonth:
+            if( TheDate.Year != DateTime.Today.Year || TheDate.Month != DateTime.Today.Month )
+               {
+               return( false );
+               }
+            break;
+
+         case CInvoiceReportFilter.T_DATE_SPECIFIER.LastMonth:
+            DateTime
+            LastMonth = DateTime.Today.AddMonths( -1 );
+            if( TheDate.Year != LastMonth.Year || TheDate.Month != LastMonth.Month )
+               {
+               return( false );
+               }
+            break;
+         }
+
+      switch( Filter.PaidFilter )
+         {
+         case CInvoiceReportFilter.T_PAID_FILTER.PaidOnly:
+            if( !TheInvoice.PaidinFull )
+               {
+               return( false );
+               }
+            break;
+
+         case CInvoiceReportFilter.T_PAID_FILTER.UnPaidOnly:
+            if( TheInvoice.PaidinFull )
+               {
+               return( false );
+               }
+            break;
+
+         case CInvoiceReportFilter.T_PAID_FILTER.OverdueOnly:
+            if( !TheInvoice.OverDue )
+               {
+               return( false );
+               }
+            break;
+         }
+
+      if( Filter.SearchString != "" )
+         {
+         string
+         CustomerName = ( Customer == null ) ? "" : Customer.CompanyName;
+
+         if( !TheInvoice.InvoiceID.ToLower().Contains( Filter.SearchString )
+             &&
+             !CustomerName.ToLower().Contains( Filter.SearchString )
+             &&
+             !TheInvoice.Notes.ToLower().Contains( Filter.SearchString ) )
+            {
+            return( false );
+            }
+         }
+
+      return( true );
+      }
+
+
+   //-----------------------------------------
+   public
+   System.Collections.Generic.IEnumerator<CInvoiceData>
+   GetEnumerator()
+      {
+      return( listInvoices.GetEnumerator() );
+      }
+
+
+   //-----------------------------------------
+   System.Collections.IEnumerator
+   System.Collections.IEnumerable.GetEnumerator()
+      {
+      return( GetEnumerator() );
+      }
+   }
+   }

@@ -165,12 +165,12 @@ namespace TelraDor
                 // key, picks the case. Several keys can share one field name:
                 // "<credit_note_balance>", "<quote_balance>" and "<order_balance>" all map to
                 // balance.
-                string ReplaceWith = Fields[key];
+                string ReplaceWith = HtmlConvert ? key.Replace("<", "&lt;").Replace(">", "&gt;") : key;
 
                 try
                 {
                     // What is the field name corresponding to the current key
-                    switch (ReplaceWith)
+                    switch (Fields[key])
                     {
                         case ("balance"):
 
@@ -375,12 +375,12 @@ namespace TelraDor
         {
             foreach (var key in Fields.Keys)
             {
-                string ReplaceWith = Fields[key];
+                string ReplaceWith = HtmlConvert ? key.Replace("<", "&lt;").Replace(">", "&gt;") : key;
 
                 try
                 {
                     // What is the field name corresponding to the current key
-                    switch (ReplaceWith)
+                    switch (Fields[key])
                     {          
 
                         case ("company_name"):
@@ -513,12 +513,12 @@ namespace TelraDor
         {
             foreach (var key in Fields.Keys)
             {
-                string ReplaceWith = Fields[key];
+                string ReplaceWith = HtmlConvert ? key.Replace("<", "&lt;").Replace(">", "&gt;") : key;
 
                 try
                 {
                     // What is the field name corresponding to the current key
-                    switch (ReplaceWith)
+                    switch (Fields[key])
                     {
 
                         case ("company_name"):
