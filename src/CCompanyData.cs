@@ -61,6 +61,7 @@ namespace TelraDor
         public string Name
         {
             get { return m_Name; }
+            set { m_Name = value; }
         }
 
         public string Address

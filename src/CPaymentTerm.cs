@@ -46,6 +46,16 @@ namespace TelraDor
             set { m_ID = value; }
         }
 
+        public string Description
+        {
+            set { m_Description = value; }
+        }
+
+        public int Days
+        {
+            set { m_Days = value; }
+        }
+
         #endregion properties
 
         /// <summary>

@@ -58,6 +58,7 @@ namespace TelraDor
         public int DefaultPaymentTermIndex
         {
             get { return m_DefaultPaymentTermIndex; }
+            set { m_DefaultPaymentTermIndex = value; }
         }
 
         #endregion properties
