@@ -58,7 +58,7 @@ namespace TelraDor
                             age = 0;
                         }
                         // Bands use DaysOverdue, not the age at ToDate. With Age1 30, Age2 60 and
-                        // Age3 90: 30 days goes to 0-30, 59 to 31-60, 60 to 61-90 and 91 to over
+                        // Age3 90: 30 days goes to 0-30, 60 to 31-60, 90 to 61-90 and 91 to over
                         // 90. Credit notes and invoices not yet overdue go to the current balance.
                         if (!Invoice.IsCreditNote && Invoice.DaysOverdue>0)
                         {
@@ -72,7 +72,7 @@ namespace TelraDor
                                 m0to30DaysOwed = m0to30DaysOwed + Invoice.Outstanding;
                                 
                             }
-                            else if (DaysOverdue < CD.Age2)
+                            else if (DaysOverdue <= CD.Age2)
                             {
                                 //60 days
                                 m31to60DaysOwed = m31to60DaysOwed + Invoice.Outstanding;

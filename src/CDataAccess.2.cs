@@ -1072,7 +1072,7 @@ namespace TelraDor
 			if ( Data . UniqueID != "" )
 			{
 				TableData <CPayment > TD = new TableData <CPayment > ( m_Connection , "o" , "" ) ;
-				List <CPayment > Payments = TD.GetItems ( "UniqueParentID" , Data.UniqueID ) ;
+				List <CPayment > Payments = TD.GetItems ( A.b.av(6969) , Data.UniqueID ) ;
 				ArrayList PaymentsList = new ArrayList ( ) ;
 				PaymentsList . AddRange ( Payments ) ;
 				return PaymentsList ;

@@ -260,6 +260,7 @@ namespace TelraDor
         public int PaymentTerm
         {
             get { return m_PaymentTerm; }
+            set { m_PaymentTerm = value; }
         }
 
         public int TermType

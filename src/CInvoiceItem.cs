@@ -84,6 +84,11 @@ namespace TelraDor
             set { m_VATRate = value; }
         }
 
+        public CDiscount Discount
+        {
+            set { m_Discount = value; }
+        }
+
         /// <summary>
         /// Quantity times unit price, rounded to 2 places, less the discount, rounded to 2 places
         /// under the current rounding mode. The discount is taken from the size of the line and

@@ -245,7 +245,7 @@ namespace TelraDor
         {
             // Row column names differ from these XML element names for date, reference and kind,
             // so the two forms use separate names. The XML form carries neither ID nor parent ID.
-            CSimpleXmlElement element = Element.AddChildElement(A.b.av(1643), this.date.ToShortDateString());
+            CSimpleXmlElement element = Element.AddChildElement(A.b.av(1643), this.date.ToString("d", CNumericGlobalization.BritishFormat()));
             // British number format keeps the decimal separator fixed regardless of the machine's
             // culture.
             CSimpleXmlElement element2 = Element.AddChildElement(A.b.av(6814), this.amount.ToString(CNumericGlobalization.BritishFormat()));
