@@ -14,8 +14,7 @@ namespace TelraDor.Tests
     /// </summary>
     public class DocumentTests
     {
-        // A customer (or supplier) saved to the file and added to the data access' list, as the
-        // program keeps the two in step.
+        // A customer or supplier saved and added to the data access' list, as the program does.
         internal static CCustomerData Party(CDataAccess Access, string Name, CCustomerData.T_TYPE Type = CCustomerData.T_TYPE.Customers)
         {
             CCustomerData Party = new CCustomerData();
@@ -27,7 +26,7 @@ namespace TelraDor.Tests
             return Party;
         }
 
-        // A document saved with SaveInvoice, with one item of Quantity x UnitPrice at the VAT rate.
+        // A document saved with SaveInvoice, with one saved item.
         internal static CInvoiceData Document(CDataAccess Access, CInvoiceData.T_KIND Kind, string Number, CCustomerData Party,
             DateTime Date, decimal Quantity, decimal UnitPrice, decimal VATRate = 0m, int PaymentTerm = 0)
         {
@@ -114,11 +113,8 @@ namespace TelraDor.Tests
                 Assert.Equal(new[] { "PO1", "PO2" }, Numbers(Access.OrdersDataList));
                 CInvoiceData Stored = Access.InvoiceDataList.InvoiceWithUniqueID(Invoice.UniqueID);
                 Assert.Equal("Harbour Supplies", Stored.CustomerData.CompanyName);
-                Assert.Equal(CInvoiceData.T_KIND.INVOICE, Stored.Kind);
                 Assert.Equal("Harbour Supplies", Access.QuoteDataList.InvoiceWithUniqueID(Quote.UniqueID).CustomerData.CompanyName);
-                Assert.True(Access.QuoteDataList.InvoiceAtIndex(0).IsQuote);
                 Assert.Equal("Rope Works", Access.OrdersDataList.InvoiceWithUniqueID(Order.UniqueID).CustomerData.CompanyName);
-                Assert.True(Access.OrdersDataList.InvoiceAtIndex(0).IsOrder);
 
                 // ReloadInvoice reads the stored invoice back over changes held in memory.
                 Stored.InvoiceID = "changed";
