@@ -591,7 +591,7 @@ namespace TelraDor
 
             if (CFileUtilities.CopyFile(RefPath, FullFileName))
             {
-                CDataAccess DataAccess = CreateDBAccessObject(ThePath, FileName, false);
+                CDataAccess DataAccess = CreateDBAccessObject(ThePath, Path.GetFileName(FullFileName), false);
 
                 bool bDefault = false;
                 bool bSucceeded = UpdateDatabase(DataAccess, ref bDefault);

@@ -1,6 +1,9 @@
 -- Schema of a new company file. The build turns this into the reference database
 -- (Resource.VAT_RATE_DB, VATRates.db5) with the sqlite3 tool; CreateDefaultDBAccessObject copies it.
 -- Single-letter tables are the names the data access code gives them.
+-- Pages of 16 KB: RePackNeeded reports a file with pages under 10 KB (SQLite's default is 4 KB) as
+-- needing a repack, which a new company file does not.
+PRAGMA page_size = 16384;
 
 -- Invoicing options (first row), invoices, quotes, purchase orders, recurring transactions and their items
 CREATE TABLE "a" (ID INTEGER PRIMARY KEY AUTOINCREMENT, UserName TEXT, PDFFileNamePrefix TEXT, DefaultPaymentTermIndex INTEGER);
