@@ -19,7 +19,10 @@ namespace TelraDor.Example
             string Folder = Path.GetFullPath(Args[0]);
             const string FileName = "Example.db5";
             CDataAccess.StartupPath = Path.GetDirectoryName(typeof(Program).Assembly.Location);
-            File.Delete(Path.Combine(Folder, FileName));
+            if (File.Exists(Path.Combine(Folder, FileName)))
+            {
+                File.Delete(Path.Combine(Folder, FileName));
+            }
 
             CDataAccess Access = CDataAccess.CreateDefaultDBAccessObject(Folder, FileName);
             if (Access == null)
