@@ -43,8 +43,14 @@ CREATE TABLE "x" (ID INTEGER PRIMARY KEY AUTOINCREMENT, LastRemindTime DATETIME,
 CREATE TABLE "u" (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, Definition TEXT);
 CREATE TABLE "v" (ID INTEGER PRIMARY KEY AUTOINCREMENT, Version INTEGER, Definition TEXT);
 CREATE TABLE "Attachments" (ID INTEGER PRIMARY KEY AUTOINCREMENT, UniqueID TEXT, Filename TEXT, Data BLOB, EmailOff BIT);
--- E-mail templates (the caller names the table a template is saved in)
-CREATE TABLE "EmailTemplates" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
+-- E-mail templates, a table per default template (the caller names the table a template is saved in)
+CREATE TABLE "ReceiptEmailTemplate" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
+CREATE TABLE "ReminderEmailTemplate" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
+CREATE TABLE "InvoiceEmailTemplate" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
+CREATE TABLE "QuoteEmailTemplate" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
+CREATE TABLE "OrderEmailTemplate" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
+CREATE TABLE "CreditNoteEmailTemplate" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
+CREATE TABLE "StatementEmailTemplate" (ID INTEGER PRIMARY KEY AUTOINCREMENT, CC TEXT, BCC TEXT, BodyText TEXT, Body TEXT, HTMLEnabled BIT, Subject TEXT, Attachment TEXT);
 
 -- The tables that UpdateDatabase requires, with just their key; opening the file brings them up to date
 CREATE TABLE CaseInfo (Code INTEGER PRIMARY KEY AUTOINCREMENT);

@@ -73,8 +73,8 @@ namespace TelraDor
         }
 
         /// <summary>
-        /// Takes the text between the first "_" and the next ".". The search runs over the whole
-        /// path, so folder names must not contain "_".
+        /// Takes the text between the first "_" and the next "." of a dictionary's file name (the
+        /// name alone, not its folder).
         /// </summary>
         static string FileNISOCode(string File)
         {
@@ -95,7 +95,7 @@ namespace TelraDor
 
         void AddDictionary(string File)
         {
-            string iso = FileNISOCode(File);
+            string iso = FileNISOCode(System.IO.Path.GetFileName(File));
             if (iso != "")
             {
                 string language = LanguageNameForISOCode(iso);

@@ -31,14 +31,6 @@ namespace TelraDor.Tests
             return Account;
         }
 
-        static CDataAccess Reopen(TestFolder Folder, CDataAccess Access)
-        {
-            Access.Dispose();
-            CDataAccess Reopened = CDataAccess.CreateDBAccessObject(Folder.Path, "Company.db5", true);
-            Assert.NotNull(Reopened);
-            return Reopened;
-        }
-
         static string[] Values(List<AddressData> Addresses)
         {
             return Addresses.Select(A => (A.IsDefault ? "*" : "") + A.Value).ToArray();
@@ -54,7 +46,7 @@ namespace TelraDor.Tests
                 Customer.EmailAddress = "sales@acme.test";
                 Access.Save(Customer);
                 Access.Save(NewAccount(Access, "Bolts Ltd", CCustomerData.T_TYPE.Suppliers));
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
 
                 Assert.Equal(1, Access.CustomerDataList.NumberOfCustomers);
                 Assert.Equal(1, Access.SupplierDataList.NumberOfCustomers);
@@ -67,12 +59,12 @@ namespace TelraDor.Tests
                 Assert.Null(Access.ContactRecord("Bolts Ltd", CCustomerData.T_TYPE.Customers));
 
                 Access.Delete(Bolts);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(0, Access.SupplierDataList.NumberOfCustomers);
                 Assert.NotNull(Access.CustomerDataList.CustomerRecord("Acme"));
 
                 Access.Delete(Access.CustomerDataList.CustomerRecord("Acme"));
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(0, Access.CustomerDataList.NumberOfCustomers);
                 Access.Dispose();
             }
@@ -90,17 +82,17 @@ namespace TelraDor.Tests
                     NewAccount(Access, "Customer Two", CCustomerData.T_TYPE.Customers),
                 });
                 Access.AddCustomers(new List<CCustomerData> { NewAccount(Access, "Customer Three", CCustomerData.T_TYPE.Customers) });
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(2, Access.SupplierDataList.NumberOfCustomers);
                 Assert.NotNull(Access.SupplierDataList.CustomerRecord("Customer Two"));
                 Assert.Equal(1, Access.CustomerDataList.NumberOfCustomers);
 
                 Access.DeleteAllSuppliers();
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(0, Access.SupplierDataList.NumberOfCustomers);
                 Assert.Equal(1, Access.CustomerDataList.NumberOfCustomers);
                 Access.DeleteAllCustomers();
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(0, Access.CustomerDataList.NumberOfCustomers);
                 Access.Dispose();
             }
@@ -171,7 +163,7 @@ namespace TelraDor.Tests
                 Assert.Equal(new[] { "*1 Quay Street" }, Values(new AddressDataList(Access, Customer, true).Addresses));
                 Assert.Equal(new[] { "*Dock 4" }, Values(new AddressDataList(Access, Customer, false).Addresses));
                 Assert.Equal(new[] { "*Mill Lane" }, Values(new AddressDataList(Access, Supplier, true).Addresses));
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(new[] { "*1 Quay Street" }, Values(Access.GetAddresses(Customer.ID, true, true)));
                 Assert.Equal(new[] { "*Dock 4" }, Values(Access.GetAddresses(Customer.ID, true, false)));
                 Assert.Equal(new[] { "*Mill Lane" }, Values(Access.GetAddresses(Supplier.ID, false, true)));
@@ -270,7 +262,7 @@ namespace TelraDor.Tests
 
                 CPelviMexEmailTemplate Email = CPelviMexEmailTemplate.Template(new CCustomerStatement(Access, Customer), Customer, Access,
                     new CPelviMexEmailTemplate("", "", "For <contact>", "Dear <title> <lastname>"),
-                    CPelviMexEmailTemplate.StatementTemplateFields(), "EmailTemplates");
+                    CPelviMexEmailTemplate.StatementTemplateFields(), "StatementEmailTemplate");
                 Assert.Equal("For Ann Smith", Email.GetSubject());
                 Assert.Equal("Dear Ms Smith", Email.GetBody());
 
@@ -289,7 +281,7 @@ namespace TelraDor.Tests
                 CDataAccess Access = Folder.CreateCompanyFile();
                 Assert.Equal(1, Access.CustomerMessageList.NumberOfMessages);
                 Assert.Equal(0, Access.SupplierMessageList.NumberOfMessages);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(1, Access.CustomerMessageList.NumberOfMessages);
                 Assert.Equal(Strings.BASIC_CUSTOMER_MESSAGE, Access.CustomerMessageList.MessageAtIndex(0).Message);
 
@@ -297,13 +289,13 @@ namespace TelraDor.Tests
                 Access.AddCustomerMessages(new List<CCustomerMessage> { new CCustomerMessage { Title = "Late", Message = "Overdue" } });
                 Access.SaveSupplierMessage(new CCustomerMessage { Title = "Order", Message = "Please confirm" });
                 Access.AddSupplierMessages(new List<CCustomerMessage> { new CCustomerMessage { Title = "Chase", Message = "Still waiting" } });
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(3, Access.CustomerMessageList.NumberOfMessages);
                 Assert.Equal(2, Access.SupplierMessageList.NumberOfMessages);
 
                 Access.DeleteCustomerMessage(Access.CustomerMessageList.MessageAtIndex(1));
                 Access.DeleteSupplierMessage(Access.SupplierMessageList.MessageAtIndex(0));
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal("Late", Access.CustomerMessageList.MessageAtIndex(1).Title);
                 Assert.Equal(1, Access.SupplierMessageList.NumberOfMessages);
                 Assert.Equal("Chase", Access.SupplierMessageList.MessageAtIndex(0).Title);
@@ -329,7 +321,7 @@ namespace TelraDor.Tests
                 CSimpleXmlElement Element = new CSimpleXmlElement("CustomerMessages");
                 Xml.AddToData(Element);
                 Xml.LoadFromData(Element);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
 
                 foreach (CCustomerMessageList List in new[] { Xml, Access.SupplierMessageList })
                 {

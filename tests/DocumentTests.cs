@@ -69,14 +69,6 @@ namespace TelraDor.Tests
             return Payment;
         }
 
-        internal static CDataAccess Reopen(TestFolder Folder, CDataAccess Access, string Name = "Company.db5")
-        {
-            Access.Dispose();
-            CDataAccess Reopened = CDataAccess.CreateDBAccessObject(Folder.Path, Name, true);
-            Assert.NotNull(Reopened);
-            return Reopened;
-        }
-
         static string[] Numbers(CInvoiceDataList List)
         {
             return Enumerable.Range(0, List.NumberOfInvoices).Select(n => List.InvoiceAtIndex(n).InvoiceID).ToArray();
@@ -107,7 +99,7 @@ namespace TelraDor.Tests
                 Access.AddQuotes(new List<CInvoiceData> { new CInvoiceData(Access, CInvoiceData.T_KIND.QUOTE) { InvoiceID = "QUO3" } });
                 Access.AddInvoices(new List<CInvoiceData> { new CInvoiceData(Access, CInvoiceData.T_KIND.INVOICE) { InvoiceID = "INV3" } });
 
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(new[] { "INV1", "INV2", "INV3" }, Numbers(Access.InvoiceDataList));
                 Assert.Equal(new[] { "QUO1", "QUO2", "QUO3" }, Numbers(Access.QuoteDataList));
                 Assert.Equal(new[] { "PO1", "PO2" }, Numbers(Access.OrdersDataList));
@@ -124,7 +116,7 @@ namespace TelraDor.Tests
                 Access.Delete(Access.QuoteDataList.InvoiceWithUniqueID(Quote.UniqueID));
                 Access.Delete(Access.OrdersDataList.InvoiceWithUniqueID(Order2.UniqueID));
                 Access.Delete(Access.InvoiceDataList.InvoiceWithUniqueID(Invoice2.UniqueID));
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(new[] { "INV1", "INV3" }, Numbers(Access.InvoiceDataList));
                 Assert.Equal(new[] { "QUO2", "QUO3" }, Numbers(Access.QuoteDataList));
                 Assert.Equal(new[] { "PO1" }, Numbers(Access.OrdersDataList));
@@ -328,7 +320,7 @@ namespace TelraDor.Tests
                 CInvoiceData Bare = new CInvoiceData(Access, CInvoiceData.T_KIND.INVOICE);
                 Access.SaveInvoice(Bare);
 
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.False(Access.InvoiceItemsAndPaymentsLoaded);
                 for (int Pass = 0; Pass < 2; Pass++)
                 {
@@ -360,7 +352,7 @@ namespace TelraDor.Tests
             {
                 Document(Access, CInvoiceData.T_KIND.INVOICE, "INV1", null, DateTime.Today, 1m, UnitPrice, 10m);
             }
-            return Reopen(Folder, Access, Name);
+            return Folder.Reopen(Access, Name);
         }
 
         [Fact]
@@ -394,7 +386,7 @@ namespace TelraDor.Tests
                 NumericConversions.SetRoundUp();
                 CDataAccess New = Folder.CreateCompanyFile("New.db5");
                 Document(New, CInvoiceData.T_KIND.INVOICE, "INV1", null, DateTime.Today, 1m, 0.05m, 10m);
-                New = Reopen(Folder, New, "New.db5");
+                New = Folder.Reopen(New, "New.db5");
                 New.EnsureAllInvoiceDataLoaded();
                 Assert.True(New.CompanyData.RoundUp);
                 Assert.Equal(0.06m, New.InvoiceDataList.InvoiceAtIndex(0).TotalIncVAT);
@@ -418,7 +410,7 @@ namespace TelraDor.Tests
                 Document(Access, CInvoiceData.T_KIND.INVOICE, "INV1", Once, DateTime.Today, 1m, 5m);
                 Access.AddRecurringTransactions(new List<CInvoiceData> { new CInvoiceData(Access, CInvoiceData.T_KIND.INVOICE) { InvoiceID = "REC2", IsRecurring = true } });
 
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(new[] { "INV1" }, Numbers(Access.InvoiceDataList));
                 List<CInvoiceData> Listed = Access.GetRecurringTransactions();
                 Assert.Equal(new[] { "REC1", "REC2" }, Listed.Select(R => R.InvoiceID).ToArray());

@@ -10,7 +10,9 @@ namespace TelraDor.Tests
 {
     public class EmailTemplateTests
     {
-        const string TABLE = "EmailTemplates";
+        // The template tables of a new company file, one for each default template.
+        const string INVOICE_TABLE = "InvoiceEmailTemplate", QUOTE_TABLE = "QuoteEmailTemplate", ORDER_TABLE = "OrderEmailTemplate",
+            CREDIT_NOTE_TABLE = "CreditNoteEmailTemplate", STATEMENT_TABLE = "StatementEmailTemplate";
 
         // A company with a two-line address and ISO dates, a customer with one contact and a
         // supplier.
@@ -87,7 +89,7 @@ namespace TelraDor.Tests
                 CInvoiceData Invoice = S.Document(CInvoiceData.T_KIND.INVOICE, "INV0012", "PaymentTerm", "30");
 
                 CPelviMexEmailTemplate T = CPelviMexEmailTemplate.Template(Invoice, "£120.00", "£150.00", S.Contact, S.A,
-                    CPelviMexEmailTemplate.DefaultInvoiceTemplate(), CPelviMexEmailTemplate.InvoiceTemplateFields(), TABLE);
+                    CPelviMexEmailTemplate.DefaultInvoiceTemplate(), CPelviMexEmailTemplate.InvoiceTemplateFields(), INVOICE_TABLE);
 
                 Assert.Equal("Invoice INV0012 from Acme Trading", T.GetSubject());
                 Assert.StartsWith("Dear Jo Bloggs,\r\n\r\nPlease find attached invoice INV0012 dated 2024-03-05.\r\n"
@@ -135,21 +137,21 @@ namespace TelraDor.Tests
 
                 CInvoiceData Credit = S.Document(CInvoiceData.T_KIND.INVOICE, "CRN0003");
                 CPelviMexEmailTemplate T = CPelviMexEmailTemplate.Template(Credit, "-£10.00", "-£12.00", S.Contact, S.A,
-                    AllKeys(CPelviMexEmailTemplate.CreditNoteTemplateFields()), CPelviMexEmailTemplate.CreditNoteTemplateFields(), TABLE);
+                    AllKeys(CPelviMexEmailTemplate.CreditNoteTemplateFields()), CPelviMexEmailTemplate.CreditNoteTemplateFields(), CREDIT_NOTE_TABLE);
                 AssertNoKeyLeft(CPelviMexEmailTemplate.CreditNoteTemplateFields(), T.GetBody());
                 Assert.StartsWith("Acme Trading 2024-03-05 CRN0003 1 High St\r\nTown ", T.GetBody());
                 Assert.EndsWith(" Harbour Supplies Jo Bloggs Ms Jo Bloggs Quay 1 -£10.00 -£12.00", T.GetBody());
 
                 CInvoiceData Quote = S.Document(CInvoiceData.T_KIND.QUOTE, "QUO0007", "QuoteTerm", "Valid for 30 days");
                 T = CPelviMexEmailTemplate.Template(Quote, "£99.00", "£99.00", S.Contact, S.A,
-                    AllKeys(CPelviMexEmailTemplate.QuoteTemplateFields()), CPelviMexEmailTemplate.QuoteTemplateFields(), TABLE);
+                    AllKeys(CPelviMexEmailTemplate.QuoteTemplateFields()), CPelviMexEmailTemplate.QuoteTemplateFields(), QUOTE_TABLE);
                 AssertNoKeyLeft(CPelviMexEmailTemplate.QuoteTemplateFields(), T.GetBody());
                 Assert.StartsWith("Acme Trading 2024-03-05 QUO0007 ", T.GetBody());
                 Assert.Contains(" Valid for 30 days Harbour Supplies Jo Bloggs ", T.GetBody());
 
                 CInvoiceData Order = S.Document(CInvoiceData.T_KIND.PURCHASE_ORDER, "PO0001");
                 T = CPelviMexEmailTemplate.Template(Order, "£5.00", "£5.00", S.Contact, S.A,
-                    AllKeys(CPelviMexEmailTemplate.OrderTemplateFields()), CPelviMexEmailTemplate.OrderTemplateFields(), TABLE);
+                    AllKeys(CPelviMexEmailTemplate.OrderTemplateFields()), CPelviMexEmailTemplate.OrderTemplateFields(), ORDER_TABLE);
                 AssertNoKeyLeft(CPelviMexEmailTemplate.OrderTemplateFields(), T.GetBody());
                 Assert.StartsWith("Acme Trading 2024-03-05 PO0001 ", T.GetBody());
                 Assert.EndsWith(" Parts Ltd Jo Bloggs Ms Jo Bloggs  £5.00", T.GetBody());
@@ -157,14 +159,14 @@ namespace TelraDor.Tests
                 // Statements take the contact from the customer's top contact.
                 EmailFields Fields = CPelviMexEmailTemplate.StatementTemplateFields();
                 CCustomerStatement Statement = new CCustomerStatement(S.A, S.Customer);
-                T = CPelviMexEmailTemplate.Template(Statement, S.Customer, S.A, AllKeys(Fields), Fields, TABLE);
+                T = CPelviMexEmailTemplate.Template(Statement, S.Customer, S.A, AllKeys(Fields), Fields, STATEMENT_TABLE);
                 AssertNoKeyLeft(Fields, T.GetSubject());
                 Assert.EndsWith(DateTime.Today.ToString("yyyy-MM-dd") + " Harbour Supplies Jo Bloggs Ms Jo Bloggs Quay 1", T.GetSubject());
 
                 CCustomerStatus Status = new CCustomerStatus { Customer = S.Customer, Invoices = new List<CInvoiceData>() };
                 CCustomerStatementDateRange Range = new CCustomerStatementDateRange(S.A, Status,
                     new DateTime(2024, 6, 30), new DateTime(2024, 1, 1), new DateTime(2024, 6, 30));
-                T = CPelviMexEmailTemplate.Template(Range, S.Customer, S.A, AllKeys(Fields), Fields, TABLE);
+                T = CPelviMexEmailTemplate.Template(Range, S.Customer, S.A, AllKeys(Fields), Fields, STATEMENT_TABLE);
                 AssertNoKeyLeft(Fields, T.GetBody());
                 Assert.EndsWith("2024-06-30 Harbour Supplies Jo Bloggs Ms Jo Bloggs Quay 1", T.GetBody());
             }
@@ -201,7 +203,7 @@ namespace TelraDor.Tests
                 Setup S = new Setup(Folder);
                 CInvoiceData Invoice = S.Document(CInvoiceData.T_KIND.INVOICE, "INV0012");
                 CPelviMexEmailTemplate T = CPelviMexEmailTemplate.Template(Invoice, "£1.00", "£1.00", null, S.A,
-                    CPelviMexEmailTemplate.DefaultInvoiceTemplate(), CPelviMexEmailTemplate.InvoiceTemplateFields(), TABLE);
+                    CPelviMexEmailTemplate.DefaultInvoiceTemplate(), CPelviMexEmailTemplate.InvoiceTemplateFields(), INVOICE_TABLE);
                 Assert.StartsWith("Dear <contact>,\r\n\r\nPlease find attached invoice INV0012 dated 2024-03-05.", T.GetBody());
                 Assert.Contains("Dear &lt;contact&gt;,", T.GetHtmlBody());
                 Assert.Contains("Acme Trading", T.GetHtmlBody());
@@ -213,7 +215,7 @@ namespace TelraDor.Tests
                 S.A.Save(Lone);
                 T = CPelviMexEmailTemplate.Template(new CCustomerStatement(S.A, Lone), Lone, S.A,
                     new CPelviMexEmailTemplate("", "", "<recipient> <firstname> <company_name>", ""),
-                    CPelviMexEmailTemplate.StatementTemplateFields(), TABLE);
+                    CPelviMexEmailTemplate.StatementTemplateFields(), STATEMENT_TABLE);
                 Assert.Equal("Lone Trader <firstname> Acme Trading", T.GetSubject());
             }
         }
@@ -235,12 +237,12 @@ namespace TelraDor.Tests
         }
 
         [Fact]
-        public void J24_SavedTemplateComesBackAndIsFilledFromTheStoredText()
+        public void J24_InvoiceAndStatementTemplatesSavedInTheirTablesComeBackAfterReopen()
         {
             using (TestFolder Folder = new TestFolder())
             {
                 Setup S = new Setup(Folder);
-                CPelviMexEmailTemplate Saved = new CPelviMexEmailTemplate(CPelviMexEmailTemplate.DefaultInvoiceTemplate(), TABLE);
+                CPelviMexEmailTemplate Saved = new CPelviMexEmailTemplate(CPelviMexEmailTemplate.DefaultInvoiceTemplate(), INVOICE_TABLE);
                 Saved.SetCC("  a@x.test,,,,b@x.test ");
                 Saved.SetBCC(",,c@x.test,,");
                 Saved.SetSubject("Your invoice <invoice_num>");
@@ -249,9 +251,13 @@ namespace TelraDor.Tests
                 Saved.SetHtmlEnabled(true);
                 Saved.SetAttachment("terms.pdf");
                 Saved.SaveData(S.A);
+                CPelviMexEmailTemplate Statement = new CPelviMexEmailTemplate(CPelviMexEmailTemplate.DefaultStatementTemplate(), STATEMENT_TABLE);
+                Statement.SetSubject("Statement for <recipient>");
+                Statement.SaveData(S.A);
+                S.A = Folder.Reopen(S.A);
 
                 // LoadData reads the stored text; an empty HTML body is made again from the body.
-                CPelviMexEmailTemplate Loaded = new CPelviMexEmailTemplate(null, TABLE);
+                CPelviMexEmailTemplate Loaded = new CPelviMexEmailTemplate(null, INVOICE_TABLE);
                 Loaded.LoadData(S.A);
                 Assert.Equal("a@x.test,b@x.test", Loaded.GetCC());
                 Assert.Equal(",c@x.test,", Loaded.GetBCC());
@@ -262,11 +268,16 @@ namespace TelraDor.Tests
 
                 CInvoiceData Invoice = S.Document(CInvoiceData.T_KIND.INVOICE, "INV0012");
                 CPelviMexEmailTemplate T = CPelviMexEmailTemplate.Template(Invoice, "£120.00", "£150.00", S.Contact, S.A,
-                    CPelviMexEmailTemplate.DefaultInvoiceTemplate(), CPelviMexEmailTemplate.InvoiceTemplateFields(), TABLE);
+                    CPelviMexEmailTemplate.DefaultInvoiceTemplate(), CPelviMexEmailTemplate.InvoiceTemplateFields(), INVOICE_TABLE);
                 Assert.Equal("Your invoice INV0012", T.GetSubject());
                 Assert.Equal("Balance £120.00 for Harbour Supplies", T.GetBody());
                 Assert.Contains("Balance £120.00 for Harbour Supplies", T.GetHtmlBody());
                 Assert.Equal("a@x.test,b@x.test", T.GetCC());
+
+                T = CPelviMexEmailTemplate.Template(new CCustomerStatement(S.A, S.Customer), S.Customer, S.A,
+                    CPelviMexEmailTemplate.DefaultStatementTemplate(), CPelviMexEmailTemplate.StatementTemplateFields(), STATEMENT_TABLE);
+                Assert.Equal("Statement for Harbour Supplies", T.GetSubject());
+                S.A.Dispose();
             }
         }
 
@@ -296,7 +307,8 @@ namespace TelraDor.Tests
         {
             using (TestFolder Folder = new TestFolder())
             {
-                string First = Path.Combine(Folder.Path, "first"), Second = Path.Combine(Folder.Path, "second");
+                // A "_" in a folder's name does not hide the dictionaries in it.
+                string First = Path.Combine(Folder.Path, "first"), Second = Path.Combine(Folder.Path, "second_dicts");
                 Directory.CreateDirectory(First);
                 Directory.CreateDirectory(Second);
                 foreach (string F in new[] { Path.Combine(Second, "Language_en-US.dat"), Path.Combine(Second, "Language_en-GB.dat"),

@@ -7,14 +7,6 @@ namespace TelraDor.Tests
 {
     public class PasswordTests
     {
-        static CDataAccess Reopen(TestFolder Folder, CDataAccess Access)
-        {
-            Access.Dispose();
-            CDataAccess Reopened = CDataAccess.CreateDBAccessObject(Folder.Path, "Company.db5", true);
-            Assert.NotNull(Reopened);
-            return Reopened;
-        }
-
         [Fact]
         public void J23_PasswordsAddedAndSavedThroughTheListComeBackAfterReopen()
         {
@@ -28,7 +20,7 @@ namespace TelraDor.Tests
                 List.Add(new Password { Name = "Boss", Value = "QWERTY", DefaultMask = 6 });
                 Clerk.Value = "ghijkl";
                 List.Save(Clerk);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
 
                 List = new PasswordList(Access, false);
                 Assert.True(List.PasswordNeeded);
@@ -80,7 +72,7 @@ namespace TelraDor.Tests
                 Access.ManagementData.SuperName = "Owner";
                 Access.ManagementData.Password = "TOPSEC";
                 Access.SaveItemAsFirstEntry(Access.ManagementData);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
 
                 PasswordList List = new PasswordList(Access, true);
                 Assert.Equal(new[] { "Owner", "Clerk", "Deputy" }, List.Passwords.Select(P => P.Name).ToArray());
@@ -90,7 +82,7 @@ namespace TelraDor.Tests
 
                 List.Delete(List.Passwords[1]);
                 List.Delete(List.Passwords[1]);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(new[] { "Deputy" }, Access.GetPasswords().Select(P => P.Name).ToArray());
                 Assert.Equal(A.b.av(0), Access.ManagementData.Password);
                 Assert.Equal(new[] { "Deputy" }, new PasswordList(Access, true).Passwords.Select(P => P.Name).ToArray());

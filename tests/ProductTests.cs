@@ -56,14 +56,6 @@ namespace TelraDor.Tests
             return Product;
         }
 
-        static CDataAccess Reopen(TestFolder Folder, CDataAccess Access)
-        {
-            Access.Dispose();
-            CDataAccess Reopened = CDataAccess.CreateDBAccessObject(Folder.Path, "Company.db5", true);
-            Assert.NotNull(Reopened);
-            return Reopened;
-        }
-
         static string[] Codes(ProductDataList List)
         {
             return Enumerable.Range(0, List.NumberOfProducts).Select(n => List.ProductAtIndex(n).ItemCode).ToArray();
@@ -84,7 +76,7 @@ namespace TelraDor.Tests
                 Bolt.StockLevel = 11m;
                 Access.Save(Bolt);
 
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 List = Access.ProductList;
                 Assert.Equal(new[] { "Axle", "bolt", "cog", "Drum" }, Codes(List));
                 Assert.Equal(11m, List.ProductRecord("BOLT").StockLevel);
@@ -93,7 +85,7 @@ namespace TelraDor.Tests
                 Access.Delete(List.ProductRecord("bolt"));
                 Access.Delete(new List<ProductData> { List.ProductRecord("cog"), List.ProductRecord("drum") });
 
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Assert.Equal(new[] { "Axle" }, Codes(Access.ProductList));
                 Access.Dispose();
             }
@@ -186,7 +178,7 @@ namespace TelraDor.Tests
                 Drum.StockLevel = 100m;
                 ProductCount.IncrementStockLevels(Access, new List<StockItem> { new StockItem { Add = true, Product = Cog, Quantity = 0.5m }, NoQuantity });
 
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 List = Access.ProductList;
                 Assert.Equal(new[] { 6m, 13.5m, 7m }, new[] { "bolt", "cog", "drum" }.Select(C => List.ProductRecord(C).StockLevel).ToArray());
                 Access.Dispose();

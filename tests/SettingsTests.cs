@@ -14,14 +14,6 @@ namespace TelraDor.Tests
 {
     public class SettingsTests
     {
-        static CDataAccess Reopen(TestFolder Folder, CDataAccess Access)
-        {
-            Access.Dispose();
-            CDataAccess Reopened = CDataAccess.CreateDBAccessObject(Folder.Path, "Company.db5", true);
-            Assert.NotNull(Reopened);
-            return Reopened;
-        }
-
         // The payment terms as the list's XML writer gives them: "description/days" each.
         static string[] TermTexts(CPaymentTerms Terms)
         {
@@ -102,7 +94,7 @@ namespace TelraDor.Tests
                 M.ProductCustomDate1Title = "Best before";
                 A.SaveItemAsFirstEntry(M);
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal("Harbour Supplies", A.CompanyData.Name);
                 Assert.False(A.DBDefault);
                 Assert.Equal(new[] { "GST", "$" }, new[] { A.ControlData.TaxName, A.ControlData.CurrencySymbol });
@@ -141,7 +133,7 @@ namespace TelraDor.Tests
                 OtherCompany.Name = "Second row";
                 A.Save(OtherCompany);
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal("VAT", A.ControlData.TaxName);
                 Assert.Equal(CLanguageLookup.MiscText.GetDefaultCurrencySymbol(), A.ControlData.CurrencySymbol);
                 Assert.Equal(60, A.ControlData.Age2);
@@ -152,7 +144,7 @@ namespace TelraDor.Tests
                 A.SaveItemAsFirstEntry(First);
                 A.SaveItemAsFirstEntry(Second);
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal("First row", A.CompanyData.Name);
                 Assert.Equal(45, A.ControlData.Age2);
                 Assert.False(A.DBDefault);
@@ -221,7 +213,7 @@ namespace TelraDor.Tests
                 Term.Days = 90;
                 A.Save(Term);
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal(new[] { 0m, 5m, 20m, 17.5m }, A.VATRates.Select(R => R.VATRateValue).ToArray());
                 Assert.Equal("Old standard", A.VATRates.Last().Name);
                 CSimpleXmlElement Element = new CSimpleXmlElement("VATRates");
@@ -235,7 +227,7 @@ namespace TelraDor.Tests
                 A.AddVATRates(new List<CVATRate> { Unnamed });
                 A.DeleteAllPaymentTerms();
                 A.AddPaymentTerms(new List<CPaymentTerm> { Term.Copy() });
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal(new[] { "7" }, A.VATRates.Select(R => R.Name).ToArray());
                 Assert.Equal(new[] { "90 days/90" }, TermTexts(A.PaymentTerms));
                 A.Dispose();
@@ -297,7 +289,7 @@ namespace TelraDor.Tests
                 }
                 Default.Days = 10;
                 A.Save(Default);
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal(new[] { "Due on receipt/0", "Changed/10", "14 days/14", "30 days/30", "60 days/60" }, TermTexts(A.PaymentTerms));
                 A.Dispose();
             }
@@ -318,7 +310,7 @@ namespace TelraDor.Tests
                 Invoice.Prefix = "Bill";
                 A.SaveFileNamePrefixes();
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal(new[] { "INV", "EST", "CRN", "DN", "PO" }, StandardPrefixes(A));
                 Assert.Equal("Bill", A.FileNamePrefix(FileNamePrefixData.T_FILE_KIND.Invoice).Prefix);
                 Assert.Equal("QUO", A.FileNamePrefix(FileNamePrefixData.T_FILE_KIND.Quote).Prefix);
@@ -336,7 +328,7 @@ namespace TelraDor.Tests
                 Quote.Prefix = "EST";
                 A.AddStandardPrefixes(new List<PrefixData> { new PrefixData(), Quote });
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal(new[] { "", "EST", "CRN", "DN", "PO" }, StandardPrefixes(A));
                 A.SaveStandardPrefixes();
                 A.SaveStandardPrefixes();
@@ -358,7 +350,7 @@ namespace TelraDor.Tests
                 A.SaveFileNamePrefixes();
                 A.SaveFileNamePrefixes();
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 A.SaveFileNamePrefixes();
                 Assert.Equal(new[] { "DLN", "R" }, StoredPrefixes<FileNamePrefixData>(A, "FileNamePrefixes", P => P.Prefix).OrderBy(P => P));
                 Assert.Equal("R", A.FileNamePrefix(FileNamePrefixData.T_FILE_KIND.Receipt).Prefix);
@@ -378,7 +370,7 @@ namespace TelraDor.Tests
                 A.TitleValuesList.SetValues(new List<string> { "Mr", "Prof" });
                 CDataAccess.SetDefaultUKPaymentOptions(A);
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 string Control = CGenericTableNames.CONTROL_TABLE_NAME, Options = CGenericTableNames.CONTROL_PAYMENT_OPT_TABLE_NAME;
                 Assert.Equal(new[] { "Mr", "Prof" }, ListValues(A, TelraDor.TableName.tn_TITLEVALUES, "Title"));
                 Assert.Equal(new[] { "Cash", "BACS", "Cheque", "Credit card", "Debit card", "Other" }, ListValues(A, Control, Options));
@@ -400,7 +392,7 @@ namespace TelraDor.Tests
                 Assert.Null(A.Logo());
                 Assert.True(A.SaveLogo(LogoFile));
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal(new Size(12, 7), A.Logo().Size);
                 Assert.True(A.DeleteLogo());
                 Assert.Null(A.Logo());
@@ -452,7 +444,7 @@ namespace TelraDor.Tests
                 List.Definition = "<list/>";
                 A.SaveList(List);
 
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 DatabaseReportDefinition Stored = Assert.Single(A.DatabaseReports);
                 Assert.Equal(new[] { "Sales by month", "<report/>" }, new[] { Stored.Name, Stored.Definition });
                 DatabaseListDefinition StoredList = Assert.Single(A.DatabaseLists);
@@ -480,7 +472,7 @@ namespace TelraDor.Tests
                 CDataAccess A = Folder.CreateCompanyFile();
                 A.TemplateManager = new CTemplateManager(Selection);
                 A.SaveTo(Path.Combine(Folder.Path, "Copy.xml"));
-                A = Reopen(Folder, A);
+                A = Folder.Reopen(A);
                 Assert.Equal("Blue.inv", A.CompanyData.TemplateSelection.TemplateFileName);
                 A.Dispose();
             }

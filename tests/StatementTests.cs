@@ -44,7 +44,7 @@ namespace TelraDor.Tests
                 CInvoiceData Paid = Invoice(Access, "PAID", Alpha, 45, 256m);
                 Payment(Access, Paid, 256m, Today.AddDays(-40));
                 Invoice(Access, "BETA", Beta, 10, 512m);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
                 Access.EnsureAllInvoiceDataLoaded();
                 Alpha = Access.CustomerDataList.CustomerRecord("Alpha");
 
@@ -97,7 +97,7 @@ namespace TelraDor.Tests
                 Invoice(Access, "L1", Late, 40, 100m, 30);
                 Invoice(Access, "L2", Late, 0, 100m, 30);
                 Invoice(Access, "Q1", Party(Access, "Quiet Ltd"), 40, -50m);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
 
                 CCustomerStatementData All = new CCustomerStatementData(Access, CCustomerStatementData.T_OWED_FILTER.ALL_CUSTOMERS);
                 Assert.Equal(new[] { "Late Ltd", "Owing Ltd", "Paid Ltd", "Quiet Ltd" }, All.Keys.ToArray());
@@ -145,7 +145,7 @@ namespace TelraDor.Tests
                 CInvoiceData Credit = Invoice(Access, "CN", Gamma, 15, -30m);
                 Payment(Access, Credit, -30m, Today.AddDays(-12));
                 Invoice(Access, "NEW", Gamma, 2, 70m);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
 
                 CCustomerStatementData Data = new CCustomerStatementData(Access, CCustomerStatementData.T_OWED_FILTER.ALL_CUSTOMERS);
                 CCustomerStatementDateRange Range = new CCustomerStatementDateRange(Access, Data["Gamma"], Today, Today.AddDays(-30), Today.AddDays(-5));
@@ -171,7 +171,7 @@ namespace TelraDor.Tests
                 CInvoiceData Paid = Document(Access, CInvoiceData.T_KIND.INVOICE, "INV-002", Beta, Today.AddMonths(-1), 1m, 50m);
                 Payment(Access, Paid, 50m, Today);
                 Document(Access, CInvoiceData.T_KIND.QUOTE, "QUO-001", Alpha, Today, 1m, 5m);
-                Access = Reopen(Folder, Access);
+                Access = Folder.Reopen(Access);
 
                 Assert.Equal(new[] { "INV-001", "INV-002", "INV-003" }, Numbers(new CInvoiceReportData(Access, null)));
                 Func<Action<CInvoiceReportFilter>, string[]> Report = Set =>

@@ -29,6 +29,17 @@ namespace TelraDor.Tests
             return Access;
         }
 
+        /// <summary>
+        /// Disposes the company file and opens the file of that name in this folder again.
+        /// </summary>
+        public CDataAccess Reopen(CDataAccess Access, string Name = "Company.db5")
+        {
+            Access.Dispose();
+            CDataAccess Reopened = CDataAccess.CreateDBAccessObject(Path, Name, true);
+            Assert.NotNull(Reopened);
+            return Reopened;
+        }
+
         public void Dispose()
         {
             try
