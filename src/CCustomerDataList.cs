@@ -111,6 +111,7 @@ namespace TelraDor
         public bool LoadFromData( CSimpleXmlElement Element, bool CreateNewUniqueID )
         {
             m_Customers.Clear( );
+            UniqueCompanyDetails.Clear( );
 
             if( Element != null )
             {
@@ -143,6 +144,7 @@ namespace TelraDor
         public bool LoadFromDataAssignUniqueID( CSimpleXmlElement Element )
         {
             m_Customers.Clear( );
+            UniqueCompanyDetails.Clear( );
 
             if( Element != null )
             {
@@ -248,6 +250,7 @@ namespace TelraDor
         public bool LoadFromData( List<CCustomerData> Customers )
         {
             m_Customers.Clear( );
+            UniqueCompanyDetails.Clear( );
             if( Customers != null )
             {
                 foreach( CCustomerData Customer in Customers )

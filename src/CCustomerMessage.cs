@@ -31,6 +31,7 @@ namespace TelraDor
         
         public CCustomerMessage( CDataAccess DataAccess )
         {
+            ID = -1;
         }
 
         //------------------------------------------------------------

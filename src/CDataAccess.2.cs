@@ -175,7 +175,7 @@ namespace TelraDor
 		public void DeleteItemsForParentID ( string ParentID )
 		{
 			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
-			bool DeleteOK = TD.DeleteItems ( " WHERE UniqueParentID = " + ParentID + " ;" ) ;
+			bool DeleteOK = TD.DeleteItems ( "UniqueParentID" , ParentID ) ;
 		}
 
 		/// <summary>
@@ -186,9 +186,9 @@ namespace TelraDor
 		public void ReplaceItemsForParentID ( string ParentID , List <CInvoiceItem > NewItems )
 		{
 			TableData <CInvoiceItem > TD = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
-			// The same UniqueParentID clause as DeleteItemsForParentID, so the new list replaces
+			// The same UniqueParentID match as DeleteItemsForParentID, so the new list replaces
 			// the rows that would be deleted there.
-			TD.Replace ( NewItems , " WHERE UniqueParentID = " + ParentID + " ;" ) ;
+			TD.Replace ( NewItems , "UniqueParentID" , ParentID ) ;
 		}
 
 		/// <summary>
@@ -350,7 +350,12 @@ namespace TelraDor
 		/// <returns>null, if there are no invoices associated with the customer</returns>
 		public static CInvoiceData GetInvoiceWithCustomer ( List <CInvoiceData > Invoices , CCustomerData Customer )
 		{
-			// Returns the first match in list order, or null when nothing matches.
+			// Returns the first match in list order, or null when nothing matches or there is no
+			// list.
+			if ( Invoices == null )
+			{
+				return null ;
+			}
 			foreach ( CInvoiceData Invoice in Invoices )
 			{
 				if ( Invoice.CustomerData == Customer )
@@ -632,7 +637,7 @@ namespace TelraDor
 						TableData <CPelviMexInvoicingOptions > TD = new TableData <CPelviMexInvoicingOptions >( m_Connection , "a" , "" ) ;
 						List <CPelviMexInvoicingOptions > InvoicingOptions = TD.GetItems ( ) ;
 						//We are going to have only one of these, so we take the first one as what we need
-						if (InvoicingOptions.Count >= 1)
+						if (InvoicingOptions != null && InvoicingOptions.Count >= 1)
 						{
 							m_Options  = InvoicingOptions[0];
 						}
@@ -702,7 +707,7 @@ namespace TelraDor
 						// touched. Only the XML path below sets it.
 						TableData<CCompanyData > TD = new TableData<CCompanyData >( m_Connection , "CompanyData" , "" );
 						List <CCompanyData > CompanyData = TD.GetItems ( ) ;
-						if ( CompanyData.Count >= 1 )
+						if ( CompanyData != null && CompanyData.Count >= 1 )
 						{
 							//Just take the first one
 							m_CompanyData = CompanyData [ 0 ] ;
@@ -848,7 +853,7 @@ namespace TelraDor
 			get
 			{
 				CPaymentTerms PaymentTermsL = PaymentTerms ;
-				if ( PaymentTermsL == null )
+				if ( PaymentTermsL == null || PaymentTermsL.Count == 0 )
 				{
 					return new CPaymentTerm ( ) ;
 				}
@@ -1074,7 +1079,10 @@ namespace TelraDor
 				TableData <CPayment > TD = new TableData <CPayment > ( m_Connection , "o" , "" ) ;
 				List <CPayment > Payments = TD.GetItems ( A.b.av(6969) , Data.UniqueID ) ;
 				ArrayList PaymentsList = new ArrayList ( ) ;
-				PaymentsList . AddRange ( Payments ) ;
+				if ( Payments != null )
+				{
+					PaymentsList . AddRange ( Payments ) ;
+				}
 				return PaymentsList ;
 			}
 			else
@@ -1108,34 +1116,37 @@ namespace TelraDor
 
 			TableData <CInvoiceItem > TD1 = new TableData <CInvoiceItem > ( m_Connection , "k" , "" ) ;
 			List <CInvoiceItem > Items = TD1.GetItems ( ) ;
-			foreach ( CInvoiceItem Item in Items )
+			if ( Items != null )
 			{
-				CInvoiceItem I = Item ;
-				string UniqueInvoiceID = I.UniqueParentID ;
-				// DataAccess is set on every item, even one that ends up matching no parent.
-				I.DataAccess = this ;
+				foreach ( CInvoiceItem Item in Items )
+				{
+					CInvoiceItem I = Item ;
+					string UniqueInvoiceID = I.UniqueParentID ;
+					// DataAccess is set on every item, even one that ends up matching no parent.
+					I.DataAccess = this ;
 
-				CInvoiceData Invoice = m_InvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
-				if ( Invoice != null )
-				{
-					Invoice . Items . Add ( I ) ;
-					continue ;
-				}
-
-				//Maybe this is an item for a given quote
-				CInvoiceData Quote = m_SecondInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
-				if ( Quote != null )
-				{
-					Quote . Items . Add ( I ) ;
-					continue ;
-				}
-				else
-				{
-					CInvoiceData Order = m_ThirdInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
-					if ( Order != null )
+					CInvoiceData Invoice = m_InvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+					if ( Invoice != null )
 					{
-						Order . Items . Add ( I ) ;
+						Invoice . Items . Add ( I ) ;
 						continue ;
+					}
+
+					//Maybe this is an item for a given quote
+					CInvoiceData Quote = m_SecondInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+					if ( Quote != null )
+					{
+						Quote . Items . Add ( I ) ;
+						continue ;
+					}
+					else
+					{
+						CInvoiceData Order = m_ThirdInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+						if ( Order != null )
+						{
+							Order . Items . Add ( I ) ;
+							continue ;
+						}
 					}
 				}
 			}

@@ -638,6 +638,7 @@ namespace TelraDor
                 }
                 else
                 {
+                    DataAccess.Dispose();
                     return null;
                 }
             }

@@ -1472,45 +1472,52 @@ namespace TelraDor
             }
             else
             {
-                // An existing settings table is checked only for the three setting numbers and two
-                // amounts. Description, notes, number 4 and amount 3 are expected to be there
-                // already.
-                Boolean blnChanged = false;
-                IVistaDBTableSchema xSettingsInfo = VistaDatabase.TableSchema(TBL_SETTINGS);
-                if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_NUMBER_1))
+                try
                 {
-                    blnChanged = true;
-                    xSettingsInfo.AddColumn(COL_DB_SETTING_NUMBER_1, VistaDBType.Int);
-                    xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_NUMBER_1, true, false, false, false, null, null);
+                    // An existing settings table is checked only for the three setting numbers and two
+                    // amounts. Description, notes, number 4 and amount 3 are expected to be there
+                    // already.
+                    Boolean blnChanged = false;
+                    IVistaDBTableSchema xSettingsInfo = VistaDatabase.TableSchema(TBL_SETTINGS);
+                    if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_NUMBER_1))
+                    {
+                        blnChanged = true;
+                        xSettingsInfo.AddColumn(COL_DB_SETTING_NUMBER_1, VistaDBType.Int);
+                        xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_NUMBER_1, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_NUMBER_2))
+                    {
+                        blnChanged = true;
+                        xSettingsInfo.AddColumn(COL_DB_SETTING_NUMBER_2, VistaDBType.Int);
+                        xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_NUMBER_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_NUMBER_3))
+                    {
+                        blnChanged = true;
+                        xSettingsInfo.AddColumn(COL_DB_SETTING_NUMBER_3, VistaDBType.Int);
+                        xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_NUMBER_3, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_AMOUNT_1))
+                    {
+                        blnChanged = true;
+                        xSettingsInfo.AddColumn(COL_DB_SETTING_AMOUNT_1, VistaDBType.Decimal);
+                        xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_AMOUNT_1, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_AMOUNT_2))
+                    {
+                        blnChanged = true;
+                        xSettingsInfo.AddColumn(COL_DB_SETTING_AMOUNT_2, VistaDBType.Decimal);
+                        xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_AMOUNT_2, true, false, false, false, null, null);
+                    }
+                    /* Commit the changes */
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_SETTINGS, xSettingsInfo);
+                    }
                 }
-                if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_NUMBER_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xSettingsInfo.AddColumn(COL_DB_SETTING_NUMBER_2, VistaDBType.Int);
-                    xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_NUMBER_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_NUMBER_3))
-                {
-                    blnChanged = true;
-                    xSettingsInfo.AddColumn(COL_DB_SETTING_NUMBER_3, VistaDBType.Int);
-                    xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_NUMBER_3, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_AMOUNT_1))
-                {
-                    blnChanged = true;
-                    xSettingsInfo.AddColumn(COL_DB_SETTING_AMOUNT_1, VistaDBType.Decimal);
-                    xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_AMOUNT_1, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xSettingsInfo, COL_DB_SETTING_AMOUNT_2))
-                {
-                    blnChanged = true;
-                    xSettingsInfo.AddColumn(COL_DB_SETTING_AMOUNT_2, VistaDBType.Decimal);
-                    xSettingsInfo.DefineColumnAttributes(COL_DB_SETTING_AMOUNT_2, true, false, false, false, null, null);
-                }
-                /* Commit the changes */
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_SETTINGS, xSettingsInfo);
+                    DBUpdated = false;
                 }
             }
             // The entries table keys its rows by its own code and links to a case through the case
@@ -1652,16 +1659,23 @@ namespace TelraDor
             }
             if (!VistaDatabase.ContainsTable(TBL_PRINT_COPY))
             {
-                // The print copy reads print's schema after the print step above has run. If that
-                // step committed, the copy starts with print flags 1 to 3. If it threw, the copy
-                // gets whatever columns print still had.
-                IVistaDBTableSchema printTableSchema = VistaDatabase.TableSchema(TBL_PRINT);
-                // As with the party copy, renaming the schema object is what turns this into a new
-                // empty table with print's structure.
-                printTableSchema.Name = TBL_PRINT_COPY;
-                // This creation sits outside any try, so an exception here does not pass through a
-                // catch that sets DBUpdated.
-                VistaDatabase.CreateTable(printTableSchema, false, false);
+                try
+                {
+                    // The print copy reads print's schema after the print step above has run. If that
+                    // step committed, the copy starts with print flags 1 to 3. If it threw, the copy
+                    // gets whatever columns print still had.
+                    IVistaDBTableSchema printTableSchema = VistaDatabase.TableSchema(TBL_PRINT);
+                    // As with the party copy, renaming the schema object is what turns this into a new
+                    // empty table with print's structure.
+                    printTableSchema.Name = TBL_PRINT_COPY;
+                    // A failure here, such as a missing print table, clears DBUpdated like any other
+                    // step.
+                    VistaDatabase.CreateTable(printTableSchema, false, false);
+                }
+                catch (Exception)
+                {
+                    DBUpdated = false;
+                }
             }
             else
             {
@@ -1732,37 +1746,44 @@ namespace TelraDor
             }
             else
             {
-                // An existing report table is checked only for the path, title 2, text 2 and the
-                // flag. Title 1, title 3 and text 1 are expected to be there already.
-                IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_1);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                try
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    // An existing report table is checked only for the path, title 2, text 2 and the
+                    // flag. Title 1, title 3 and text 1 are expected to be there already.
+                    IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_1);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_REPORT_1, xReportInfo);
+                    }
                 }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_REPORT_1, xReportInfo);
+                    DBUpdated = false;
                 }
             }
             if (!VistaDatabase.ContainsTable(TBL_REPORT_2))
@@ -1793,35 +1814,42 @@ namespace TelraDor
             }
             else
             {
-                IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_2);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                try
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_2);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_REPORT_2, xReportInfo);
+                    }
                 }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_REPORT_2, xReportInfo);
+                    DBUpdated = false;
                 }
             }
             if (!VistaDatabase.ContainsTable(TBL_REPORT_3))
@@ -1852,37 +1880,44 @@ namespace TelraDor
             }
             else
             {
-                // Here title 2 is checked last. The order makes no difference, since every queued
-                // column is committed together by the single AlterTable below.
-                IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_3);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                try
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    // Here title 2 is checked last. The order makes no difference, since every queued
+                    // column is committed together by the single AlterTable below.
+                    IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_3);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_REPORT_3, xReportInfo);
+                    }
                 }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_REPORT_3, xReportInfo);
+                    DBUpdated = false;
                 }
             }
             if (!VistaDatabase.ContainsTable(TBL_REPORT_4))
@@ -1913,35 +1948,42 @@ namespace TelraDor
             }
             else
             {
-                IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_4);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                try
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_4);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_REPORT_4, xReportInfo);
+                    }
                 }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_REPORT_4, xReportInfo);
+                    DBUpdated = false;
                 }
             }
             if (!VistaDatabase.ContainsTable(TBL_REPORT_5))
@@ -1972,35 +2014,42 @@ namespace TelraDor
             }
             else
             {
-                IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_5);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                try
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_5);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_REPORT_5, xReportInfo);
+                    }
                 }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_REPORT_5, xReportInfo);
+                    DBUpdated = false;
                 }
             }
             if (!VistaDatabase.ContainsTable(TBL_REPORT_6))
@@ -2031,35 +2080,42 @@ namespace TelraDor
             }
             else
             {
-                IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_6);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                try
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_6);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_REPORT_6, xReportInfo);
+                    }
                 }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_REPORT_6, xReportInfo);
+                    DBUpdated = false;
                 }
             }
             if (!VistaDatabase.ContainsTable(TBL_REPORT_7))
@@ -2090,35 +2146,42 @@ namespace TelraDor
             }
             else
             {
-                IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_7);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                try
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    IVistaDBTableSchema xReportInfo = VistaDatabase.TableSchema(TBL_REPORT_7);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_PATH))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_PATH, VistaDBType.NVarChar, 255);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_PATH, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
+                    {
+                        blnChanged = true;
+                        xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
+                        xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_REPORT_7, xReportInfo);
+                    }
                 }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TITLE_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TITLE_2, VistaDBType.NVarChar, 85);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TITLE_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_TEXT_2))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_TEXT_2, VistaDBType.Text);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xReportInfo, COL_DB_REPORT_FLAG))
-                {
-                    blnChanged = true;
-                    xReportInfo.AddColumn(COL_DB_REPORT_FLAG, VistaDBType.Bit);
-                    xReportInfo.DefineColumnAttributes(COL_DB_REPORT_FLAG, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_REPORT_7, xReportInfo);
+                    DBUpdated = false;
                 }
             }
             // The labels table has a date, seventeen label texts (all 30 wide except text 16 at
@@ -2173,157 +2236,164 @@ namespace TelraDor
             }
             else
             {
-                // An existing labels table is checked for every column except the date, so any
-                // missing text, flag or number is backfilled.
-                IVistaDBTableSchema xLabelsInfo = VistaDatabase.TableSchema(TBL_LABELS);
-                Boolean blnChanged = false;
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_1))
+                try
                 {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_1, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_1, true, false, false, false, null, null);
+                    // An existing labels table is checked for every column except the date, so any
+                    // missing text, flag or number is backfilled.
+                    IVistaDBTableSchema xLabelsInfo = VistaDatabase.TableSchema(TBL_LABELS);
+                    Boolean blnChanged = false;
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_1))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_1, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_1, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_2))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_2, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_3))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_3, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_3, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_16))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_16, VistaDBType.NVarChar, 50);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_16, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_4))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_4, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_4, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_5))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_5, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_5, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_6))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_6, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_6, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_7))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_7, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_7, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_8))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_8, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_8, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_9))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_9, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_9, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_13))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_13, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_13, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_14))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_14, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_14, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_15))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_15, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_15, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_10))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_10, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_10, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_11))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_11, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_11, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_12))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_12, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_12, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_17))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_17, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_17, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_NOTES))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_NOTES, VistaDBType.NVarChar, 30);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_NOTES, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_1))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_1, VistaDBType.Bit);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_1, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_4))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_4, VistaDBType.Bit);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_4, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_NUMBER_1))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_NUMBER_1, VistaDBType.Int);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_NUMBER_1, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_2))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_2, VistaDBType.Bit);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_NUMBER_2))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_NUMBER_2, VistaDBType.Int);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_NUMBER_2, true, false, false, false, null, null);
+                    }
+                    if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_3))
+                    {
+                        blnChanged = true;
+                        xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_3, VistaDBType.Bit);
+                        xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_3, true, false, false, false, null, null);
+                    }
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_LABELS, xLabelsInfo);
+                    }
                 }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_2))
+                catch (Exception)
                 {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_2, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_3))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_3, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_3, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_16))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_16, VistaDBType.NVarChar, 50);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_16, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_4))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_4, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_4, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_5))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_5, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_5, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_6))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_6, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_6, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_7))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_7, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_7, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_8))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_8, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_8, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_9))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_9, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_9, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_13))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_13, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_13, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_14))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_14, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_14, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_15))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_15, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_15, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_10))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_10, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_10, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_11))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_11, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_11, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_12))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_12, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_12, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_TEXT_17))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_TEXT_17, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_TEXT_17, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_NOTES))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_NOTES, VistaDBType.NVarChar, 30);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_NOTES, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_1))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_1, VistaDBType.Bit);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_1, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_4))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_4, VistaDBType.Bit);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_4, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_NUMBER_1))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_NUMBER_1, VistaDBType.Int);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_NUMBER_1, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_2))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_2, VistaDBType.Bit);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_NUMBER_2))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_NUMBER_2, VistaDBType.Int);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_NUMBER_2, true, false, false, false, null, null);
-                }
-                if (!DoesFieldExist(xLabelsInfo, COL_DB_LABEL_FLAG_3))
-                {
-                    blnChanged = true;
-                    xLabelsInfo.AddColumn(COL_DB_LABEL_FLAG_3, VistaDBType.Bit);
-                    xLabelsInfo.DefineColumnAttributes(COL_DB_LABEL_FLAG_3, true, false, false, false, null, null);
-                }
-                if (blnChanged)
-                {
-                    VistaDatabase.AlterTable(TBL_LABELS, xLabelsInfo);
+                    DBUpdated = false;
                 }
             }
             // Scan stats holds a 50-wide name and a 100-wide value per row. An existing table is
@@ -2354,44 +2424,65 @@ namespace TelraDor
             }
             if (!VistaDatabase.ContainsTable(TBL_PARTY_COPY))
             {
-                // The copy takes the party table's schema as it stands at this point, which
-                // already includes any column the party step added further up. The party step must
-                // therefore stay above this one, or the copy would be created without those
-                // columns. Only the structure is copied; the new table starts with no rows.
-                IVistaDBTableSchema partyTableSchema = VistaDatabase.TableSchema(TBL_PARTY);
-                // Renaming the fetched schema object makes CreateTable build a new table under the
-                // copy's name instead of addressing the party table itself.
-                partyTableSchema.Name = TBL_PARTY_COPY;
-                VistaDatabase.CreateTable(partyTableSchema, false, false);
-                // Set only on the run that creates the copy, so SortLocations runs once for it,
-                // right after reconnecting. An existing copy never sets it.
-                mblSortLocations = true;
+                try
+                {
+                    // The copy takes the party table's schema as it stands at this point, which
+                    // already includes any column the party step added further up. The party step must
+                    // therefore stay above this one, or the copy would be created without those
+                    // columns. Only the structure is copied; the new table starts with no rows.
+                    IVistaDBTableSchema partyTableSchema = VistaDatabase.TableSchema(TBL_PARTY);
+                    // Renaming the fetched schema object makes CreateTable build a new table under the
+                    // copy's name instead of addressing the party table itself.
+                    partyTableSchema.Name = TBL_PARTY_COPY;
+                    VistaDatabase.CreateTable(partyTableSchema, false, false);
+                    // Set only on the run that creates the copy, so SortLocations runs once for it,
+                    // right after reconnecting. An existing copy never sets it.
+                    mblSortLocations = true;
+                }
+                catch (Exception)
+                {
+                    DBUpdated = false;
+                }
             }
             else
             {
-                // An existing party copy is checked only for next calendar. Other columns added to
-                // party since the copy was made are not mirrored here.
-                Boolean blnChanged = false;
-                IVistaDBTableSchema xPartyCopyInfo = VistaDatabase.TableSchema(TBL_PARTY_COPY);
-                if (!DoesFieldExist(xPartyCopyInfo, COL_DB_NEXT_CALENDAR))
+                try
                 {
-                    blnChanged = true;
-                    xPartyCopyInfo.AddColumn(COL_DB_NEXT_CALENDAR, VistaDBType.SmallDateTime);
-                    xPartyCopyInfo.DefineColumnAttributes(COL_DB_NEXT_CALENDAR, true, false, false, false, null, null);
+                    // An existing party copy is checked only for next calendar. Other columns added to
+                    // party since the copy was made are not mirrored here.
+                    Boolean blnChanged = false;
+                    IVistaDBTableSchema xPartyCopyInfo = VistaDatabase.TableSchema(TBL_PARTY_COPY);
+                    if (!DoesFieldExist(xPartyCopyInfo, COL_DB_NEXT_CALENDAR))
+                    {
+                        blnChanged = true;
+                        xPartyCopyInfo.AddColumn(COL_DB_NEXT_CALENDAR, VistaDBType.SmallDateTime);
+                        xPartyCopyInfo.DefineColumnAttributes(COL_DB_NEXT_CALENDAR, true, false, false, false, null, null);
+                    }
+                    /* Commit the changes */
+                    if (blnChanged)
+                    {
+                        VistaDatabase.AlterTable(TBL_PARTY_COPY, xPartyCopyInfo);
+                    }
                 }
-                /* Commit the changes */
-                if (blnChanged)
+                catch (Exception)
                 {
-                    VistaDatabase.AlterTable(TBL_PARTY_COPY, xPartyCopyInfo);
+                    DBUpdated = false;
                 }
             }
             if (!VistaDatabase.ContainsTable(TBL_PARTY_ARCHIVE))
             {
-                // Built from the party schema the same way as the copy, so the party step must
-                // also precede this. Creating the archive sets no follow-up flag.
-                IVistaDBTableSchema partyTableSchema = VistaDatabase.TableSchema(TBL_PARTY);
-                partyTableSchema.Name = TBL_PARTY_ARCHIVE;
-                VistaDatabase.CreateTable(partyTableSchema, false, false);
+                try
+                {
+                    // Built from the party schema the same way as the copy, so the party step must
+                    // also precede this. Creating the archive sets no follow-up flag.
+                    IVistaDBTableSchema partyTableSchema = VistaDatabase.TableSchema(TBL_PARTY);
+                    partyTableSchema.Name = TBL_PARTY_ARCHIVE;
+                    VistaDatabase.CreateTable(partyTableSchema, false, false);
+                }
+                catch (Exception)
+                {
+                    DBUpdated = false;
+                }
             }
             else
             {
@@ -2624,12 +2715,19 @@ namespace TelraDor
             }
             if (!VistaDatabase.ContainsTable(TBL_COURT_ARCHIVE))
             {
-                // Same dependency: the court step further up has already committed its columns by
-                // now. The archive is therefore created with the current court layout, but with
-                // none of the court rows.
-                IVistaDBTableSchema courtTableSchema = VistaDatabase.TableSchema(TBL_COURT);
-                courtTableSchema.Name = TBL_COURT_ARCHIVE;
-                VistaDatabase.CreateTable(courtTableSchema, false, false);
+                try
+                {
+                    // Same dependency: the court step further up has already committed its columns by
+                    // now. The archive is therefore created with the current court layout, but with
+                    // none of the court rows.
+                    IVistaDBTableSchema courtTableSchema = VistaDatabase.TableSchema(TBL_COURT);
+                    courtTableSchema.Name = TBL_COURT_ARCHIVE;
+                    VistaDatabase.CreateTable(courtTableSchema, false, false);
+                }
+                catch (Exception)
+                {
+                    DBUpdated = false;
+                }
             }
             else
             {

@@ -94,9 +94,9 @@ namespace TelraDor
             {
                 if (Access != null)
                 {
-                    // The caller receives null and has no reference to unlock, so the instance is
-                    // unlocked here before being dropped.
-                    Access.UnLockDB();
+                    // The caller receives null and has no reference to dispose, so the instance is
+                    // disposed here before being dropped.
+                    Access.Dispose();
                 }
                 Access = null;
                 DBStatus = T_DB_STATUS.UNABLE_TO_UPDATE_DB_STRUCTURE;

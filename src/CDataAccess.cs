@@ -142,7 +142,7 @@ namespace TelraDor
         {
 
             TableData<StringData> Table = new TableData<StringData>(m_Connection,
-                TelraDor.TableName.tn_CUSTOMERS, "");
+                PelviMexDatabaseUtilities.TableName.tn_PRODUCTCUSTOMERS, "");
 
             List<StringData> Result = Table.GetItems("  WHERE ProductUniqueID = '" + QuoteSqlText(ProductID) + "'");
 
@@ -762,13 +762,18 @@ namespace TelraDor
         public static System.Drawing.Bitmap ValidImageLogoExists(string FileName)
         {
             // This returns null when the file is missing or cannot be loaded as a Bitmap. A
-            // metafile fails the cast and is caught here. The caller owns the returned bitmap, and
-            // Image.FromFile keeps the file locked until it is disposed.
+            // metafile is not a Bitmap and is disposed here. The caller owns the returned bitmap,
+            // and Image.FromFile keeps the file locked until it is disposed.
             if (System.IO.File.Exists(FileName))
             {
                 try
                 {
-                    Bitmap TheImage = (Bitmap)System.Drawing.Image.FromFile(FileName);
+                    System.Drawing.Image Loaded = System.Drawing.Image.FromFile(FileName);
+                    Bitmap TheImage = Loaded as Bitmap;
+                    if (TheImage == null)
+                    {
+                        Loaded.Dispose();
+                    }
                     return TheImage;
 
                 }
@@ -1478,9 +1483,13 @@ namespace TelraDor
         public void SaveStandardPrefixes()
         {
             // The old rows are deleted first, so the table ends up holding exactly the in-memory
-            // list, in list order, rather than a mix of old and new rows.
-            DeleteAllStandardPrefixes();
-            AddStandardPrefixes(m_StandardPrefixes);
+            // list, in list order, rather than a mix of old and new rows. When the prefixes were
+            // never loaded there is nothing to write, and the stored rows are kept.
+            if (m_StandardPrefixes != null)
+            {
+                DeleteAllStandardPrefixes();
+                AddStandardPrefixes(m_StandardPrefixes);
+            }
 
         }
 

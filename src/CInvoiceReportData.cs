@@ -343,6 +343,8 @@ namespace TelraDor
       searchString = "";
       anyCustomer = true;
       specificCustomer = "";
+      anySupplier = true;
+      specificSupplier = "";
       // This resets to the same start date as the field initializer. ToDate is taken again from
       // the current day.
       fromDate = new DateTime( 2007, 1, 1 );
@@ -359,12 +361,14 @@ namespace TelraDor
    Copy()
       {
       // SpecificCustomer is set after AnyCustomer, so its setter decides the copy's AnyCustomer. A
-      // blank name gives true, and any other name gives false.
+      // blank name gives true, and any other name gives false. SpecificSupplier's setter decides
+      // AnySupplier the same way.
       CInvoiceReportFilter ReturnedFilter = new CInvoiceReportFilter();
 
       ReturnedFilter.SearchString = this.SearchString;
       ReturnedFilter.AnyCustomer = this.AnyCustomer;
       ReturnedFilter.SpecificCustomer = this.SpecificCustomer;
+      ReturnedFilter.SpecificSupplier = this.SpecificSupplier;
       ReturnedFilter.FromDate = this.FromDate;
       ReturnedFilter.ToDate = this.ToDate;
       ReturnedFilter.DateCriterion = this.DateCriterion;
@@ -380,7 +384,7 @@ namespace TelraDor
    bool
    Matches( CInvoiceReportFilter Filter )
       {
-      // This returns true only when all eight fields compared here are equal. The date comparisons
+      // This returns true only when all ten fields compared here are equal. The date comparisons
       // include the time of day, and the string comparisons are ordinal.
       if( this.SearchString.Equals( Filter.SearchString ) )
          {
@@ -398,7 +402,10 @@ namespace TelraDor
                            {
                            if( this.POFilter.Equals( Filter.POFilter ) )
                               {
-                              return( true );
+                              if( this.AnySupplier.Equals( Filter.AnySupplier ) && this.SpecificSupplier.Equals( Filter.SpecificSupplier ) )
+                                 {
+                                 return( true );
+                                 }
                               }
                            }
                         }

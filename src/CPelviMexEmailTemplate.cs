@@ -65,7 +65,6 @@ namespace TelraDor
             itsHTMLEnabled = HtmlEnabled;
             itsAttachment = "";
             itsTableName = "";
-            this.itsHTMLEnabled = false;
         }
 
         public CPelviMexEmailTemplate()

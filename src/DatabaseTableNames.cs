@@ -16,6 +16,7 @@ namespace PelviMexDatabaseUtilities
         public const string tn_PASSWORDS = "Passwords";
         public const string tn_PAYMENTDATA = "o";
         public const string tn_PREFIXES = "Prefixes";
+        public const string tn_PRODUCTCUSTOMERS = "ProductCustomers";
         public const string tn_PRODUCTSUPPLIERS = "ProductSuppliers";
         public const string tn_PURCHASESDATA = "PurchasesData";
         public const string tn_TERMSDATA = "n";

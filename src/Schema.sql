@@ -16,18 +16,19 @@ CREATE TABLE "k" (ID INTEGER PRIMARY KEY AUTOINCREMENT, UniqueParentID NVARCHAR(
 CREATE TABLE "o" (ID INTEGER PRIMARY KEY AUTOINCREMENT, av6892 DATETIME, av6814 DECIMAL(19,4), av6915 TEXT, av6946 TEXT, av6969 NVARCHAR(40), av6846 TEXT);
 
 -- Customers and suppliers, their addresses, contacts and messages
-CREATE TABLE "Customers" (UniqueID TEXT, ID INTEGER PRIMARY KEY AUTOINCREMENT, CompanyName TEXT, AccountNumber TEXT, EmailAddress TEXT, Address TEXT, DeliveryAddress TEXT, ProductUniqueID TEXT);
-CREATE TABLE "s" (UniqueID TEXT, ID INTEGER PRIMARY KEY AUTOINCREMENT, CompanyName TEXT, AccountNumber TEXT, EmailAddress TEXT, Address TEXT, DeliveryAddress TEXT, ProductUniqueID TEXT);
+CREATE TABLE "Customers" (UniqueID TEXT, ID INTEGER PRIMARY KEY AUTOINCREMENT, CompanyName TEXT, AccountNumber TEXT, EmailAddress TEXT, Address TEXT, DeliveryAddress TEXT);
+CREATE TABLE "s" (UniqueID TEXT, ID INTEGER PRIMARY KEY AUTOINCREMENT, CompanyName TEXT, AccountNumber TEXT, EmailAddress TEXT, Address TEXT, DeliveryAddress TEXT);
 CREATE TABLE "AddressData" (ID INTEGER PRIMARY KEY AUTOINCREMENT, Value TEXT, ForCustomer BIT, IsMain BIT, ParentID INTEGER, IsDefault BIT);
 CREATE TABLE "ContactDetails" (ID INTEGER PRIMARY KEY AUTOINCREMENT, ParentID INTEGER, ForCustomer BIT, ContactName TEXT, Title TEXT, FirstName TEXT, LastName TEXT);
 CREATE TABLE "e" (ID INTEGER PRIMARY KEY AUTOINCREMENT, Title TEXT, Message TEXT, "Default" BIT, DefaultQuote BIT, DefaultCreditNote BIT);
 CREATE TABLE "f" (ID INTEGER PRIMARY KEY AUTOINCREMENT, Title TEXT, Message TEXT, "Default" BIT, DefaultQuote BIT, DefaultCreditNote BIT);
 CREATE TABLE "Passwords" (ID INTEGER PRIMARY KEY AUTOINCREMENT, Name TEXT, Value TEXT, DefaultMask INTEGER);
 
--- Products, price bands, suppliers of a product and open purchases (the quantity is column 0)
+-- Products, price bands, suppliers and customers of a product and open purchases (the quantity is column 0)
 CREATE TABLE "z" (ID INTEGER PRIMARY KEY AUTOINCREMENT, UniqueID TEXT, ItemCode TEXT, StockLevel DECIMAL(19,4));
 CREATE TABLE "g" (ID INTEGER PRIMARY KEY AUTOINCREMENT, UserName TEXT, Name TEXT);
 CREATE TABLE "ProductSuppliers" (SupplierUniqueID TEXT, ProductUniqueID TEXT, ID INTEGER PRIMARY KEY AUTOINCREMENT);
+CREATE TABLE "ProductCustomers" (CustomerUniqueID TEXT, ProductUniqueID TEXT, ID INTEGER PRIMARY KEY AUTOINCREMENT);
 CREATE TABLE "PurchasesData" (Quantity DECIMAL(19,4), ID INTEGER PRIMARY KEY AUTOINCREMENT, ProductUniqueID TEXT, OrderComplete BIT);
 
 -- Company settings, VAT rates, payment terms, prefixes, lists, logo, management, reports

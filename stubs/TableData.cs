@@ -181,6 +181,19 @@ namespace PelviMexDatabaseUtilities
         /// </summary>
         public bool Replace(List<T> Items, string WhereClause)
         {
+            return ReplaceRows(Items, WhereClause, null);
+        }
+
+        /// <summary>
+        /// As Replace, for the rows whose column holds the value (a parameter of the query).
+        /// </summary>
+        public bool Replace(List<T> Items, string ColumnName, string Value)
+        {
+            return ReplaceRows(Items, ValueWhereClause(ColumnName), Value);
+        }
+
+        private bool ReplaceRows(List<T> Items, string WhereClause, string Value)
+        {
             if (m_Connection == null)
             {
                 return false;
@@ -188,7 +201,7 @@ namespace PelviMexDatabaseUtilities
             bool Inserted = true;
             using (SqliteTransaction Transaction = m_Connection.Connection.BeginTransaction())
             {
-                Delete(WhereClause, Transaction);
+                Delete(WhereClause, Value, Transaction);
                 foreach (T Item in Items)
                 {
                     Inserted = Insert(Item, Transaction) && Inserted;
@@ -225,7 +238,20 @@ namespace PelviMexDatabaseUtilities
             {
                 return false;
             }
-            return Delete(WhereClause, null) > 0;
+            return Delete(WhereClause, null, null) > 0;
+        }
+
+        /// <summary>
+        /// Deletes the rows whose column holds the value (a parameter of the query); false when
+        /// there were none.
+        /// </summary>
+        public bool DeleteItems(string ColumnName, string Value)
+        {
+            if (m_Connection == null)
+            {
+                return false;
+            }
+            return Delete(ValueWhereClause(ColumnName), Value, null) > 0;
         }
 
         /// <summary>
@@ -372,13 +398,22 @@ namespace PelviMexDatabaseUtilities
             }
         }
 
-        // The number of rows deleted.
-        private int Delete(string WhereClause, SqliteTransaction Transaction)
+        // The number of rows deleted. Value, when not null, is the @Value of the where clause.
+        private int Delete(string WhereClause, string Value, SqliteTransaction Transaction)
         {
             using (SqliteCommand Command = NewCommand("DELETE FROM " + Bracket(m_TableName) + " " + WhereClause, Transaction))
             {
+                if (Value != null)
+                {
+                    Command.Parameters.AddWithValue("@Value", Value);
+                }
                 return Command.ExecuteNonQuery();
             }
+        }
+
+        private static string ValueWhereClause(string ColumnName)
+        {
+            return "WHERE " + Bracket(ColumnName) + " = @Value";
         }
 
         // A row with every column of the table, filled by the item's AddToRow. Columns lists the

@@ -177,6 +177,10 @@ namespace TelraDor.Tests
 
                 Exec(File, "DROP TABLE SheriffInfo");
                 Assert.Equal(CDataAccess.T_DB_STATUS.UNABLE_TO_UPDATE_DB_STRUCTURE, Prepare(Folder));
+                // Without the party, print and court tables, the tables made from them cannot be made.
+                Exec(File, "DROP TABLE PartyInfo; DROP TABLE PartyInfoCopy; DROP TABLE PartyInfoArchive; DROP TABLE PrintInfo; " +
+                    "DROP TABLE PrintInfoCopy; DROP TABLE CourtInfo; DROP TABLE CourtInfoArchive");
+                Assert.Equal(CDataAccess.T_DB_STATUS.UNABLE_TO_UPDATE_DB_STRUCTURE, Prepare(Folder));
             }
         }
 

@@ -125,6 +125,30 @@ namespace TelraDor.Tests
         }
 
         [Fact]
+        public void J06_CustomerListLoadedAgainHoldsTheNewAccountsInBothIndexes()
+        {
+            CCustomerDataList List = new CCustomerDataList(CCustomerData.T_TYPE.Customers);
+            CCustomerData Acme = Listed(List, "Acme", 3);
+            CCustomerData Bolts = Listed(List, "Bolts", 7);
+            List.LoadFromData(new List<CCustomerData> { Acme, Bolts });
+            List.LoadFromData(new List<CCustomerData> { Acme });
+            Assert.Same(Acme, List.CustomerAtIndex(0));
+            Assert.Equal(1, List.NumberOfCustomers);
+            Assert.Null(List.CustomerWithID(Bolts.UniqueID));
+
+            CSimpleXmlElement Element = new CSimpleXmlElement("Customers");
+            List.AddToData(Element);
+            List.LoadFromData(Element, false);
+            Assert.Equal("Acme", List.CustomerWithID(Acme.UniqueID).CompanyName);
+            List.LoadFromData(Element, true);
+            Assert.Null(List.CustomerWithID(Acme.UniqueID));
+            string Assigned = List.CustomerAtIndex(0).UniqueID;
+            List.LoadFromDataAssignUniqueID(Element);
+            Assert.Null(List.CustomerWithID(Assigned));
+            Assert.Same(List.CustomerAtIndex(0), List.CustomerWithID(List.CustomerAtIndex(0).UniqueID));
+        }
+
+        [Fact]
         public void J06_CustomerListLooksUpByIDAccountNumberEmailAndNameAndClashesIgnoreTheCustomerItself()
         {
             CCustomerDataList List = new CCustomerDataList(CCustomerData.T_TYPE.Customers);

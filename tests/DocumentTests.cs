@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using PelviMexDatabaseUtilities;
 using PelviMexUtilities;
 using TelraDor;
 using Xunit;
@@ -158,6 +159,13 @@ namespace TelraDor.Tests
                 Access.DeleteItemsForParentID(First.UniqueID);
                 Assert.Empty(Access.LoadItemsForInvoice(First));
                 Assert.Single(Access.LoadItemsForInvoice(Other));
+
+                // A parent ID of text, not digits, reaches its own rows and no others.
+                Access.AddData(new List<CInvoiceItem> { new CInvoiceItem { UniqueParentID = "A-1" }, new CInvoiceItem { UniqueParentID = "A-2" } });
+                Access.ReplaceItemsForParentID("A-1", new List<CInvoiceItem> { new CInvoiceItem { UniqueParentID = "A-1" }, new CInvoiceItem { UniqueParentID = "A-1" } });
+                Access.DeleteItemsForParentID("A-2");
+                Assert.Equal(new[] { Other.UniqueID, "A-1", "A-1" },
+                    new TableData<CInvoiceItem>(Access.Connection, "k", "").GetItems().Select(I => I.UniqueParentID).ToArray());
                 Access.Dispose();
             }
         }
@@ -240,6 +248,9 @@ namespace TelraDor.Tests
                 Assert.Equal(new[] { 20m }, Access.LoadPaymentsForInvoice(First).Cast<CPayment>().Select(P => P.Amount).ToArray());
                 Assert.Single(Access.LoadPaymentsForInvoice(Other));
                 Access.Dispose();
+
+                // An XML company file keeps no payment rows.
+                Assert.Empty(CDataAccess.CreateDefaultAccessObject(Folder.Path + "/", "Company.xml").LoadPaymentsForInvoice(First));
             }
         }
 
@@ -425,6 +436,9 @@ namespace TelraDor.Tests
                 Assert.Equal(new[] { "REC2" }, Access.GetRecurringTransactions().Select(R => R.InvoiceID).ToArray());
                 Assert.False(Access.RecurringInvoiceForCustomer(StoredMonthly));
                 Access.Dispose();
+
+                // An XML company file has no recurring documents.
+                Assert.False(CDataAccess.CreateDefaultAccessObject(Folder.Path + "/", "Company.xml").RecurringInvoiceForCustomer(StoredMonthly));
             }
         }
     }

@@ -194,16 +194,8 @@ namespace TelraDor.Tests
                 AddRow(Access, "ProductSuppliers", "SupplierUniqueID", "S1", "ProductUniqueID", "P1");
                 AddRow(Access, "ProductSuppliers", "SupplierUniqueID", "S2", "ProductUniqueID", "P2");
                 AddRow(Access, "ProductSuppliers", "SupplierUniqueID", "S3", "ProductUniqueID", "P1");
-                // Nothing in the library links a customer to a product: the column is set here.
-                foreach (string Name in new[] { "Harbour", "Quay" })
-                {
-                    CCustomerData Customer = new CCustomerData();
-                    Customer.CompanyName = Name;
-                    Customer.DataType = CCustomerData.T_TYPE.Customers;
-                    Customer.SetUniqueID("C-" + Name);
-                    Access.Save(Customer);
-                    AddRow(Access, "Customers", "ID", Customer.ID, "ProductUniqueID", Name == "Quay" ? "P2" : "P1");
-                }
+                AddRow(Access, "ProductCustomers", "CustomerUniqueID", "C-Harbour", "ProductUniqueID", "P1");
+                AddRow(Access, "ProductCustomers", "CustomerUniqueID", "C-Quay", "ProductUniqueID", "P2");
                 AddRow(Access, "PurchasesData", "Quantity", 3m, "ProductUniqueID", "P1", "OrderComplete", false);
                 AddRow(Access, "PurchasesData", "Quantity", 2.5m, "ProductUniqueID", "P1", "OrderComplete", false);
                 AddRow(Access, "PurchasesData", "Quantity", 7m, "ProductUniqueID", "P1", "OrderComplete", true);

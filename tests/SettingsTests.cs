@@ -291,6 +291,11 @@ namespace TelraDor.Tests
                 A.Save(Default);
                 A = Folder.Reopen(A);
                 Assert.Equal(new[] { "Due on receipt/0", "Changed/10", "14 days/14", "30 days/30", "60 days/60" }, TermTexts(A.PaymentTerms));
+
+                // With no terms stored the default is a new, empty term.
+                A.DeleteAllPaymentTerms();
+                A = Folder.Reopen(A);
+                Assert.Equal(-1, A.DefaultPaymentTerm.GetID());
                 A.Dispose();
             }
         }
@@ -329,6 +334,9 @@ namespace TelraDor.Tests
                 A.AddStandardPrefixes(new List<PrefixData> { new PrefixData(), Quote });
 
                 A = Folder.Reopen(A);
+                // Saving before any prefix was read keeps the stored rows.
+                A.SaveStandardPrefixes();
+                Assert.Equal(new[] { "", "EST" }, StoredPrefixes<PrefixData>(A, "Prefixes", P => P.Prefix));
                 Assert.Equal(new[] { "", "EST", "CRN", "DN", "PO" }, StandardPrefixes(A));
                 A.SaveStandardPrefixes();
                 A.SaveStandardPrefixes();

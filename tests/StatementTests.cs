@@ -224,8 +224,14 @@ namespace TelraDor.Tests
             Copy = Filter.Copy();
             Copy.POFilter = CInvoiceReportFilter.T_PO_FILTER.All;
             Assert.False(Copy.Matches(Filter));
+            Filter.SpecificSupplier = "Rope Works";
+            Copy = Filter.Copy();
+            Assert.Equal(new object[] { false, "Rope Works" }, new object[] { Copy.AnySupplier, Copy.SpecificSupplier });
+            Copy.SpecificSupplier = "Sail Loft";
+            Assert.False(Copy.Matches(Filter));
 
             Filter.Default();
+            Assert.Equal(new object[] { true, "" }, new object[] { Filter.AnySupplier, Filter.SpecificSupplier });
             Assert.True(Filter.AnyCustomer);
             Assert.Equal("", Filter.SpecificCustomer);
             Assert.Equal("", Filter.SearchString);
