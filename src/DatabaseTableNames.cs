@@ -1,7 +1,7 @@
 namespace PelviMexDatabaseUtilities
 {
     /// <summary>
-    /// Database table names of this program. A table that CDataAccess.2.cs opens by a single
+    /// Database table names of this program. A table that CDataAccess.Records.cs opens by a single
     /// letter keeps that letter here.
     /// </summary>
     public static class TableName

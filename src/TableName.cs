@@ -3,9 +3,9 @@ namespace TelraDor
     /// <summary>
     /// Names of the XML elements of a company file (and of the attachment, title and customer
     /// tables reached through the unqualified TableName in CDataAccess.cs). Each entity keeps one
-    /// name: the XML element names are the ones the readers in CDataAccess.2.cs and
-    /// CDataAccess.3.cs use, and a name that also stands for a database table holds that table's
-    /// name.
+    /// name: the XML element names are the ones the readers in CDataAccess.Records.cs and
+    /// CDataAccess.DocumentsAndCopy.cs use, and a name that also stands for a database table
+    /// holds that table's name.
     /// </summary>
     public static class TableName
     {

@@ -1,4 +1,4 @@
-// Stand-in for the maker's SliQDB library, which CDataAccess.4.cs imports and uses nothing of.
+// Stand-in for the maker's SliQDB library, which CDataAccess.UpdateDatabase.cs imports and uses nothing of.
 // The namespace holds the type mapping of the VistaDB stand-in: VistaDB column types as SQLite
 // declared types, and what a declared type gives back (its length, whether it holds an Int).
 using System;

@@ -7,13 +7,13 @@ namespace TelraDor
 {
     public sealed partial class CDataAccess : IDisposable
     {
-        // The follow-up conversions that UpdateDatabase (CDataAccess.4.cs) runs through DA once the
-        // exclusive schema handle is closed and DA is locked again. Each one was written from its
-        // name and the comment at its call alone, as the smallest conversion its trigger names: a
-        // follow-up triggered by new columns gives those columns the zero value of their type
-        // where the rows that were there before read NULL, and one triggered by a new table fills
-        // that table from its source. Table and column names are the constants of CDataAccess.6.cs;
-        // values go in as parameters.
+        // The follow-up conversions that UpdateDatabase runs through DA once the exclusive schema
+        // handle is closed and DA is locked again. Each one was written from its name and the
+        // comment at its call alone, as the smallest conversion its trigger names: a follow-up
+        // triggered by new columns gives those columns the zero value of their type where the
+        // rows that were there before read NULL, and one triggered by a new table fills that table
+        // from its source. Table and column names are the constants of
+        // CDataAccess.UpdateDatabaseNames.cs; values go in as parameters.
 
         // Written from its name and the comment at its call: runs on every reconnect, whether or
         // not the run changed the schema, and converts the three decimal columns of the case,

@@ -4,7 +4,7 @@ namespace TelraDor
 {
     public sealed partial class CDataAccess : IDisposable
     {
-        // Names of the tables and columns that UpdateDatabase (CDataAccess.4.cs) checks, alters and
+        // Names of the tables and columns that UpdateDatabase checks, alters and
         // creates. Every table name is distinct, and a column name keeps the same text in every
         // table that has it.
 
