@@ -104,12 +104,12 @@ namespace TelraDor
                         // Reached only when the column existed before this run. Its current length
                         // is read, so a short column is raised to 40 (25 becomes 40), while one at
                         // 40 or more is left as it is and never narrowed.
-                        IVistaDBColumnAttributes attribute25p = xCaseInfo[COL_DB_NATURE_OF_SUIT];
-                        if (attribute25p.MaxLength < 40)
+                        IVistaDBColumnAttributes attributeSuit = xCaseInfo[COL_DB_NATURE_OF_SUIT];
+                        if (attributeSuit.MaxLength < 40)
                         {
                             // The current code page is passed back, so only the length changes;
                             // the type stays NVarChar.
-                            xCaseInfo.AlterColumnType(COL_DB_NATURE_OF_SUIT, VistaDBType.NVarChar, 40, attribute25p.CodePage);
+                            xCaseInfo.AlterColumnType(COL_DB_NATURE_OF_SUIT, VistaDBType.NVarChar, 40, attributeSuit.CodePage);
                             blnChanged = true;
                         }
                     }
@@ -306,10 +306,10 @@ namespace TelraDor
                     {
                         // Same widening rule as the case table: below 40 becomes 40, and 40 or
                         // wider is left as it is.
-                        IVistaDBColumnAttributes attribute168pp = xPartyInfo[COL_DB_NATURE_OF_SUIT];
-                        if (attribute168pp.MaxLength < 40)
+                        IVistaDBColumnAttributes attributeSuit = xPartyInfo[COL_DB_NATURE_OF_SUIT];
+                        if (attributeSuit.MaxLength < 40)
                         {
-                            xPartyInfo.AlterColumnType(COL_DB_NATURE_OF_SUIT, VistaDBType.NVarChar, 40, attribute168pp.CodePage);
+                            xPartyInfo.AlterColumnType(COL_DB_NATURE_OF_SUIT, VistaDBType.NVarChar, 40, attributeSuit.CodePage);
                             blnChanged = true;
                         }
                     }
