@@ -2935,12 +2935,12 @@ namespace TelraDor
                 }
             }
             // Declared here, apart from the other flags, and read only in the follow-up section.
-            Boolean mblUpgradeLocations = false;
+            Boolean mblUpgradeDAs = false;
             if (!VistaDatabase.ContainsTable(TBL_HISTORY_DETAIL))
             {
                 // Also set before the attempt. UpgradeDAs therefore runs whenever the detail table
                 // was missing at this point, whether or not creating it succeeded.
-                mblUpgradeLocations = true;
+                mblUpgradeDAs = true;
                 try
                 {
                     IVistaDBTableSchema xDetailTable = VistaDatabase.NewTable(TBL_HISTORY_DETAIL);
@@ -3018,7 +3018,7 @@ namespace TelraDor
                 {
                     UpgradeCourts2(DA);
                 }
-                if (mblUpgradeLocations)
+                if (mblUpgradeDAs)
                 {
                     UpgradeDAs(DA);
                 }
