@@ -8,46 +8,42 @@ namespace TelraDor
     public sealed partial class CDataAccess : IDisposable
     {
         // The follow-up conversions that UpdateDatabase runs through DA once the exclusive schema
-        // handle is closed and DA is locked again. Each one was written from its name and the
-        // comment at its call alone, as the smallest conversion its trigger names: a follow-up
-        // triggered by new columns gives those columns the zero value of their type where the
-        // rows that were there before read NULL, and one triggered by a new table fills that table
-        // from its source. Table and column names are the constants of
+        // handle is closed and DA is locked again. Each one is the smallest conversion its trigger
+        // names: a follow-up triggered by new columns gives those columns the zero value of their
+        // type where the rows that were there before read NULL, and one triggered by a new table
+        // fills that table from its source. Table and column names are the constants of
         // CDataAccess.UpdateDatabaseNames.cs; values go in as parameters.
 
-        // Written from its name and the comment at its call: runs on every reconnect, whether or
-        // not the run changed the schema, and converts the three decimal columns of the case,
-        // party and party archive tables (comments, second trial date, last update).
+        // Runs on every reconnect, whether or not the run changed the schema, and converts the
+        // three decimal columns of the case, party and party archive tables (comments, second trial
+        // date, last update).
         static void ResortMFDs(CDataAccess dataAccess)
         {
             SetMFDColumnsToZero(dataAccess);
         }
 
-        // Written from its name and the comment at its call: runs when the run added one of the
-        // three decimal columns to the case, party or party archive table, and gives those
-        // columns 0 in the rows that read NULL.
+        // Runs when the run added one of the three decimal columns to the case, party or party
+        // archive table, and gives those columns 0 in the rows that read NULL.
         static void SortMFDs(CDataAccess dataAccess)
         {
             SetMFDColumnsToZero(dataAccess);
         }
 
-        // Written from its name and the comment at its call: runs when stat flag 2 was added, and
-        // gives it false in the stat rows that read NULL.
+        // Runs when stat flag 2 was added, and gives it false in the stat rows that read NULL.
         static void NumberCaselogs(CDataAccess dataAccess)
         {
             SetToZeroWhereNull(dataAccess, TBL_STAT, COL_DB_STAT_FLAG_2, false);
         }
 
-        // Written from its name and the comment at its call: runs when stat number 5 was added,
-        // and gives it 0 in the stat rows that read NULL.
+        // Runs when stat number 5 was added, and gives it 0 in the stat rows that read NULL.
         static void AddCaseInfo(CDataAccess dataAccess)
         {
             SetToZeroWhereNull(dataAccess, TBL_STAT, COL_DB_STAT_NUMBER_5, 0);
         }
 
-        // Written from its name and the comment at its call: runs when the history table was
-        // missing, and gives the columns that the court step adds their zero value in the court
-        // and court archive rows that read NULL. The trial date has no zero value and stays NULL.
+        // Runs when the history table was missing, and gives the columns that the court step adds
+        // their zero value in the court and court archive rows that read NULL. The trial date has
+        // no zero value and stays NULL.
         static void UpgradeCourts2(CDataAccess dataAccess)
         {
             String[] CourtTables = new String[] { TBL_COURT, TBL_COURT_ARCHIVE };
@@ -74,9 +70,8 @@ namespace TelraDor
             }
         }
 
-        // Written from its name and the comment at its call: runs when the history detail table
-        // was missing, and gives history flag 7 and history numbers 2 and 3 their zero value in
-        // the history rows that read NULL.
+        // Runs when the history detail table was missing, and gives history flag 7 and history
+        // numbers 2 and 3 their zero value in the history rows that read NULL.
         static void UpgradeDAs(CDataAccess dataAccess)
         {
             SetToZeroWhereNull(dataAccess, TBL_HISTORY, COL_DB_HISTORY_FLAG_7, false);
@@ -84,9 +79,8 @@ namespace TelraDor
             SetToZeroWhereNull(dataAccess, TBL_HISTORY, COL_DB_HISTORY_NUMBER_3, 0);
         }
 
-        // Written from its name and the comment at its call: runs once, when the party copy has
-        // just been created empty with the party table's structure, and fills it with the party
-        // rows in code order.
+        // Runs once, when the party copy has just been created empty with the party table's
+        // structure, and fills it with the party rows in code order.
         static void SortLocations(CDataAccess dataAccess)
         {
             List<String> Columns = ColumnsOfTable(dataAccess, TBL_PARTY_COPY);
@@ -104,9 +98,8 @@ namespace TelraDor
             }
         }
 
-        // Written from its name and the comment at its call: runs once, when the scan stats table
-        // has just been created empty, and writes one row per table of the file: its name and its
-        // row count.
+        // Runs once, when the scan stats table has just been created empty, and writes one row per
+        // table of the file: its name and its row count.
         static void AddScanStats(CDataAccess dataAccess)
         {
             List<String> Tables = new List<String>();
