@@ -75,10 +75,8 @@ namespace TelraDor
             int Index = 0;
             int CustomerIndex = -1;
             bool GrabNext = false;
-            CCustomerData Data;
-            foreach( object obj in m_Customers.Values )
+            foreach( CCustomerData Data in m_Customers.Values )
             {
-                Data = (CCustomerData)obj;
                 if( GrabNext )
                 {
                     NextCustomer = Data;
@@ -98,7 +96,7 @@ namespace TelraDor
                 // that RemoveAt expects.
                 m_Customers.RemoveAt( CustomerIndex );
                 // Removing from the ID index as well keeps the two indexes in step.
-                bool RemoveSuccessful = UniqueCompanyDetails.Remove( Customer.UniqueID );
+                UniqueCompanyDetails.Remove( Customer.UniqueID );
             }
 
             return NextCustomer;
@@ -155,7 +153,7 @@ namespace TelraDor
                     {
                         CCustomerData Customer = new CCustomerData( );
                         Customer.DataType = DataType;
-                        bool Success = Customer.LoadFromData( Entry );
+                        Customer.LoadFromData( Entry );
                         Customer.SetUniqueID( UniqueCustomerID( ) );
 
                         AddCustomerToLists( Customer );
@@ -169,12 +167,12 @@ namespace TelraDor
         public bool AddToData( CSimpleXmlElement Element )
         {
             // The flag element is always written as "true", ahead of the accounts.
-            CSimpleXmlElement ValueElement1 = Element.AddChildElement( "KeepInSyncWithCentralAccounts", "true" );
+            Element.AddChildElement( "KeepInSyncWithCentralAccounts", "true" );
             foreach( CCustomerData Customer in m_Customers.Values )
             {
                 // Accounts are written in order of upper-cased name.
                 CSimpleXmlElement AccountElement = Element.AddChildElement( "Account" );
-                bool Success = Customer.AddToData( AccountElement );
+                Customer.AddToData( AccountElement );
             }
 
             return true;
@@ -255,10 +253,9 @@ namespace TelraDor
             {
                 foreach( CCustomerData Customer in Customers )
                 {
-                    CCustomerData Entry = Customer;
-                    Entry.DataType = DataType;
-                    Entry.FillBlankAccountNumber();
-                    bool Success = AddCustomerToLists( Entry );
+                    Customer.DataType = DataType;
+                    Customer.FillBlankAccountNumber();
+                    AddCustomerToLists( Customer );
                 }
             }
             return true;
@@ -289,7 +286,7 @@ namespace TelraDor
                 if (Customer.AccountNumber == "")
                     CustomerAccountNumber = Customer.GetID( ).ToString();
                 else
-                    CustomerAccountNumber = Customer.AccountNumber.ToUpper( ).ToString();
+                    CustomerAccountNumber = Customer.AccountNumber.ToUpper( );
 
                 if (SearchString.Equals(CustomerAccountNumber))
                     return Customer;
@@ -302,7 +299,7 @@ namespace TelraDor
 
             foreach (CCustomerData Customer in m_Customers.Values)
             {
-                string CustomerEmailAddress = Customer.EmailAddress.ToUpper().ToString();
+                string CustomerEmailAddress = Customer.EmailAddress.ToUpper();
 
                 if (SearchString.Equals(CustomerEmailAddress))
                     return Customer;
