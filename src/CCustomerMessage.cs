@@ -109,14 +109,14 @@ namespace TelraDor
 
         public bool AddToData( CSimpleXmlElement Element )
         {
-            CSimpleXmlElement TitleElement = Element.AddChildElement( "Title", Title );
-            CSimpleXmlElement MessageElement = Element.AddChildElement( "Message", Message );
+            Element.AddChildElement( "Title", Title );
+            Element.AddChildElement( "Message", Message );
 
             // Written as lowercase "true" or "false" to match the comparison in LoadFromData, so a
             // round trip keeps each flag.
-            CSimpleXmlElement DefaultElement = Element.AddChildElement( "Default", Default ? "true" : "false" );
-            CSimpleXmlElement DefaultQuoteElement = Element.AddChildElement( "DefaultQuote", DefaultQuote ? "true" : "false" );
-            CSimpleXmlElement DefaultCreditNoteElement = Element.AddChildElement( "DefaultCreditNote", DefaultCreditNote ? "true" : "false" );
+            Element.AddChildElement( "Default", Default ? "true" : "false" );
+            Element.AddChildElement( "DefaultQuote", DefaultQuote ? "true" : "false" );
+            Element.AddChildElement( "DefaultCreditNote", DefaultCreditNote ? "true" : "false" );
 
             return true;
         }
