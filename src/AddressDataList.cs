@@ -179,7 +179,7 @@ namespace TelraDor
 		{
 			Data.ParentID = mOwner.GetID();
 			mDataAccess.Delete(Data);
-			bool Result = mData.Remove(Data);
+			mData.Remove(Data);
 		}
 	}
 }
