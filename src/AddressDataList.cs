@@ -28,14 +28,14 @@ namespace TelraDor
 			
 			mData = DataAccess.GetAddresses(Owner.GetID(), Owner.DataType == CCustomerData.T_TYPE.Customers, Main);
 			
-			string As = "";
+			string OwnerAddress = "";
 			if (Main)
 			{
-				As = Owner.Address;
+				OwnerAddress = Owner.Address;
 			}
 			else
 			{
-				As = Owner.DeliveryAddress;
+				OwnerAddress = Owner.DeliveryAddress;
 			}
 			
 			// The owner's Address or DeliveryAddress text is the source for the default entry. If
@@ -49,13 +49,13 @@ namespace TelraDor
 				AD.Main = Main;
 				AD.Customer = mOwner.DataType == CCustomerData.T_TYPE.Customers;
 				AD.ParentID = Owner.GetID();
-				AD.Value = As;
+				AD.Value = OwnerAddress;
 				Add(AD);
 			}
 			else
-			if (!As.Equals(AD.Value))
+			if (!OwnerAddress.Equals(AD.Value))
 			{
-				AD.Value = As;
+				AD.Value = OwnerAddress;
 				AD.Main = Main;
 				AD.Customer = mOwner.DataType == CCustomerData.T_TYPE.Customers;
 				Save(AD);
