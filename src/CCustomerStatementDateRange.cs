@@ -173,11 +173,10 @@ namespace TelraDor
         /// <summary>
         /// Ascending by date.
         /// </summary>
-        static int CompareItems(CStatementItem I, CStatementItem P)
+        static int CompareItems(CStatementItem First, CStatementItem Second)
         {
             //compare sales items by date
-            DateTime date = I.Date;
-            return date.CompareTo(P.Date);
+            return First.Date.CompareTo(Second.Date);
         }
 
         #region properties
