@@ -13,8 +13,7 @@ namespace TelraDor
         /// </summary>
         private static string FormatDate(CDataAccess dataAccess, DateTime date, T_DATE_PART part, int offset)
         {
-            T_DATE_PART datePart = part;
-            switch (datePart)
+            switch (part)
             {
                 case T_DATE_PART.Month:
                     date = date.AddMonths(offset);
@@ -26,7 +25,7 @@ namespace TelraDor
                     return date.ToString(A.b.av(6726));
 
                 case T_DATE_PART.Day:
-                    date = date.AddDays((double) offset);
+                    date = date.AddDays(offset);
                     // Day is the only part that uses the company's configured date format.
                     return CDateFormatter.DateToString(dataAccess.CompanyData.DateFormat, date);
 
@@ -71,7 +70,7 @@ namespace TelraDor
                 char ch = text[index];
                 if (!char.IsWhiteSpace(ch))
                 {
-                    StringBuilder appended = result.Append(ch);
+                    result.Append(ch);
                 }
                 index++;
             }
