@@ -48,27 +48,23 @@ namespace TelraDor
         /// </summary>
         public string CreateUniquePassword()
         {
-            string str = A.b.av(0);
-            bool flag;
+            string password = A.b.av(0);
+            bool unique;
             do
             {
-                str = this.GeneratePassword();
-                flag = true;
-                using (List<Password>.Enumerator enumerator = this.passwords.GetEnumerator())
+                password = this.GeneratePassword();
+                unique = true;
+                foreach (Password current in this.passwords)
                 {
-                    while (enumerator.MoveNext())
+                    if (current.Value.ToLower().Equals(password.ToLower()))
                     {
-                        Password current = enumerator.Current;
-                        if (current.Value.ToLower().Equals(str.ToLower()))
-                        {
-                            flag = false;
-                            break;
-                        }
+                        unique = false;
+                        break;
                     }
                 }
             }
-            while (!flag);
-            return str;
+            while (!unique);
+            return password;
         }
 
         public void Delete(Password Data)
@@ -85,7 +81,7 @@ namespace TelraDor
             {
                 this.dataAccess.Delete(Data);
             }
-            bool flag = this.passwords.Remove(Data);
+            this.passwords.Remove(Data);
         }
 
         /// <summary>
@@ -94,15 +90,11 @@ namespace TelraDor
         /// </summary>
         public Password DefaultFor(int Mask)
         {
-            using (List<Password>.Enumerator enumerator = this.passwords.GetEnumerator())
+            foreach (Password current in this.passwords)
             {
-                while (enumerator.MoveNext())
+                if ((current.DefaultMask & Mask) != 0)
                 {
-                    Password current = enumerator.Current;
-                    if ((current.DefaultMask & Mask) != 0)
-                    {
-                        return current;
-                    }
+                    return current;
                 }
             }
             return null;
@@ -114,7 +106,7 @@ namespace TelraDor
         /// </summary>
         private string GeneratePassword()
         {
-            string str = A.b.av(0);
+            string password = A.b.av(0);
             byte[] buffer = new byte[1];
             using (RandomNumberGenerator generator = RandomNumberGenerator.Create())
             {
@@ -125,12 +117,12 @@ namespace TelraDor
                         generator.GetBytes(buffer);
                     }
                     while (buffer[0] >= 250);
-                    int num2 = buffer[0] % 0x19;
-                    char ch = (char) (0x41 + num2);
-                    str = str + ch;
+                    int letterIndex = buffer[0] % 25;
+                    char letter = (char) ('A' + letterIndex);
+                    password = password + letter;
                 }
             }
-            return str;
+            return password;
         }
 
         /// <summary>
@@ -138,17 +130,13 @@ namespace TelraDor
         /// </summary>
         public bool PasswordInUse(string Password, Password Ignore)
         {
-            using (List<Password>.Enumerator enumerator = this.passwords.GetEnumerator())
+            foreach (Password current in this.passwords)
             {
-                while (enumerator.MoveNext())
+                if (current != Ignore)
                 {
-                    Password current = enumerator.Current;
-                    if (current != Ignore)
+                    if (Password.ToLower().Equals(current.Value.ToLower()))
                     {
-                        if (Password.ToLower().Equals(current.Value.ToLower()))
-                        {
-                            return true;
-                        }
+                        return true;
                     }
                 }
             }
@@ -157,19 +145,15 @@ namespace TelraDor
 
         public Password PasswordRecordFor(string TestPassword)
         {
-            using (List<Password>.Enumerator enumerator = this.passwords.GetEnumerator())
+            foreach (Password current in this.passwords)
             {
-                while (enumerator.MoveNext())
+                // An exact, case-sensitive match, unlike PasswordInUse and
+                // CreateUniquePassword.
+                if (!current.Value.Equals(TestPassword))
                 {
-                    Password current = enumerator.Current;
-                    // An exact, case-sensitive match, unlike PasswordInUse and
-                    // CreateUniquePassword.
-                    if (!current.Value.Equals(TestPassword))
-                    {
-                        continue;
-                    }
-                    return current;
+                    continue;
                 }
+                return current;
             }
             return null;
         }
