@@ -11,8 +11,8 @@ namespace TelraDor
     /// </summary>
     public sealed class Rounding
     {
-        private decimal roundTo = new decimal(25, 0, 0, false, 2);
-        private decimal offset = new decimal(0, 0, 0, false, 2);
+        private decimal roundTo = 0.25M;
+        private decimal offset = 0.00M;
         private T_ROUNDING roundingKind;
         private T_ROUNDING_DIRECTION direction;
         private T_OFFSET_KIND offsetKind;
@@ -34,98 +34,98 @@ namespace TelraDor
 
         public decimal ApplyRounding(decimal Value)
         {
-            decimal num;
+            decimal result;
             switch (this.roundingKind)
             {
                 case T_ROUNDING.NO_ROUNDING:
-                    num = Value;
+                    result = Value;
                     break;
 
                 case T_ROUNDING.ROUND_UP_TO_NEAREST_1_0:
-                    num = Math.Ceiling(Value);
+                    result = Math.Ceiling(Value);
                     break;
 
                 case T_ROUNDING.ROUND_UP_TO_NEAREST_1_0_MINUS_0_01:
                     // 4.20 gives 5 - 0.01 = 4.99. A whole value such as 4.00 gives 3.99.
-                    num = Math.Ceiling(Value) - new decimal(1, 0, 0, false, 2);
+                    result = Math.Ceiling(Value) - 0.01M;
                     break;
 
                 case T_ROUNDING.ROUND_DOWN_TO_NEAREST_1_0:
-                    num = Math.Floor(Value);
+                    result = Math.Floor(Value);
                     break;
 
                 case T_ROUNDING.ROUND_DOWN_TO_NEAREST_1_0_MINUS_0_01:
                     // 4.20 gives 4 - 0.01 = 3.99.
-                    num = Math.Floor(Value) - new decimal(1, 0, 0, false, 2);
+                    result = Math.Floor(Value) - 0.01M;
                     break;
 
                 // A step of 0 leaves the value unrounded. Example: 3.10 with step 0.25 gives
                 // bounds 3.00 and 3.25. Rounding up then subtracting an offset of 0.01 gives 3.24.
                 case T_ROUNDING.USER_DEFINED:
-                    if (this.roundTo != new decimal(0, 0, 0, false, 1))
+                    if (this.roundTo != 0.0M)
                     {
-                        decimal num2;
-                        decimal num3;
-                        decimal num5;
-                        GetBounds(Value, this.roundTo, out num2, out num3);
+                        decimal lower;
+                        decimal upper;
+                        decimal adjusted;
+                        GetBounds(Value, this.roundTo, out lower, out upper);
                         // A value already on a bound is kept, and only the offset applies.
-                        if ((Value != num2) && (Value != num3))
+                        if ((Value != lower) && (Value != upper))
                         {
                             if (this.direction == T_ROUNDING_DIRECTION.UP_TO_NEAREST)
                             {
-                                num5 = num3;
+                                adjusted = upper;
                             }
                             else
                             {
-                                num5 = num2;
+                                adjusted = lower;
                             }
                         }
                         else
                         {
-                            num5 = Value;
+                            adjusted = Value;
                         }
                         if (this.offsetKind == T_OFFSET_KIND.MINUS)
                         {
-                            num5 -= this.offset;
+                            adjusted -= this.offset;
                         }
                         else
                         {
-                            num5 += this.offset;
+                            adjusted += this.offset;
                         }
                         // The adjusted value is used only when it is above 0. Otherwise the input
                         // passes through unchanged, apart from the 2dp rounding.
-                        if (num5 > new decimal(0, 0, 0, false, 1))
+                        if (adjusted > 0.0M)
                         {
-                            Value = num5;
+                            Value = adjusted;
                         }
                     }
-                    num = Value;
+                    result = Value;
                     break;
 
                 default:
-                    num = Value;
+                    result = Value;
                     break;
             }
-            return NumericConversions.RoundTo2DPs(num);
+            return NumericConversions.RoundTo2DPs(result);
         }
 
         public bool GetFromRow(DataRow Row)
         {
             this.ID = DataGetterSetters.GetInt32(A.b.av(59), Row);
-            int num = DataGetterSetters.GetInt32(A.b.av(6998), Row, 0);
+            int stored = DataGetterSetters.GetInt32(A.b.av(6998), Row, 0);
             // Stored kinds outside 0 to 5 load as NO_ROUNDING.
-            if ((num >= 0) && (num <= 5))
+            if ((stored >= 0) && (stored <= 5))
             {
-                this.roundingKind = (T_ROUNDING) num;
+                this.roundingKind = (T_ROUNDING) stored;
             }
             else
             {
                 this.roundingKind = T_ROUNDING.NO_ROUNDING;
             }
-            num = DataGetterSetters.GetInt32(A.b.av(7015), Row, 0);
+            stored = DataGetterSetters.GetInt32(A.b.av(7015), Row, 0);
             // Only the DOWN value maps to DOWN, and anything else loads as UP. Offset kind below
             // follows the same rule with MINUS.
-            if (num == (int) T_ROUNDING_DIRECTION.DOWN_TO_NEAREST)
+            if (stored == (int) T_ROUNDING_DIRECTION.DOWN_TO_NEAREST)
             {
                 this.direction = T_ROUNDING_DIRECTION.DOWN_TO_NEAREST;
             }
@@ -135,8 +135,8 @@ namespace TelraDor
             }
             this.roundTo = DataGetterSetters.GetDecimal(A.b.av(7034), Row);
             this.offset = DataGetterSetters.GetDecimal(A.b.av(7039), Row);
-            num = DataGetterSetters.GetInt32(A.b.av(7052), Row, 0);
-            if (num == (int) T_OFFSET_KIND.MINUS)
+            stored = DataGetterSetters.GetInt32(A.b.av(7052), Row, 0);
+            if (stored == (int) T_OFFSET_KIND.MINUS)
             {
                 this.offsetKind = T_OFFSET_KIND.MINUS;
             }
@@ -158,7 +158,7 @@ namespace TelraDor
                 lower = step;
                 upper = step;
             }
-            else if (step <= new decimal(0, 0, 0, false, 1))
+            else if (step <= 0.0M)
             {
                 lower = value;
                 upper = value;
@@ -172,7 +172,7 @@ namespace TelraDor
                     lower = d * step;
                     // The upper bound is one full step above the lower, so a value already on a
                     // multiple gets lower equal to value.
-                    upper = (d + new decimal(10, 0, 0, false, 1)) * step;
+                    upper = (d + 1.0M) * step;
                 }
                 catch (Exception)
                 {
