@@ -76,7 +76,7 @@ namespace TelraDor
         /// Takes the text between the first "_" and the next "." of a dictionary's file name (the
         /// name alone, not its folder).
         /// </summary>
-        static string FileNISOCode(string File)
+        static string ISOCodeForFileName(string File)
         {
             // Language_bs-ba-Latn.dat
             int lb = File.IndexOf("_");
@@ -95,7 +95,7 @@ namespace TelraDor
 
         void AddDictionary(string File)
         {
-            string iso = FileNISOCode(System.IO.Path.GetFileName(File));
+            string iso = ISOCodeForFileName(System.IO.Path.GetFileName(File));
             if (iso != "")
             {
                 string language = LanguageNameForISOCode(iso);
