@@ -714,14 +714,14 @@ namespace TelraDor
             // Defaults are copied first so that LoadData can overwrite them with stored values;
             // whatever is not loaded keeps its default. Fields are filled last, so stored text
             // gets its placeholders replaced as well.
-            CPelviMexEmailTemplate Template2 = new CPelviMexEmailTemplate(DefaultTemplate,
+            CPelviMexEmailTemplate Result = new CPelviMexEmailTemplate(DefaultTemplate,
                                                             Table);
-            Template2.LoadData(DataAccess);
+            Result.LoadData(DataAccess);
 
-            Template2.ReplaceFields(Data, Outstanding, TotalExPayments, Contact, 
+            Result.ReplaceFields(Data, Outstanding, TotalExPayments, Contact, 
                                     DataAccess, Fields);
 
-            return Template2;
+            return Result;
         }
 
         public static CPelviMexEmailTemplate Template(CCustomerStatement Data, 
@@ -731,17 +731,17 @@ namespace TelraDor
                                                 EmailFields Fields, 
                                                 string Table)
         {
-            CPelviMexEmailTemplate Template2 = new CPelviMexEmailTemplate(DefaultTemplate,
+            CPelviMexEmailTemplate Result = new CPelviMexEmailTemplate(DefaultTemplate,
                                                             Table);
-            Template2.LoadData(DataAccess);
+            Result.LoadData(DataAccess);
 
             // The contact is not passed in here. It is taken from the customer with
             // TopContact(DataAccess, 1).
-            Template2.ReplaceFields(Data, Customer,
+            Result.ReplaceFields(Data, Customer,
                                     Customer.TopContact(DataAccess, 1),
                                     DataAccess, Fields);
 
-            return Template2;
+            return Result;
         }
 
         public static CPelviMexEmailTemplate Template(CCustomerStatementDateRange Data, 
@@ -751,15 +751,15 @@ namespace TelraDor
                                                 EmailFields Fields, 
                                                 string Table)
         {
-            CPelviMexEmailTemplate Template2 = new CPelviMexEmailTemplate(DefaultTemplate,
+            CPelviMexEmailTemplate Result = new CPelviMexEmailTemplate(DefaultTemplate,
                                                             Table);
-            Template2.LoadData(DataAccess);
+            Result.LoadData(DataAccess);
 
-            Template2.ReplaceFields(Data, Customer,
+            Result.ReplaceFields(Data, Customer,
                                     Customer.TopContact(DataAccess, 1),
                                     DataAccess, Fields);
 
-            return Template2;
+            return Result;
         }
 
         // Replaces all fields in the template with the given data
