@@ -14,7 +14,7 @@ namespace TelraDor
     public sealed class CPayment : InterfaceData
     {
         private DateTime date = DateTime.Today;
-        private decimal amount = new decimal(0, 0, 0, false, 1);
+        private decimal amount = 0.0M;
         private string uniqueReference = A.b.av(0);
         private T_PAYMENT_KIND kind;
         private string uniqueParentID = A.b.av(0);
@@ -34,8 +34,7 @@ namespace TelraDor
         public static string PaymentKindToString(T_PAYMENT_KIND Kind, CInvoiceData Data)
         {
             string text = A.q.PAYMENT_KIND_OTHER;
-            T_PAYMENT_KIND paymentKind = Kind;
-            switch (paymentKind)
+            switch (Kind)
             {
                 case T_PAYMENT_KIND.BACS:
                     text = A.q.PAYMENT_KIND_BACS;
@@ -116,10 +115,9 @@ namespace TelraDor
         /// </summary>
         public static T_PAYMENT_KIND PaymentKindFromString(string Str)
         {
-            string key = Str;
-            if (key != null)
+            if (Str != null)
             {
-                int num;
+                int kindIndex;
                 if (A.s.xg == null)
                 {
                     Dictionary<string, int> dictionary = new Dictionary<string, int>(6) {
@@ -150,9 +148,9 @@ namespace TelraDor
                     };
                     A.s.xg = dictionary;
                 }
-                if (A.s.xg.TryGetValue(key, out num))
+                if (A.s.xg.TryGetValue(Str, out kindIndex))
                 {
-                    switch (num)
+                    switch (kindIndex)
                     {
                         case 0:
                             return T_PAYMENT_KIND.BACS;
@@ -245,13 +243,13 @@ namespace TelraDor
         {
             // Row column names differ from these XML element names for date, reference and kind,
             // so the two forms use separate names. The XML form carries neither ID nor parent ID.
-            CSimpleXmlElement element = Element.AddChildElement(A.b.av(1643), this.date.ToString("d", CNumericGlobalization.BritishFormat()));
+            Element.AddChildElement(A.b.av(1643), this.date.ToString("d", CNumericGlobalization.BritishFormat()));
             // British number format keeps the decimal separator fixed regardless of the machine's
             // culture.
-            CSimpleXmlElement element2 = Element.AddChildElement(A.b.av(6814), this.amount.ToString(CNumericGlobalization.BritishFormat()));
-            CSimpleXmlElement element3 = Element.AddChildElement(A.b.av(6827), this.uniqueReference);
-            CSimpleXmlElement element4 = Element.AddChildElement(A.b.av(6846), this.paymentDescription);
-            CSimpleXmlElement element5 = Element.AddChildElement(A.b.av(6883), PaymentKindToString(this.kind));
+            Element.AddChildElement(A.b.av(6814), this.amount.ToString(CNumericGlobalization.BritishFormat()));
+            Element.AddChildElement(A.b.av(6827), this.uniqueReference);
+            Element.AddChildElement(A.b.av(6846), this.paymentDescription);
+            Element.AddChildElement(A.b.av(6883), PaymentKindToString(this.kind));
             return true;
         }
 
@@ -278,8 +276,8 @@ namespace TelraDor
             this.amount = DataGetterSetters.GetDecimal(A.b.av(6814), Row);
             this.uniqueReference = DataGetterSetters.GetString(A.b.av(6915), Row);
             // Kind is stored as its string key, so an unrecognised value reloads as Cash.
-            string str = DataGetterSetters.GetString(A.b.av(6946), Row);
-            this.kind = PaymentKindFromString(str);
+            string kindKey = DataGetterSetters.GetString(A.b.av(6946), Row);
+            this.kind = PaymentKindFromString(kindKey);
             this.uniqueParentID = DataGetterSetters.GetString(A.b.av(6969), Row);
             this.paymentDescription = DataGetterSetters.GetString(A.b.av(6846), Row);
             return true;
@@ -287,17 +285,17 @@ namespace TelraDor
 
         public bool LoadFromData(CSimpleXmlElement Element)
         {
-            string str = Element.GetElement(A.b.av(1643), A.b.av(0));
+            string dateText = Element.GetElement(A.b.av(1643), A.b.av(0));
             try
             {
                 // A missing or unparsable date falls back to today, not to an error.
-                this.date = Convert.ToDateTime(str, CNumericGlobalization.BritishFormat());
+                this.date = Convert.ToDateTime(dateText, CNumericGlobalization.BritishFormat());
             }
             catch (Exception)
             {
                 this.date = DateTime.Today;
             }
-            this.amount = Element.GetElementAsDecimal(A.b.av(6814), new decimal(0, 0, 0, false, 1));
+            this.amount = Element.GetElementAsDecimal(A.b.av(6814), 0.0M);
             this.uniqueReference = Element.GetElement(A.b.av(6827), A.b.av(0));
             this.paymentDescription = Element.GetElement(A.b.av(6846), A.b.av(0));
             // With no kind element, the kind is inferred from the reference: a reference equal to
@@ -313,8 +311,8 @@ namespace TelraDor
             }
             else
             {
-                string str3 = Element.GetElement(A.b.av(6883), PaymentKindToString(T_PAYMENT_KIND.Cash));
-                this.kind = PaymentKindFromString(str3);
+                string kindKey = Element.GetElement(A.b.av(6883), PaymentKindToString(T_PAYMENT_KIND.Cash));
+                this.kind = PaymentKindFromString(kindKey);
             }
             return true;
         }
