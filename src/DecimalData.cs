@@ -9,13 +9,13 @@ namespace TelraDor
     /// </summary>
     public sealed class DecimalData : InterfaceData
     {
-        private decimal data = new decimal(0, 0, 0, false, 1);
+        private decimal data = 0.0M;
         private int id;
 
         public DecimalData()
         {
             this.ID = -1;
-            this.data = new decimal(0, 0, 0, false, 1);
+            this.data = 0.0M;
         }
 
         public bool AddToRow(DataRow Row)
