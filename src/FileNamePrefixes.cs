@@ -7,7 +7,7 @@ namespace TelraDor
     /// </summary>
     public sealed class FileNamePrefixes
     {
-        Dictionary<FileNamePrefixData.T_FILE_KIND, FileNamePrefixData> fi =
+        Dictionary<FileNamePrefixData.T_FILE_KIND, FileNamePrefixData> prefixesByKind =
             new Dictionary<FileNamePrefixData.T_FILE_KIND, FileNamePrefixData>();
 
         /// <summary>
@@ -16,17 +16,17 @@ namespace TelraDor
         /// <param name="Prefixes">List of FileNamePrefixData instances.</param>
         public FileNamePrefixes(List<FileNamePrefixData> Prefixes)
         {
-            foreach (FileNamePrefixData i in Prefixes)
+            foreach (FileNamePrefixData prefix in Prefixes)
             {
                 // A later entry with the same file kind replaces an earlier one, so the last
                 // duplicate in the list wins.
-                if (fi.ContainsKey(i.FileKind))
+                if (prefixesByKind.ContainsKey(prefix.FileKind))
                 {
-                    fi[i.FileKind] = i;
+                    prefixesByKind[prefix.FileKind] = prefix;
                 }
                 else
                 {
-                    fi.Add(i.FileKind, i);
+                    prefixesByKind.Add(prefix.FileKind, prefix);
                 }
             }
         }
@@ -38,18 +38,18 @@ namespace TelraDor
         /// <returns>A FileNamePrefixData instance.</returns>
         public FileNamePrefixData Prefix(FileNamePrefixData.T_FILE_KIND FileKind)
         {
-            if (fi.ContainsKey(FileKind))
+            if (prefixesByKind.ContainsKey(FileKind))
             {
-                return fi[FileKind];
+                return prefixesByKind[FileKind];
             }
             else
             {
                 // A missing kind gets a default that is stored, so later calls return this same
                 // entry and AllPrefixes includes it for saving.
-                FileNamePrefixData n = new FileNamePrefixData();
-                n.Default(FileKind);
-                fi.Add(FileKind, n);
-                return n;
+                FileNamePrefixData defaultPrefix = new FileNamePrefixData();
+                defaultPrefix.Default(FileKind);
+                prefixesByKind.Add(FileKind, defaultPrefix);
+                return defaultPrefix;
             }
         }
 
@@ -59,11 +59,11 @@ namespace TelraDor
         /// <returns>A List of FileNamePrefixData instances.</returns>
         public List<FileNamePrefixData> AllPrefixes()
         {
-            List<FileNamePrefixData> r = new List<FileNamePrefixData>();
+            List<FileNamePrefixData> result = new List<FileNamePrefixData>();
             // A new list is returned, so adding or removing items does not change this map. Its
             // order is not guaranteed to match the loaded list.
-            r.AddRange(fi.Values);
-            return r;
+            result.AddRange(prefixesByKind.Values);
+            return result;
         }
 
     } //End of FileNamePrefixes class
