@@ -10,7 +10,7 @@ namespace TelraDor
 {
     /// <summary>
     /// Each product is indexed twice: by upper-cased ItemCode in aSortedProducts and by UniqueID in
-    /// UniqueNameList. AddProduct and Delete keep the two in step.
+    /// ProductsByUniqueID. AddProduct and Delete keep the two in step.
     /// </summary>
     public sealed class ProductDataList : IDisposable
     {
@@ -21,7 +21,7 @@ namespace TelraDor
         }
 
         SortedList aSortedProducts = new SortedList(100);
-        SortedDictionary<string, ProductData> UniqueNameList = new SortedDictionary<string, ProductData>();
+        SortedDictionary<string, ProductData> ProductsByUniqueID = new SortedDictionary<string, ProductData>();
         public ProductDataList()
         {
         }
@@ -33,10 +33,9 @@ namespace TelraDor
         /// </summary>
         public string UniqueProductID()
         {
-            Guid aGUID = Guid.NewGuid();
-            string result = aGUID.ToString();
+            string result = Guid.NewGuid().ToString();
 
-            while (UniqueNameList.ContainsKey(result))
+            while (ProductsByUniqueID.ContainsKey(result))
             {
                 result = Guid.NewGuid().ToString();
             }
@@ -48,7 +47,7 @@ namespace TelraDor
         {
             ProductData aData;
 
-            if (UniqueNameList.TryGetValue(GUID, out aData))
+            if (ProductsByUniqueID.TryGetValue(GUID, out aData))
             {
                 return aData;
             }
@@ -81,7 +80,7 @@ namespace TelraDor
                             product.SetUniqueID(UniqueProductID());
                         }
 
-                        T_UPDATE_STATUS status = AddProduct(product);
+                        AddProduct(product);
                     }
                 }
             }
@@ -95,7 +94,7 @@ namespace TelraDor
         public bool LoadFromData(List<ProductData> DataList)
         {
             aSortedProducts.Clear();
-            UniqueNameList.Clear();
+            ProductsByUniqueID.Clear();
 
             if (DataList != null)
             {
@@ -103,7 +102,7 @@ namespace TelraDor
                 {
                     if (product.ItemCode != "")
                     {
-                        T_UPDATE_STATUS status = AddProduct(product);
+                        AddProduct(product);
                     }
                 }
             }
@@ -113,13 +112,13 @@ namespace TelraDor
 
         public bool AddToData(CSimpleXmlElement Element)
         {
-            CSimpleXmlElement products = Element.AddChildElement(SQ.ProductListElementName, "Format1");
+            Element.AddChildElement(SQ.ProductListElementName, "Format1");
 
-            foreach (ProductData i in aSortedProducts.Values)
+            foreach (ProductData product in aSortedProducts.Values)
             {
                 //create a product element for each product data item
                 CSimpleXmlElement productElement = Element.AddChildElement(SQ.ProductElementName);
-                bool done = i.AddToData(productElement);
+                product.AddToData(productElement);
             }
 
             return true;
@@ -140,13 +139,13 @@ namespace TelraDor
 
             // Rejects a product when either its UniqueID or its code is taken, so "abc" and "ABC"
             // clash. Nothing is added on rejection.
-            if (UniqueNameList.ContainsKey(Data.UniqueID) || aSortedProducts.Contains(ProductName))
+            if (ProductsByUniqueID.ContainsKey(Data.UniqueID) || aSortedProducts.Contains(ProductName))
             {
                 return T_UPDATE_STATUS.ItemCodeWithSameNameExistsAlready;
             }
 
             aSortedProducts.Add(ProductName, Data);
-            UniqueNameList.Add(Data.UniqueID, Data);
+            ProductsByUniqueID.Add(Data.UniqueID, Data);
             return T_UPDATE_STATUS.Ok;
         }
 
@@ -159,7 +158,7 @@ namespace TelraDor
             {
                 return (ProductData)aSortedProducts.GetByIndex(Index);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return null;
             }
@@ -195,7 +194,7 @@ namespace TelraDor
             if (DeleteAtIndex != -1)
             {
                 aSortedProducts.RemoveAt(DeleteAtIndex);
-                UniqueNameList.Remove(Product.UniqueID);
+                ProductsByUniqueID.Remove(Product.UniqueID);
             }
 
             return ProductToSelect;
@@ -209,11 +208,11 @@ namespace TelraDor
         {
             string ProductName = Name.ToUpper();
 
-            foreach (ProductData i in aSortedProducts.Values)
+            foreach (ProductData Item in aSortedProducts.Values)
             {
-                if (i.ItemCode.ToUpper().Equals(ProductName))
+                if (Item.ItemCode.ToUpper().Equals(ProductName))
                 {
-                    if (i != Product)
+                    if (Item != Product)
                     {
                         return true;
                     }
@@ -242,7 +241,7 @@ namespace TelraDor
         public void Dispose()
         {
             aSortedProducts.Clear();
-            UniqueNameList.Clear();
+            ProductsByUniqueID.Clear();
         }
     }
 }
