@@ -100,8 +100,7 @@ namespace TelraDor
 				return false;
 		    }
 		    
-		    decimal V = VATRateValue;
-		    return V.Equals(Other.VATRateValue);
+		    return VATRateValue.Equals(Other.VATRateValue);
 		}
 
         public bool Equals(CVATRate Other)
@@ -111,8 +110,7 @@ namespace TelraDor
 				return false;
 		    }
 
-		    decimal V = VATRateValue;
-		    return V.Equals(Other.VATRateValue);
+		    return VATRateValue.Equals(Other.VATRateValue);
         }
         
 		public bool LoadFromData(CSimpleXmlElement Element)
@@ -140,7 +138,7 @@ namespace TelraDor
 			Element.AddChildElement(DBFieldName.VAT_RATE, 
 									mVATRateValue.ToString(NumericConversions.DigitsAfterDecimalPoint(mVATRateValue), 
 														   CNumericGlobalization.BritishFormat()));
-			CSimpleXmlElement NameElement = Element.AddChildElement(DBFieldName.NAME, mName);
+			Element.AddChildElement(DBFieldName.NAME, mName);
 			return true;
 		}
 		
