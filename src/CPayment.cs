@@ -20,6 +20,8 @@ namespace TelraDor
         private string uniqueParentID = A.b.av(0);
         private int id;
         private string paymentDescription = A.b.av(0);
+        // Storage key of a payment kind -> case number of the switch in PaymentKindFromString.
+        private static Dictionary<string, int> paymentKindIndexes;
 
         public CPayment()
         {
@@ -33,38 +35,38 @@ namespace TelraDor
         /// </summary>
         public static string PaymentKindToString(T_PAYMENT_KIND Kind, CInvoiceData Data)
         {
-            string text = A.q.PAYMENT_KIND_OTHER;
+            string text = Resource.PAYMENT_KIND_OTHER;
             switch (Kind)
             {
                 case T_PAYMENT_KIND.BACS:
-                    text = A.q.PAYMENT_KIND_BACS;
+                    text = Resource.PAYMENT_KIND_BACS;
                     break;
 
                 case T_PAYMENT_KIND.Cheque:
-                    text = A.q.PAYMENT_KIND_CHEQUE;
+                    text = Resource.PAYMENT_KIND_CHEQUE;
                     break;
 
                 case T_PAYMENT_KIND.CreditCard:
-                    text = A.q.PAYMENT_KIND_CREDIT_CARD;
+                    text = Resource.PAYMENT_KIND_CREDIT_CARD;
                     break;
 
                 case T_PAYMENT_KIND.CreditNote:
                     if ((Data != null) && Data.IsCreditNote)
                     {
-                        text = A.q.PAYMENT_KIND_AGAINST_INVOICE;
+                        text = Resource.PAYMENT_KIND_AGAINST_INVOICE;
                     }
                     else
                     {
-                        text = A.q.PAYMENT_KIND_AGAINST_CREDIT_NOTE;
+                        text = Resource.PAYMENT_KIND_AGAINST_CREDIT_NOTE;
                     }
                     break;
 
                 case T_PAYMENT_KIND.DirectDebit:
-                    text = A.q.PAYMENT_KIND_DIRECT_DEBIT;
+                    text = Resource.PAYMENT_KIND_DIRECT_DEBIT;
                     break;
 
                 case T_PAYMENT_KIND.Cash:
-                    text = A.q.PAYMENT_KIND_CASH;
+                    text = Resource.PAYMENT_KIND_CASH;
                     break;
             }
             return text;
@@ -109,18 +111,18 @@ namespace TelraDor
         }
 
         /// <summary>
-        /// Inverse of the storage-key form. The lookup table is built once and cached in A.s.xg.
-        /// Dictionary keys are case-sensitive. Null, any unmatched key and the Cash key all give
-        /// Cash, so every kind survives a round trip.
+        /// Inverse of the storage-key form. The lookup table is built once and cached in
+        /// paymentKindIndexes. Dictionary keys are case-sensitive. Null, any unmatched key and the
+        /// Cash key all give Cash, so every kind survives a round trip.
         /// </summary>
         public static T_PAYMENT_KIND PaymentKindFromString(string Str)
         {
             if (Str != null)
             {
                 int kindIndex;
-                if (A.s.xg == null)
+                if (paymentKindIndexes == null)
                 {
-                    Dictionary<string, int> dictionary = new Dictionary<string, int>(6) {
+                    paymentKindIndexes = new Dictionary<string, int>(6) {
                         { 
                             A.b.av(182),
                             0
@@ -146,9 +148,8 @@ namespace TelraDor
                             5
                         }
                     };
-                    A.s.xg = dictionary;
                 }
-                if (A.s.xg.TryGetValue(Str, out kindIndex))
+                if (paymentKindIndexes.TryGetValue(Str, out kindIndex))
                 {
                     switch (kindIndex)
                     {

@@ -77,6 +77,47 @@ namespace TelraDor
         {
             get { return "TaxName"; }
         }
+
+        // Display names of the payment kinds.
+        public static string PAYMENT_KIND_AGAINST_CREDIT_NOTE
+        {
+            get { return "Against credit note"; }
+        }
+
+        public static string PAYMENT_KIND_AGAINST_INVOICE
+        {
+            get { return "Against invoice"; }
+        }
+
+        public static string PAYMENT_KIND_BACS
+        {
+            get { return "BACS"; }
+        }
+
+        public static string PAYMENT_KIND_CASH
+        {
+            get { return "Cash"; }
+        }
+
+        public static string PAYMENT_KIND_CHEQUE
+        {
+            get { return "Cheque"; }
+        }
+
+        public static string PAYMENT_KIND_CREDIT_CARD
+        {
+            get { return "Credit card"; }
+        }
+
+        public static string PAYMENT_KIND_DIRECT_DEBIT
+        {
+            get { return "Direct debit"; }
+        }
+
+        public static string PAYMENT_KIND_OTHER
+        {
+            get { return "Other"; }
+        }
     }
 
     /// <summary>

@@ -298,20 +298,20 @@ namespace TelraDor.Tests
                 string Separator = A.b.av(6794);
 
                 CPayment Cheque = new CPayment { Kind = CPayment.T_PAYMENT_KIND.Cheque };
-                Assert.Equal(A.q.PAYMENT_KIND_CHEQUE, Cheque.PaymentDescriptionOrKind(Invoice));
-                Assert.Equal(A.q.PAYMENT_KIND_CHEQUE, CPayment.PaymentNotes(Cheque, Invoice, Access));
+                Assert.Equal(Resource.PAYMENT_KIND_CHEQUE, Cheque.PaymentDescriptionOrKind(Invoice));
+                Assert.Equal(Resource.PAYMENT_KIND_CHEQUE, CPayment.PaymentNotes(Cheque, Invoice, Access));
                 Cheque.UniqueReference = "000123";
-                Assert.Equal(A.q.PAYMENT_KIND_CHEQUE + Separator + "000123", CPayment.PaymentNotes(Cheque, Invoice, Access));
+                Assert.Equal(Resource.PAYMENT_KIND_CHEQUE + Separator + "000123", CPayment.PaymentNotes(Cheque, Invoice, Access));
                 Cheque.PaymentDescription = "Cheque from head office";
                 Assert.Equal("Cheque from head office", Cheque.PaymentDescriptionOrKind(Invoice));
                 Assert.Equal("Cheque from head office" + Separator + "000123", CPayment.PaymentNotes(Cheque, Invoice, Access));
 
                 // A credit-note payment's reference is the other document's UniqueID, shown as its number.
                 CPayment Against = new CPayment { Kind = CPayment.T_PAYMENT_KIND.CreditNote, UniqueReference = Credit.UniqueID };
-                Assert.Equal(A.q.PAYMENT_KIND_AGAINST_CREDIT_NOTE + Separator + "CN7", CPayment.PaymentNotes(Against, Invoice, Access));
-                Assert.Equal(A.q.PAYMENT_KIND_AGAINST_INVOICE, Against.PaymentDescriptionOrKind(Credit));
+                Assert.Equal(Resource.PAYMENT_KIND_AGAINST_CREDIT_NOTE + Separator + "CN7", CPayment.PaymentNotes(Against, Invoice, Access));
+                Assert.Equal(Resource.PAYMENT_KIND_AGAINST_INVOICE, Against.PaymentDescriptionOrKind(Credit));
                 Against.UniqueReference = "424242";
-                Assert.Equal(A.q.PAYMENT_KIND_AGAINST_CREDIT_NOTE, CPayment.PaymentNotes(Against, Invoice, Access));
+                Assert.Equal(Resource.PAYMENT_KIND_AGAINST_CREDIT_NOTE, CPayment.PaymentNotes(Against, Invoice, Access));
                 Access.Dispose();
             }
         }
