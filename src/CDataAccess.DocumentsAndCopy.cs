@@ -24,23 +24,23 @@ namespace TelraDor
                 m_InvoiceDataList = new CInvoiceDataList();
                 bool bOlt = m_InvoiceDataList.LoadInvoicesFromData(InvoiceData.GetItems(), this);
             }
-            if (m_SecondInvoiceDataList == null)
+            if (m_QuoteDataList == null)
             {
                 TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.QUOTES_TABLE_NAME, "");
-                m_SecondInvoiceDataList = new CInvoiceDataList();
-                bool bOlt = m_SecondInvoiceDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
+                m_QuoteDataList = new CInvoiceDataList();
+                bool bOlt = m_QuoteDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
             }
-            if (m_ThirdInvoiceDataList == null)
+            if (m_OrdersDataList == null)
             {
                 TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.PORDERS_TABLE_NAME, "");
-                m_ThirdInvoiceDataList = new CInvoiceDataList();
-                bool bOlt = m_ThirdInvoiceDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
+                m_OrdersDataList = new CInvoiceDataList();
+                bool bOlt = m_OrdersDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
             }
 
-            if (!m_LoadedFlag3)
+            if (!m_InvoiceItemsAndPaymentsLoaded)
             {
                 // The payments are attached to their invoices here.
-                m_LoadedFlag3 = true;
+                m_InvoiceItemsAndPaymentsLoaded = true;
                 // The flag is set before this work starts, so the block runs at most once per
                 // object, even if a load below throws.
                 TableData<CPayment> PaymentData = new TableData<CPayment>(m_Connection, CGenericTableNames.PAYMENTS_TABLE_NAME, "");
@@ -86,14 +86,14 @@ namespace TelraDor
                     }
                     else // Possibly it is in the quotes list;
                     {
-                        inInvoice = m_SecondInvoiceDataList.InvoiceWithUniqueID(strParentID);
+                        inInvoice = m_QuoteDataList.InvoiceWithUniqueID(strParentID);
                         if (inInvoice != null)
                         {
                             inInvoice.AddItemFromDB(Item);
                         }
                         else // Possibly it is in the Purchase Orders list;
                         {
-                            inInvoice = m_ThirdInvoiceDataList.InvoiceWithUniqueID(strParentID);
+                            inInvoice = m_OrdersDataList.InvoiceWithUniqueID(strParentID);
                             if (inInvoice != null)
                             {
                                 inInvoice.AddItemFromDB(Item);
@@ -107,14 +107,14 @@ namespace TelraDor
                     CInvoiceData inInvoice = m_InvoiceDataList.InvoiceAtIndex(n);
                     inInvoice.EnsureItemsNonNull();
                 }
-                for (n = 0; n < m_SecondInvoiceDataList.NumberOfInvoices; n++)
+                for (n = 0; n < m_QuoteDataList.NumberOfInvoices; n++)
                 {
-                    CInvoiceData inInvoice = m_SecondInvoiceDataList.InvoiceAtIndex(n);
+                    CInvoiceData inInvoice = m_QuoteDataList.InvoiceAtIndex(n);
                     inInvoice.EnsureItemsNonNull();
                 }
-                for (n = 0; n < m_ThirdInvoiceDataList.NumberOfInvoices; n++)
+                for (n = 0; n < m_OrdersDataList.NumberOfInvoices; n++)
                 {
-                    CInvoiceData inInvoice = m_ThirdInvoiceDataList.InvoiceAtIndex(n);
+                    CInvoiceData inInvoice = m_OrdersDataList.InvoiceAtIndex(n);
                     inInvoice.EnsureItemsNonNull();
                 }
 
@@ -178,24 +178,24 @@ namespace TelraDor
         {
             get
             {
-                if (m_SecondInvoiceDataList == null)
+                if (m_QuoteDataList == null)
                 {
-                    m_SecondInvoiceDataList = new CInvoiceDataList();
+                    m_QuoteDataList = new CInvoiceDataList();
                     if (UsingADO)
                     {
                         TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.QUOTES_TABLE_NAME, "");
-                        bool bOlt = m_SecondInvoiceDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
+                        bool bOlt = m_QuoteDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
                     }
                     else
                     {
                         CSimpleXmlElement ThisListELement = RootElement.GetSimpleXmlElement(CGenericTableNames.QUOTES_TABLE_NAME);
                         if (ThisListELement != null)
                         {
-                            bool bOlt = m_SecondInvoiceDataList.LoadFromData(ThisListELement, this, CInvoiceData.T_KIND.QUOTE);
+                            bool bOlt = m_QuoteDataList.LoadFromData(ThisListELement, this, CInvoiceData.T_KIND.QUOTE);
                         }
                     }
                 }
-                return m_SecondInvoiceDataList;
+                return m_QuoteDataList;
             }
         }
 
@@ -203,18 +203,18 @@ namespace TelraDor
         {
             get
             {
-                if (m_ThirdInvoiceDataList == null)
+                if (m_OrdersDataList == null)
                 {
-                    m_ThirdInvoiceDataList = new CInvoiceDataList();
+                    m_OrdersDataList = new CInvoiceDataList();
                     // For a dataset not using ADO the orders list stays empty.
                     if (UsingADO)
                     {
                         TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.PORDERS_TABLE_NAME, "");
-                        m_ThirdInvoiceDataList = new CInvoiceDataList();
-                        m_ThirdInvoiceDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
+                        m_OrdersDataList = new CInvoiceDataList();
+                        m_OrdersDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
                     }
                 }
-                return m_ThirdInvoiceDataList;
+                return m_OrdersDataList;
             }
         }
 
@@ -222,32 +222,32 @@ namespace TelraDor
         {
             get
             {
-                if (m_LoadedFlag2)
+                if (m_CurrencySymbolLoaded)
                 {
-                    return m_DefaultText;
+                    return m_CurrencySymbol;
                 }
                 // Cached after the first read. The stored symbol is trimmed and cut to three
                 // characters, so " EURO" becomes "EUR".
-                m_DefaultText = RootElement.GetElement(CGenericTableNames.CONTROL_TABLE_NAME, CI18nNumeric.DEFAULT_SYMBOL).Trim();
-                if (m_DefaultText.Length > 3)
+                m_CurrencySymbol = RootElement.GetElement(CGenericTableNames.CONTROL_TABLE_NAME, CI18nNumeric.DEFAULT_SYMBOL).Trim();
+                if (m_CurrencySymbol.Length > 3)
                 {
-                    m_DefaultText = m_DefaultText.Substring(0, 3);
+                    m_CurrencySymbol = m_CurrencySymbol.Substring(0, 3);
                 }
 
-                m_LoadedFlag2 = true;
-                return m_DefaultText;
+                m_CurrencySymbolLoaded = true;
+                return m_CurrencySymbol;
             }
             set
             {
                 // This won't be saved immediately. Do so only when you call the save against the control table
-                m_LoadedFlag2 = true;
-                m_DefaultText = value.Trim();
+                m_CurrencySymbolLoaded = true;
+                m_CurrencySymbol = value.Trim();
                 // The setter does not cut: an empty or over-long value is replaced by the default,
                 // so "EURO" gives the default, not "EUR". The value must not be null, because Trim
                 // would throw.
-                if ((m_DefaultText.Length == 0) || (m_DefaultText.Length > 3))
+                if ((m_CurrencySymbol.Length == 0) || (m_CurrencySymbol.Length > 3))
                 {
-                    m_DefaultText = CI18nNumeric.DEFAULT_SYMBOL;
+                    m_CurrencySymbol = CI18nNumeric.DEFAULT_SYMBOL;
                 }
             }
         }
@@ -280,25 +280,25 @@ namespace TelraDor
         {
             get
             {
-                if (m_LoadedFlag1)
+                if (m_TaxNameLoaded)
                 {
-                    return m_ExtraText;
+                    return m_TaxName;
                 }
-                m_ExtraText = RootElement.GetElement(Resource.TAX_TOPLEVEL, CUikAccessor.TAX).Trim();
-                m_LoadedFlag1 = true;
+                m_TaxName = RootElement.GetElement(Resource.TAX_TOPLEVEL, CUikAccessor.TAX).Trim();
+                m_TaxNameLoaded = true;
                 // Empty falls back to the TAX string only on the first load. An empty value set
                 // through the setter stays empty.
-                if (m_ExtraText == "")
+                if (m_TaxName == "")
                 {
-                    m_ExtraText = CUikAccessor.TAX;
+                    m_TaxName = CUikAccessor.TAX;
                 }
-                return m_ExtraText;
+                return m_TaxName;
             }
             set
             {
                 // This won't be saved immediately. Do so only when you call the save against the control table
-                m_LoadedFlag1 = true;
-                m_ExtraText = value.Trim();
+                m_TaxNameLoaded = true;
+                m_TaxName = value.Trim();
             }
         }
         public CCustomerData ContactRecord(String CompanyName, CCustomerData.T_TYPE DataType)

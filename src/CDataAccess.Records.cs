@@ -959,15 +959,15 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( m_SecondCustomerDataList == null )
+				if ( m_SupplierDataList == null )
 				{
-					m_SecondCustomerDataList = new CCustomerDataList ( CCustomerData.T_TYPE.Suppliers ) ;
+					m_SupplierDataList = new CCustomerDataList ( CCustomerData.T_TYPE.Suppliers ) ;
 					// Read through TableData in both modes, unlike CustomerDataList, which uses
 					// RootElement when UsingADO is false.
 					TableData <CCustomerData > TD = new TableData <CCustomerData > ( m_Connection , "s" , "" ) ;
-					m_SecondCustomerDataList . LoadFromData ( TD . GetItems ( ) ) ;
+					m_SupplierDataList . LoadFromData ( TD . GetItems ( ) ) ;
 				}
-				return  m_SecondCustomerDataList ;
+				return  m_SupplierDataList ;
 			}
 		}
 
@@ -1019,18 +1019,18 @@ namespace TelraDor
 		{
 			get
 			{
-				if ( m_SecondCustomerMessageList == null )
+				if ( m_SupplierMessageList == null )
 				{
-					m_SecondCustomerMessageList = new CCustomerMessageList ( ) ;
+					m_SupplierMessageList = new CCustomerMessageList ( ) ;
 					// Without ADO the supplier message list stays empty, and unlike
 					// CustomerMessageList it gets no default entry.
 					if (UsingADO)
 					{
 						TableData <CCustomerMessage > TD = new TableData <CCustomerMessage > ( m_Connection , "f" , "" ) ;
-						m_SecondCustomerMessageList . LoadFromData ( TD . GetItems ( ) ) ;
+						m_SupplierMessageList . LoadFromData ( TD . GetItems ( ) ) ;
 					}
 				}
-				return  m_SecondCustomerMessageList ;
+				return  m_SupplierMessageList ;
 			}
 		}
 
@@ -1092,8 +1092,9 @@ namespace TelraDor
 		}
 
 		/// <summary>
-		/// Payments are matched only through sb, while items are tried against sb, then sd, then
-		/// se. The first list holding the parent ID wins. A payment or item whose parent is in none
+		/// Payments are matched only through m_InvoiceDataList, while items are tried against
+		/// m_InvoiceDataList, then m_QuoteDataList, then m_OrdersDataList. The first list holding
+		/// the parent ID wins. A payment or item whose parent is in none
 		/// of them is dropped without notice. This has to run after those lists are filled, or
 		/// nothing gets attached.
 		/// </summary>
@@ -1133,7 +1134,7 @@ namespace TelraDor
 					}
 
 					//Maybe this is an item for a given quote
-					CInvoiceData Quote = m_SecondInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+					CInvoiceData Quote = m_QuoteDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 					if ( Quote != null )
 					{
 						Quote . Items . Add ( I ) ;
@@ -1141,7 +1142,7 @@ namespace TelraDor
 					}
 					else
 					{
-						CInvoiceData Order = m_ThirdInvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
+						CInvoiceData Order = m_OrdersDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 						if ( Order != null )
 						{
 							Order . Items . Add ( I ) ;
@@ -1159,7 +1160,7 @@ namespace TelraDor
 		{
 			get
 			{
-				return m_LoadedFlag3 ;
+				return m_InvoiceItemsAndPaymentsLoaded ;
 			}
 		}
 	}

@@ -24,13 +24,13 @@ namespace TelraDor
         private bool m_ReadOnlyData;
         private CManagement m_Management;
         private CCustomerDataList m_CustomerDataList;
-        private CCustomerDataList m_SecondCustomerDataList;
+        private CCustomerDataList m_SupplierDataList;
         private CCustomerMessageList m_CustomerMessageList;
-        private CCustomerMessageList m_SecondCustomerMessageList;
+        private CCustomerMessageList m_SupplierMessageList;
         private CInvoiceDataList m_InvoiceDataList;
         private PriceBands m_PriceBands;
-        private CInvoiceDataList m_SecondInvoiceDataList;
-        private CInvoiceDataList m_ThirdInvoiceDataList;
+        private CInvoiceDataList m_QuoteDataList;
+        private CInvoiceDataList m_OrdersDataList;
         private ProductDataList m_ProductList;
         private CControlData m_ControlData;
         private CVATRates m_VATRates;
@@ -38,19 +38,19 @@ namespace TelraDor
         private CCompanyData m_CompanyData;
         private CPelviMexInvoicingOptions m_Options;
         private CAppConfiguration m_AppConfiguration;
-        private bool m_LoadedFlag1;
-        private bool m_LoadedFlag2;
+        private bool m_TaxNameLoaded;
+        private bool m_CurrencySymbolLoaded;
         private SpellCheckerDictionaries m_Dictionaries;
         private CTemplateManager m_TemplateManager;
         private List<PrefixData> m_StandardPrefixes;
         private FileNamePrefixes m_FileNamePrefixes;
         private CSliQConnection m_Connection;
-        private bool m_LoadedFlag3;
+        private bool m_InvoiceItemsAndPaymentsLoaded;
         private static string s_StartupPath;
 
         private string m_DataPath = "";
-        private string m_DefaultText = "";
-        private string m_ExtraText = "";
+        private string m_CurrencySymbol = "";
+        private string m_TaxName = "";
 
         #region Constructors & Deconstructor
 
@@ -894,18 +894,18 @@ namespace TelraDor
         // Change this file object to use a different XML hierarchy.
         public void Reload(CSimpleXmlElement RootElement)
         {
-            // This only drops references to the cached lists; nothing is disposed. m_LoadedFlag3
-            // is left set, whereas ReloadDB clears it.
+            // This only drops references to the cached lists; nothing is disposed.
+            // m_InvoiceItemsAndPaymentsLoaded is left set, whereas ReloadDB clears it.
             m_RootElement = RootElement;
 
             m_PriceBands = null;
             m_CustomerDataList = null;
-            m_SecondCustomerDataList = null;
+            m_SupplierDataList = null;
             m_CustomerMessageList = null;
-            m_SecondCustomerMessageList = null;
+            m_SupplierMessageList = null;
             m_InvoiceDataList = null;
-            m_SecondInvoiceDataList = null;
-            m_ThirdInvoiceDataList = null;
+            m_QuoteDataList = null;
+            m_OrdersDataList = null;
             m_ProductList = null;
 
             m_VATRates = null;
@@ -915,8 +915,8 @@ namespace TelraDor
             m_Options = null;
 
 
-            m_LoadedFlag2 = false;
-            m_LoadedFlag1 = false;
+            m_CurrencySymbolLoaded = false;
+            m_TaxNameLoaded = false;
             
         }
 
@@ -932,10 +932,10 @@ namespace TelraDor
                 m_CustomerDataList.Dispose();
                 m_CustomerDataList = null; 
             }
-            if (m_SecondCustomerDataList != null)
+            if (m_SupplierDataList != null)
             {
-                m_SecondCustomerDataList.Dispose();
-                m_SecondCustomerDataList = null; 
+                m_SupplierDataList.Dispose();
+                m_SupplierDataList = null; 
             }
 
             if (m_CustomerMessageList != null)
@@ -943,10 +943,10 @@ namespace TelraDor
                 m_CustomerMessageList.Dispose();
                 m_CustomerMessageList = null; 
             }
-            if (m_SecondCustomerMessageList != null)
+            if (m_SupplierMessageList != null)
             {
-                m_SecondCustomerMessageList.Dispose();
-                m_SecondCustomerMessageList = null; 
+                m_SupplierMessageList.Dispose();
+                m_SupplierMessageList = null; 
             }
 
             if (m_PriceBands != null)
@@ -962,18 +962,18 @@ namespace TelraDor
                 m_InvoiceDataList = null; 
             }
 
-            if (m_SecondInvoiceDataList != null)
+            if (m_QuoteDataList != null)
             {
-                m_SecondInvoiceDataList.RemoveAll();
-                m_SecondInvoiceDataList.Dispose();
-                m_SecondInvoiceDataList = null; 
+                m_QuoteDataList.RemoveAll();
+                m_QuoteDataList.Dispose();
+                m_QuoteDataList = null; 
             }
 
-            if (m_ThirdInvoiceDataList != null)
+            if (m_OrdersDataList != null)
             {
-                m_ThirdInvoiceDataList.RemoveAll();
-                m_ThirdInvoiceDataList.Dispose();
-                m_ThirdInvoiceDataList = null; 
+                m_OrdersDataList.RemoveAll();
+                m_OrdersDataList.Dispose();
+                m_OrdersDataList = null; 
             }
 
             if (m_ProductList != null)
@@ -997,10 +997,10 @@ namespace TelraDor
             m_CompanyData = null;
             m_Options = null;
 
-            m_LoadedFlag2 = false;
-            m_LoadedFlag1 = false;
+            m_CurrencySymbolLoaded = false;
+            m_TaxNameLoaded = false;
 
-            m_LoadedFlag3 = false;
+            m_InvoiceItemsAndPaymentsLoaded = false;
 
         }
 
