@@ -300,9 +300,9 @@ namespace TelraDor
                 TableData<FileNamePrefixData> Table = new TableData<FileNamePrefixData>(m_Connection,
                PelviMexDatabaseUtilities.TableName.tn_FILENAMEPREFIXES, "");
 
-                List<FileNamePrefixData> lx = Table.GetItems();
+                List<FileNamePrefixData> Prefixes = Table.GetItems();
 
-                m_FileNamePrefixes = new FileNamePrefixes(lx);
+                m_FileNamePrefixes = new FileNamePrefixes(Prefixes);
 
             }
         }
@@ -1216,7 +1216,7 @@ namespace TelraDor
             {
 
 
-                bool HavePaymentTerms = false;
+                bool HaveVATRates = false;
 
                 string PathToDB = System.IO.Path.Combine(ThePath, FileName);
 
@@ -1240,10 +1240,10 @@ namespace TelraDor
                             List<CVATRate> L = VATTable.GetItems();
 
 
-                            // HavePaymentTerms is set true only when the VAT rate table returns at
+                            // HaveVATRates is set true only when the VAT rate table returns at
                             // least one row. When CheckForExistingData is false it stays false but
                             // is not consulted.
-                            HavePaymentTerms = L != null && L.Count > 0;
+                            HaveVATRates = L != null && L.Count > 0;
 
 
 
@@ -1257,7 +1257,7 @@ namespace TelraDor
                         }
                         catch (Exception)
                         {
-                            HavePaymentTerms = false;
+                            HaveVATRates = false;
                         }
                     }
                     TestConnection.Close();
@@ -1271,7 +1271,7 @@ namespace TelraDor
                 }
 
 
-                if (!Created || ( CheckForExistingData && !HavePaymentTerms ))
+                if (!Created || ( CheckForExistingData && !HaveVATRates ))
                 {
                     return null;
                 }
