@@ -22,19 +22,19 @@ namespace TelraDor
             {
                 TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.INVOICES_TABLE_NAME, "");
                 m_InvoiceDataList = new CInvoiceDataList();
-                bool bOlt = m_InvoiceDataList.LoadInvoicesFromData(InvoiceData.GetItems(), this);
+                m_InvoiceDataList.LoadInvoicesFromData(InvoiceData.GetItems(), this);
             }
             if (m_QuoteDataList == null)
             {
                 TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.QUOTES_TABLE_NAME, "");
                 m_QuoteDataList = new CInvoiceDataList();
-                bool bOlt = m_QuoteDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
+                m_QuoteDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
             }
             if (m_OrdersDataList == null)
             {
                 TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.PORDERS_TABLE_NAME, "");
                 m_OrdersDataList = new CInvoiceDataList();
-                bool bOlt = m_OrdersDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
+                m_OrdersDataList.LoadOrdersFromData(InvoiceData.GetItems(), this);
             }
 
             if (!m_InvoiceItemsAndPaymentsLoaded)
@@ -120,7 +120,7 @@ namespace TelraDor
 
                 // This runs only after payments and items are attached, so the totals compared
                 // under both rounding modes are those of complete documents.
-                MidpointRounding oldRounding = PerformModelCheck();
+                PerformModelCheck();
 
                 // After we have done the check we set the rounding mode this dataset uses.
                 CCompanyData cd = CompanyData;
@@ -158,7 +158,7 @@ namespace TelraDor
                     if (UsingADO)
                     {
                         TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.INVOICES_TABLE_NAME, "");
-                        bool bOlt = m_InvoiceDataList.LoadInvoicesFromData(InvoiceData.GetItems(), this);
+                        m_InvoiceDataList.LoadInvoicesFromData(InvoiceData.GetItems(), this);
                     }
                     else
                     {
@@ -166,7 +166,7 @@ namespace TelraDor
                         // A missing element leaves an empty list.
                         if (ThisListElement != null)
                         {
-                            bool bOlt = m_InvoiceDataList.LoadFromData(ThisListElement, this, CInvoiceData.T_KIND.INVOICE);
+                            m_InvoiceDataList.LoadFromData(ThisListElement, this, CInvoiceData.T_KIND.INVOICE);
                         }
                     }
                 }
@@ -184,14 +184,14 @@ namespace TelraDor
                     if (UsingADO)
                     {
                         TableData<CInvoiceData> InvoiceData = new TableData<CInvoiceData>(m_Connection, CGenericTableNames.QUOTES_TABLE_NAME, "");
-                        bool bOlt = m_QuoteDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
+                        m_QuoteDataList.LoadQuotesFromData(InvoiceData.GetItems(), this);
                     }
                     else
                     {
-                        CSimpleXmlElement ThisListELement = RootElement.GetSimpleXmlElement(CGenericTableNames.QUOTES_TABLE_NAME);
-                        if (ThisListELement != null)
+                        CSimpleXmlElement ThisListElement = RootElement.GetSimpleXmlElement(CGenericTableNames.QUOTES_TABLE_NAME);
+                        if (ThisListElement != null)
                         {
-                            bool bOlt = m_QuoteDataList.LoadFromData(ThisListELement, this, CInvoiceData.T_KIND.QUOTE);
+                            m_QuoteDataList.LoadFromData(ThisListElement, this, CInvoiceData.T_KIND.QUOTE);
                         }
                     }
                 }
@@ -262,7 +262,7 @@ namespace TelraDor
                     if (UsingADO)
                     {
                         TableData<ProductData> ProductData = new TableData<ProductData>(m_Connection, CGenericTableNames.PRODUCTS_TABLE_NAME, "");
-                        bool bOlt = m_ProductList.LoadFromData(ProductData.GetItems());
+                        m_ProductList.LoadFromData(ProductData.GetItems());
                     }
                     else
                     {
@@ -622,7 +622,7 @@ namespace TelraDor
                     CreateNewCustomerMessageIntroductions(DataAccess); // Puts all the possible introductions like Dear Dr, Mr etc...
                     CPaymentTerms Terms = new CPaymentTerms();
                     Terms.Default();
-                    bool bOlt = Terms.AddToData(DataAccess);
+                    Terms.AddToData(DataAccess);
 
                     // This is a fresh company record with RoundUp already true, so
                     // PerformModelCheck takes its shortcut on this dataset and never runs the
