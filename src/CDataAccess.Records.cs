@@ -866,12 +866,12 @@ namespace TelraDor
 					// the shared list.
 					if ( Index >= 1 && Index <= PaymentTermsL.Count )
 					{
-						return ( PaymentTermsL [ Index - 1 ] as CPaymentTerm ).Copy ( ) ;
+						return PaymentTermsL [ Index - 1 ].Copy ( ) ;
 					}
 					else
 					{
 						//Bad index - take first one if we have any at all
-						return ( PaymentTermsL [ 0 ] as CPaymentTerm ).Copy ( ) ;
+						return PaymentTermsL [ 0 ].Copy ( ) ;
 					}
 				}
 			}
@@ -1121,15 +1121,14 @@ namespace TelraDor
 			{
 				foreach ( CInvoiceItem Item in Items )
 				{
-					CInvoiceItem I = Item ;
-					string UniqueInvoiceID = I.UniqueParentID ;
+					string UniqueInvoiceID = Item.UniqueParentID ;
 					// DataAccess is set on every item, even one that ends up matching no parent.
-					I.DataAccess = this ;
+					Item.DataAccess = this ;
 
 					CInvoiceData Invoice = m_InvoiceDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 					if ( Invoice != null )
 					{
-						Invoice . Items . Add ( I ) ;
+						Invoice . Items . Add ( Item ) ;
 						continue ;
 					}
 
@@ -1137,7 +1136,7 @@ namespace TelraDor
 					CInvoiceData Quote = m_QuoteDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 					if ( Quote != null )
 					{
-						Quote . Items . Add ( I ) ;
+						Quote . Items . Add ( Item ) ;
 						continue ;
 					}
 					else
@@ -1145,7 +1144,7 @@ namespace TelraDor
 						CInvoiceData Order = m_OrdersDataList.InvoiceWithUniqueID ( UniqueInvoiceID ) ;
 						if ( Order != null )
 						{
-							Order . Items . Add ( I ) ;
+							Order . Items . Add ( Item ) ;
 							continue ;
 						}
 					}
