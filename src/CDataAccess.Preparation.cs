@@ -136,26 +136,24 @@ namespace TelraDor
                     IVistaDBDatabase db = dda.OpenDatabase(FileName, VistaDBDatabaseOpenMode.ExclusiveReadWrite, null);
                     IVistaDBTable tbl = db.OpenTable("TblInvoiceList", true, false);
                     tbl.First();
-                    int i = 0;
                     foreach (CInvoiceData Invoice in Invoices)
                     {
-                        var t = tbl.Get(FN.InvoiceUniqueID).Value;
+                        var StoredID = tbl.Get(FN.InvoiceUniqueID).Value;
                         // A row whose ID is not an Int32 is skipped, but the cursor still
                         // advances, so the list and the table stay in step.
-                        if (t is Int32)
+                        if (StoredID is Int32)
                         {
-                            int ID = (int)t;
+                            int ID = (int)StoredID;
 
                             if (ID == Invoice.GetID())
                             {
-                                tbl.PutDecimal("NetTotal", Invoice.NetTotal);
-                                tbl.PutDecimal("GrossTotal", Invoice.GrossTotal);
-                                tbl.PutDecimal("Balance", Invoice.Balance);
+                                tbl.PutDecimal(FN.NetTotal, Invoice.NetTotal);
+                                tbl.PutDecimal(FN.GrossTotal, Invoice.GrossTotal);
+                                tbl.PutDecimal(FN.Balance, Invoice.Balance);
                                 tbl.Post();
                             }
                         }
                         tbl.Next();
-                        i = i + 1;
                     }
 
                     tbl.Close();
@@ -166,7 +164,6 @@ namespace TelraDor
             }
             catch (Exception ex)
             {
-                string stm = ex.Message;
             }
         }
 
@@ -186,13 +183,12 @@ namespace TelraDor
                     IVistaDBDatabase db = dda.OpenDatabase(FileName, VistaDBDatabaseOpenMode.ExclusiveReadWrite, null);
                     IVistaDBTable tbl = db.OpenTable("TblQuoteList", true, false);
                     tbl.First();
-                    int i = 0;
                     foreach (CInvoiceData Invoice in Invoices)
                     {
-                        var t = tbl.Get(FN.InvoiceUniqueID).Value;
-                        if (t is Int32)
+                        var StoredID = tbl.Get(FN.InvoiceUniqueID).Value;
+                        if (StoredID is Int32)
                         {
-                            int ID = (int)t;
+                            int ID = (int)StoredID;
 
                             if (ID == Invoice.GetID())
                             {
@@ -203,7 +199,6 @@ namespace TelraDor
                             }
                         }
                         tbl.Next();
-                        i = i + 1;
                     }
 
                     tbl.Close();
@@ -233,13 +228,12 @@ namespace TelraDor
                     IVistaDBDatabase db = dda.OpenDatabase(FileName, VistaDBDatabaseOpenMode.ExclusiveReadWrite, null);
                     IVistaDBTable tbl = db.OpenTable("TblOrdersList", true, false);
                     tbl.First();
-                    int i = 0;
                     foreach (CInvoiceData Invoice in Invoices)
                     {
-                        var t = tbl.Get(FN.InvoiceUniqueID).Value;
-                        if (t is Int32)
+                        var StoredID = tbl.Get(FN.InvoiceUniqueID).Value;
+                        if (StoredID is Int32)
                         {
-                            int ID = (int)t;
+                            int ID = (int)StoredID;
 
                             if (ID == Invoice.GetID())
                             {
@@ -250,7 +244,6 @@ namespace TelraDor
                             }
                         }
                         tbl.Next();
-                        i = i + 1;
                     }
 
                     tbl.Close();
