@@ -49,7 +49,7 @@ namespace TelraDor
 
             if (CFileUtilities.CopyFile(CurrentFileName, tempLocation))
             {
-                //create and return an instance of the new readonly dboffer
+                //create and return an instance of the new readonly data access object
                 CDataAccess Access = PrepareDBAccess(TempPath, Path.GetFileName(tempLocation), out DBStatus);
                 return Access;
             }
@@ -263,20 +263,20 @@ namespace TelraDor
         /// </summary>
         static CInvoiceData CreateRecurringInvoice
         (
-            CDataAccess DBOffer,
+            CDataAccess DataAccess,
             CInvoiceData aDataItem
         )
         {
-            CInvoiceData NewInvoice = new CInvoiceData(DBOffer, aDataItem.Kind);
+            CInvoiceData NewInvoice = new CInvoiceData(DataAccess, aDataItem.Kind);
             // Attachments are read under the source's UniqueID before anything else changes.
-            List<FileAttachment> saveAttachments = DBOffer.GetAttachments(aDataItem.UniqueID);
+            List<FileAttachment> saveAttachments = DataAccess.GetAttachments(aDataItem.UniqueID);
 
             aDataItem.CopyInto(NewInvoice);
             // The document numbers are not copied from the source; these token strings are set
             // instead.
             NewInvoice.InvoiceID = "NEXT_INVOICE_ID";
             NewInvoice.DeliveryNoteID = "NEXT_DELIVERY_NOTE_ID";
-            NewInvoice.SetUniqueID(DBOffer.InvoiceDataList.UniqueInvoiceGUID());
+            NewInvoice.SetUniqueID(DataAccess.InvoiceDataList.UniqueInvoiceGUID());
             NewInvoice.Payments.Clear();
             NewInvoice.Sent = false;
             NewInvoice.RefUniqueID = "";
@@ -292,9 +292,9 @@ namespace TelraDor
                 NewInvoice.RecurringDetails.Enabled = false;
             }
 
-            DBOffer.SaveRecurringTransaction(NewInvoice);
+            DataAccess.SaveRecurringTransaction(NewInvoice);
             // Saved after the transaction, so the attachments belong to the new UniqueID.
-            DBOffer.SaveAttachments(saveAttachments, NewInvoice.UniqueID);
+            DataAccess.SaveAttachments(saveAttachments, NewInvoice.UniqueID);
 
             //update the currencies.
             NewInvoice.UpdateAllItems();
@@ -306,11 +306,11 @@ namespace TelraDor
         /// Each recurring invoice is copied once, then its flag is cleared and saved so the next
         /// run does not copy it again.
         /// </summary>
-        static void CreateRecurringInvoices(CDataAccess DBOffer)
+        static void CreateRecurringInvoices(CDataAccess DataAccess)
         {
             CInvoiceDataList InvoiceList;
 
-            InvoiceList = DBOffer.InvoiceDataList;
+            InvoiceList = DataAccess.InvoiceDataList;
 
             for (int i = 0; i < InvoiceList.NumberOfInvoices; i++)
             {
@@ -319,9 +319,9 @@ namespace TelraDor
                 if (InvoiceData.IsRecurring)
                 {
                     //create new invoice
-                    CreateRecurringInvoice(DBOffer, InvoiceData);
+                    CreateRecurringInvoice(DataAccess, InvoiceData);
                     InvoiceData.IsRecurring = false;
-                    DBOffer.SaveInvoice(InvoiceData);
+                    DataAccess.SaveInvoice(InvoiceData);
                 }
             }
         }
@@ -331,27 +331,27 @@ namespace TelraDor
         /// then writes them straight to the tables. Void documents keep their current values but
         /// are still rewritten.
         /// </summary>
-        static void FixInvoiceCurrencies(CDataAccess DBOffer)
+        static void FixInvoiceCurrencies(CDataAccess DataAccess)
         {
             // Every record must be loaded so each list covers the whole table.
-            DBOffer.EnsureAllInvoiceDataLoaded();
+            DataAccess.EnsureAllInvoiceDataLoaded();
 
             //update invoices
-            CInvoiceDataList InvoiceList = DBOffer.InvoiceDataList;
+            CInvoiceDataList InvoiceList = DataAccess.InvoiceDataList;
             List<CInvoiceData> InvoicesToChange = new List<CInvoiceData>();
             for (int i = 0; i < InvoiceList.NumberOfInvoices; i++)
             {
                 CInvoiceData Invoice = InvoiceList.InvoiceAtIndex(i);
                 InvoicesToChange.Add(Invoice);
             }
-            CInvoiceDataList QuoteList = DBOffer.QuoteDataList;
+            CInvoiceDataList QuoteList = DataAccess.QuoteDataList;
             List<CInvoiceData> QuotesToChange = new List<CInvoiceData>();
             for (int i = 0; i < QuoteList.NumberOfInvoices; i++)
             {
                 CInvoiceData Invoice = QuoteList.InvoiceAtIndex(i);
                 QuotesToChange.Add(Invoice);
             }
-            CInvoiceDataList OrderList = DBOffer.OrdersDataList;
+            CInvoiceDataList OrderList = DataAccess.OrdersDataList;
 
             List<CInvoiceData> OrdersToChange = new List<CInvoiceData>();
             for (int i = 0; i < OrderList.NumberOfInvoices; i++)
@@ -372,9 +372,9 @@ namespace TelraDor
             }
 
             // The instance's lock is released before each exclusive direct write.
-            DBOffer.UnLockDB();
+            DataAccess.UnLockDB();
 
-            UpdateCurrencies(InvoicesToChange, DBOffer.DataPath);
+            UpdateCurrencies(InvoicesToChange, DataAccess.DataPath);
 
             InvoicesToChange.Clear();
 
@@ -388,9 +388,9 @@ namespace TelraDor
                 }
             }
 
-            DBOffer.UnLockDB();
+            DataAccess.UnLockDB();
 
-            UpdateQuoteCurrencies(QuotesToChange, DBOffer.DataPath);
+            UpdateQuoteCurrencies(QuotesToChange, DataAccess.DataPath);
 
             foreach (CInvoiceData Invoice in OrdersToChange)
             {
@@ -402,12 +402,12 @@ namespace TelraDor
                 }
             }
 
-            DBOffer.UnLockDB();
+            DataAccess.UnLockDB();
 
-            UpdateOrderCurrencies(OrdersToChange, DBOffer.DataPath);
+            UpdateOrderCurrencies(OrdersToChange, DataAccess.DataPath);
 
             // Retakes the lock so the instance is left locked, as it was on entry.
-            DBOffer.LockDB();
+            DataAccess.LockDB();
         }
 
         #region constructors
@@ -464,9 +464,9 @@ namespace TelraDor
                 }
             }
 
-            CDataAccess Offer = new CDataAccess(aXML, normalizedFileName, false);
+            CDataAccess Access = new CDataAccess(aXML, normalizedFileName, false);
 
-            return Offer;
+            return Access;
         }
 
         /// <summary>
