@@ -437,9 +437,9 @@ namespace TelraDor
             //save the rates to the file
             rates.AddToData(aVATRates);
 
-            CPaymentTerms aPaymentTerm = new CPaymentTerms();
-            aPaymentTerm.Default();
-            aPaymentTerm.AddToData(aPaymentTerms);
+            CPaymentTerms terms = new CPaymentTerms();
+            terms.Default();
+            terms.AddToData(aPaymentTerms);
 
             CCompanyData company = new CCompanyData();
             company.ShowTaxRateColumn = true;
