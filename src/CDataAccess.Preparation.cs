@@ -49,7 +49,7 @@ namespace TelraDor
 
             if (CFileUtilities.CopyFile(CurrentFileName, tempLocation))
             {
-                //create and return an instance of the new readonly data access object
+                //create and return an instance of the new data access object
                 CDataAccess Access = PrepareDBAccess(TempPath, Path.GetFileName(tempLocation), out DBStatus);
                 return Access;
             }

@@ -129,7 +129,7 @@ namespace TelraDor
             // subject, CC and BCC pass through unchanged.
             if(HtmlConv)
             {
-                return ReplaceArgIfMissing(Str, FormatString.EmailBody_,
+                return ReplaceArgIfMissing(Str, FormatString.PlainNewline,
                                            FormatString.EmailNewline);
             }
 

@@ -107,7 +107,7 @@ namespace PelviMexUtilities
         /// <summary>
         /// A line break in a plain value put into an HTML body...
         /// </summary>
-        public const string EmailBody_ = "\r\n";
+        public const string PlainNewline = "\r\n";
 
         /// <summary>
         /// ...becomes this HTML line break, unless the value already holds one.
